@@ -1,0 +1,10 @@
+namespace velterio.Models
+{
+    public interface IDataEntity
+    {
+        /// <summary>
+        /// Numeric key that identifies the entity.
+        /// </summary>
+        int Id { get; set; }
+    }
+}

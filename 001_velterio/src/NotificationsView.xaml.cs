@@ -1,0 +1,11 @@
+namespace velterio
+{
+    public partial class NotificationsView
+	{
+		public NotificationsView()
+		{
+			// Loads the XAML layout; its bindings resolve only once BindingContext is set.
+			InitializeComponent();
+		}
+	}
+}

@@ -1,0 +1,12 @@
+using System;
+using velterio.Models;
+
+namespace velterio.ViewModels
+{
+    public class DownloadAttachmentParameter
+    {
+        public FormAttachment Attachment { get; set; }
+        public Action BeforeDownloadAttachment { get; set; }
+        public Action SuccessAction { get; set; }
+    }
+}

@@ -1,0 +1,81 @@
+using SQLite;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+
+namespace dalvaNex.LockService
+{
+    public class DatabaseLockService
+    {
+        private readonly AsyncDuplicateLock _lock;
+
+        public DatabaseLockService(AsyncDuplicateLock @lock)
+        {
+            _lock = @lock;
+        }
+
+        public T ExecuteInLock<T>(Func<T> func, IEnumerable<object> lockKeys)
+        {
+            // Keys are taken one by one in the order given and all held until func returns.
+            var newThread = lockKeys.Select(x => _lock.Lock(x)).ToList();
+            try
+            {
+                return func();
+            }
+            finally
+            {
+                newThread.ForEach(x => x.Dispose());
+            }
+        }
+
+        public void ExecuteInLock(Action action, SQLiteConnection connection, IEnumerable<object> lockKeys)
+        {
+            // TransactionLock comes first so only one transaction is open at a time; SQLite-net
+            // throws when BeginTransaction is called inside an open transaction.
+            var transactionThread = _lock.Lock(LockType.TransactionLock);
+
+            var newThread = lockKeys.Select(x => _lock.Lock(x)).ToList();
+            try
+            {
+                connection.BeginTransaction();
+                action();
+            }
+            finally
+            {
+                connection.Commit();
+                newThread.ForEach(x => x.Dispose());
+                transactionThread.Dispose();
+            }
+        }
+
+        public async Task<T> ExecuteInLockAsync<T>(Func<Task<T>> func, params object[] lockKeys)
+        {
+            // All lock requests start together rather than in order; WhenAll waits until every key
+            // is held.
+            var lockTasks = lockKeys.Select(x => _lock.LockAsync(x)).ToArray();
+            await Task.WhenAll(lockTasks);
+
+            var locks = new List<IDisposable>();
+            // The tasks have already completed, so these awaits only collect the releasers.
+            foreach (var lockTask in lockTasks)
+                locks.Add(await lockTask);
+
+            try
+            {
+                return await func();
+            }
+            finally
+            {
+                locks.ForEach(x => x.Dispose());
+            }
+        }
+
+        /// <summary>
+        /// Single-key overloads used by the repositories.
+        /// </summary>
+        public T ExecuteInLock<T>(Func<T> func, object lockKey) => ExecuteInLock(func, new[] { lockKey });
+
+        public void ExecuteInLock(Action action, SQLiteConnection connection, object lockKey) => ExecuteInLock(action, connection, new[] { lockKey });
+    }
+}

@@ -1,0 +1,71 @@
+using System;
+using System.ServiceModel;
+using PSWCF27;
+
+namespace valmeRa.Wcf
+{
+    /// <summary>
+    /// Builds service clients. An empty or whitespace url falls back to the default endpoints
+    /// below.
+    /// </summary>
+    public class WcfProxyFactory : IWcfProxyFactory
+    {
+        /// <summary>
+        /// The plain http scheme suits BasicHttpBinding's default security mode of None. An https
+        /// address would need a transport security mode.
+        /// </summary>
+        private const string defaultEndpoint = "http://service.example/API27/PSWCF27.PSService.svc/basic";
+        private const string defaultFilesEndpoint = "http://service.example/API27FILES/PS27APIService.svc";
+
+        public IExtendedPSService CreateProxy(string url = "")
+        {
+            // A url that is not a valid absolute URI makes the EndpointAddress constructor throw.
+            EndpointAddress endpoint = string.IsNullOrWhiteSpace(url) ? new EndpointAddress(defaultEndpoint) : new EndpointAddress(url);
+            return new PSServiceClient(CreateBasicHttps(), endpoint);
+        }
+
+        public IExtendedPSFiles CreateFileProxy(string url = "")
+        {
+            EndpointAddress endpoint = string.IsNullOrWhiteSpace(url) ? new EndpointAddress(defaultFilesEndpoint) : new EndpointAddress(url);
+            return new PS27ServiceFilesClient(CreateBasicHttpsStreamMode(), endpoint);
+        }
+
+        private BasicHttpBinding CreateBasicHttps()
+        {
+            // A two-minute limit applies to send, open and receive alike.
+            TimeSpan timeout = new TimeSpan(0, 2, 0);
+            // 2147483647 is int.MaxValue, the largest size allowed, so large buffered replies such
+            // as answers with images are not rejected by size.
+            var basicHttpBinding = new BasicHttpBinding
+            {
+                Name = "epBASIC",
+                MaxBufferSize = 2147483647,
+                MaxReceivedMessageSize = 2147483647,
+                SendTimeout = timeout,
+                OpenTimeout = timeout,
+                ReceiveTimeout = timeout
+            };
+            return basicHttpBinding;
+        }
+
+        /// <summary>
+        /// The file client streams its messages. Its five-minute send and receive limits allow long
+        /// transfers, while opening the connection must finish within thirty seconds.
+        /// </summary>
+        private BasicHttpBinding CreateBasicHttpsStreamMode()
+        {
+            TimeSpan timeout = new TimeSpan(0, 5, 0);
+            var basicHttpBinding = new BasicHttpBinding
+            {
+                Name = "BasicHttpBinding_IPS27ServiceFiles",
+                MaxBufferSize = 2147483647,
+                MaxReceivedMessageSize = 2147483647,
+                TransferMode = TransferMode.Streamed,
+                SendTimeout = timeout,
+                OpenTimeout = new TimeSpan(0, 0, 30),
+                ReceiveTimeout = timeout
+            };
+            return basicHttpBinding;
+        }
+    }
+}
