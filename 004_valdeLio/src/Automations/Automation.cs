@@ -59,7 +59,7 @@ namespace valdeLio.Automations
             Evaluator
                 .Evaluate(evaluateableMaybe.Value)
                 .Tap(x => ThingDoer.OnDidEvaluate(x))
-                .OnFailure(x => ThingDoer.OnFailToEvaluate(x));
+                .TapError(x => ThingDoer.OnFailToEvaluate(x));
         }
     }
 }

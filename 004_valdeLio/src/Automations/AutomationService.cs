@@ -1,3 +1,4 @@
+using CSharpFunctionalExtensions;
 using sysaVia.Forms;
 using sysaVia.Files;
 using System.Linq;
@@ -68,7 +69,7 @@ namespace valdeLio.Automations
             }
 
             // If no answer is found, -1 is used, which matches no equation id.
-            var questionId = file.TryGetAnswer(path).Map(x => x.QuestionId).Unwrap(-1);
+            var questionId = file.TryGetAnswer(path).Map(x => x.QuestionId).GetValueOrDefault(-1);
 
             // An automation runs only if it writes to this path and its equation references the
             // changed question.

@@ -1,4 +1,5 @@
 using velterio.Common;
+using CSharpFunctionalExtensions;
 using sysaVia.Files;
 using sysaVia.Forms;
 using System.Collections.Generic;
@@ -35,7 +36,7 @@ namespace valdeLio.Automations
         {
            file.TryGetContainerForSection(section.Id)
                 .ToResult("Could not find section")
-                .OnFailure( x => file.AddContainer(section.Id))
+                .TapError( x => file.AddContainer(section.Id))
                 .Tap( x => SetUnsetFileContainers(x, section.RepeatableSections));
         }
 

@@ -56,7 +56,7 @@ namespace valdeLio.Validations
         /// not at construction.
         /// </summary>
         protected override Regex Condition => new Regex(_regex);
-        protected override string ErrorMessage => _error.Unwrap(defaultValue: $"Did not follow regex rule ({_regex})");
+        protected override string ErrorMessage => _error.GetValueOrDefault($"Did not follow regex rule ({_regex})");
     }
 
     public class MaxCharValidation : IValidation

@@ -163,7 +163,7 @@ namespace sysaVia.Files
                 case AnswerPath answerPath:
                     return TryGetAnswer(answerPath).Value.CanUpdate(path);
                 default:
-                    return Result.Ok();
+                    return Result.Success();
             }
         }
 

@@ -2,10 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CSharpFunctionalExtensions;
-using sysaVia.Answers;
-using sysaVia.Answers.Containers;
-using sysaVia.Answers.Pictures;
-using sysaVia.Geo;
 
 namespace sysaVia.Files {
 	public class File : FileBase {

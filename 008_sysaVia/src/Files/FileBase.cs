@@ -1,7 +1,4 @@
 using CSharpFunctionalExtensions;
-using velterio.Common.Func;
-using sysaVia.Files.Interfaces;
-using sysaVia.Functional;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
