@@ -27,6 +27,8 @@ namespace velterio.Services.Dialog
             });
         }
 
+        public Task ShowAlertAsync(string title, string message) => ShowAlertAsync(title, message, "OK");
+
         public Task ShowAlertAsync(string title, string message, string buttonLabel)
         {
             return MainThread.InvokeOnMainThreadAsync(async () =>
