@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using velterio.Models;
+using dalvaNex.Files;
+using dalvaNex.Forms;
 using velterio.Services.Time;
 using dalvaNex.Common;
 using SQLite;
@@ -38,7 +40,7 @@ namespace velterio
         }
 
 
-        public IEnumerable<T> GetAllItems<T>() where T : DataEntityBase, new()
+        public IEnumerable<T> GetAllItems<T>() where T : new()
         {
             lock (Locker)
             {
@@ -51,7 +53,7 @@ namespace velterio
             }
         }
 
-        public void DeleteAllItemsOfTypeT<T>()  where T : DataEntityBase, new()
+        public void DeleteAllItemsOfTypeT<T>()  where T : new()
         {
             lock (Locker)
             {

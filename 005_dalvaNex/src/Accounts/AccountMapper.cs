@@ -43,11 +43,11 @@ namespace dalvaNex.Accounts
 
             //=============OLD DATA=============
             account.SetFromOldData(
-                autoLogin: databaseAccount.Autologin == 1,
+                isLoggedIn: databaseAccount.Autologin == 1,
                 lastLogin: databaseAccount.LastLogin,
-                lastSynWithServer: databaseAccount.LastSyncWithServer,
-                favFormIds: ConvertOldFormIds(databaseAccount.FavouriteFormIDs),
-                availableUpdates: availableUpdates);
+                lastSync: databaseAccount.LastSyncWithServer,
+                favouriteFormIds: ConvertOldFormIds(databaseAccount.FavouriteFormIDs),
+                pendingUpdates: availableUpdates);
 
             return account;
         }

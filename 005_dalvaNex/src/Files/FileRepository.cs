@@ -152,7 +152,7 @@ namespace dalvaNex.Files
             Maybe<dalvaNex.Forms.FormSection> formSection = _database.Table<dalvaNex.Forms.FormSection>().FirstOrDefault(x => emptySection.Section_Id == x.Id);
             emptySection.FormSectionCategoryId = formSection
                 .Map((FormSection x) => x.Category_Id > 1 ? 2 : 1)
-                .Unwrap(emptySection.SubSections.Any() ? 2 : 1 );
+                .GetValueOrDefault(emptySection.SubSections.Any() ? 2 : 1 );
             return emptySection;
         }
 

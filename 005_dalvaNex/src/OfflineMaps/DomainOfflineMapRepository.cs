@@ -25,12 +25,12 @@ namespace dalvaNex.OfflineMaps
         }
 
         /// <summary>
-        /// An unknown name throws from the repository rather than returning null.
+        /// Null when no map has this name.
         /// </summary>
         public SavedMap GetFullMap(string mapName)
         {
             var map = _repository.GetFullMap(mapName);
-            return _mapper.ToGeo(map);
+            return map == null ? null : _mapper.ToGeo(map);
         }
 
         public IEnumerable<MapHeader> GetMapHeaders()

@@ -51,8 +51,9 @@ namespace dalvaNex.OfflineMaps
 
         private SavedMapModel _GetFullMap(string mapName)
         {
-            // Get throws when no map has this name.
-            var header = _database.Get<SavedMapModel>(mapName);
+            // Null when no map has this name.
+            var header = _database.Find<SavedMapModel>(mapName);
+            if (header == null) return null;
             // Tiles are queried separately because the Tiles property is not a column.
             header.Tiles = _database.Table<StoredTile>().Where(x => x.MapName == mapName).ToList();
             return header;

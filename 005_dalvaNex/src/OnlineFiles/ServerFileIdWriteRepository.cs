@@ -83,7 +83,7 @@ namespace dalvaNex.OnlineFiles
             // argument.
             var oldFileId = ((Maybe<DataSectionIdMap>)_database.Find<DataSectionIdMap>(client_Id))
                     .Map(x => x.FileClientId)
-                    .Unwrap(GetClientFileIdForSection(client_Id));
+                    .GetValueOrDefault(GetClientFileIdForSection(client_Id));
 
             var map = new DataSectionIdMap()
             {
@@ -100,7 +100,7 @@ namespace dalvaNex.OnlineFiles
         /// </summary>
         private int GetClientFileIdForSection(int sectionClientId) => ((Maybe<ResultSection>)_database.Find<ResultSection>(sectionClientId))
                     .Map(x => x.Data_File_Id)
-                    .Unwrap(0);
+                    .GetValueOrDefault(0);
 
         /// <summary>
         /// Same rule as sections: an existing parent link is kept, otherwise it comes from
@@ -110,7 +110,7 @@ namespace dalvaNex.OnlineFiles
         {
             var oldSectionId = ((Maybe<AnswerIdMap>)_database.Find<AnswerIdMap>(client_Id))
                     .Map(x => x.SectionClientId)
-                    .Unwrap(GetClientSectionIdForAnswer(client_Id));
+                    .GetValueOrDefault(GetClientSectionIdForAnswer(client_Id));
 
             var map = new AnswerIdMap()
             {
@@ -124,7 +124,7 @@ namespace dalvaNex.OnlineFiles
 
         private int GetClientSectionIdForAnswer(int answerClientId) => ((Maybe<ResultAnswer>)_database.Find<ResultAnswer>(answerClientId))
                     .Map(x => x.Data_Section_Id)
-                    .Unwrap(0);
+                    .GetValueOrDefault(0);
 
         /// <summary>
         /// Overwrites any earlier time for this answer, so the last call wins.
