@@ -1,3 +1,5 @@
+using ValmeRa.Services.Connected_Services.VelteRioService27;
+
 namespace psonline27 {
     
     [System.Diagnostics.DebuggerStepThroughAttribute()]

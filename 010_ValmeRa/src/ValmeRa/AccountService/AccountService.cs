@@ -38,9 +38,9 @@ namespace valmeRa.AccountService
         private async Task<Result> DoPreflightCheckAsync()
         {
             if (!await IsConnectedAsync())
-                return Result.Fail("No internet connection");
+                return Result.Failure("No internet connection");
 
-            return Result.Ok();
+            return Result.Success();
         }
     }
 }

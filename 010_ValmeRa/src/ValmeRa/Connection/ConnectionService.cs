@@ -10,7 +10,7 @@ namespace valmeRa.Connection
         /// Field initialisers run in textual order, but PingUrl is a const and is inlined, so using
         /// it before its declaration is fine.
         /// </summary>
-        private readonly Uri _pingUri = new Uri(PingUrl);
+        private readonly Uri _pingUri = new Uri(Network.ServerAddress.Resolve(PingUrl));
         private const string PingUrl = "https://google.com.au";
 
         public async Task<bool> CheckConnectionAsync()

@@ -136,8 +136,8 @@ namespace valmeRa.Downloader
                 downloadFunc(item).GetAwaiter().GetResult()
                     .Tap(x => MarkAsDeletedIfNeeded(x, itemId))
                     .Tap(x => newItems.Add(x))
-                    .OnFailure(() => failedItemId =  itemId)
-                    .OnFailure(() => loopState.Stop());
+                    .TapError(() => failedItemId =  itemId)
+                    .TapError(() => loopState.Stop());
                 // Interlocked keeps the counter exact across workers; progress events may still
                 // arrive out of order.
                 var current = Interlocked.Increment(ref index);
@@ -151,7 +151,7 @@ namespace valmeRa.Downloader
                 PublishDownloadProgress(string.Format(ProgressEventMessageFormat, ProgressDisplayName, count), count, 0);
                 return Result.Failure<IEnumerable<T>>($"Error occured downloading {ProgressDisplayName} item with id={failedItemId}");
             }
-            return Result.Ok(newItems.AsEnumerable());
+            return Result.Success(newItems.AsEnumerable());
         }
 
         private Result<IEnumerable<T>> GetAll(Account account, string deviceUniqueId, IEnumerable<int> uniqueResults, IExtendedPSService proxy)
@@ -184,7 +184,7 @@ namespace valmeRa.Downloader
                 }
                 // INFO: Need to wait for it to properly catch possible exception in it
                 await getLastSyncDateTask;
-                return Result.Ok();
+                return Result.Success();
             }
             catch (OperationCanceledException)
             {

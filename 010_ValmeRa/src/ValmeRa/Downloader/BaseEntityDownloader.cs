@@ -83,7 +83,7 @@ namespace valmeRa.Downloader
         {
             if (accountId <= 0)
             {
-                return Result.Fail("Account ID error");
+                return Result.Failure("Account ID error");
             }
             try
             {
@@ -93,17 +93,17 @@ namespace valmeRa.Downloader
                 if (await IsConnectedAsync() == false)
                 {
                     // The typed failure converts to the non-generic Result returned here.
-                    return Result.Fail<IExtendedPSService>("No internet connection");
+                    return Result.Failure<IExtendedPSService>("No internet connection");
                 }
                 // INFO: Need to wait for it to properly catch possible exception in it
                 await getLastSyncDateTask;
-                return Result.Ok();
+                return Result.Success();
             }
             catch (OperationCanceledException)
             {
                 // INFO: Intentionally left blank
             }
-            return Result.Fail<IExtendedPSFiles>("No internet connection");
+            return Result.Failure<IExtendedPSFiles>("No internet connection");
         }
 
         /// <summary>

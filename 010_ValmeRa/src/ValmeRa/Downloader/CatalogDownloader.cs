@@ -51,7 +51,7 @@ namespace valmeRa.Downloader
         {
             // Runs on the thread pool; any exception it throws is turned into an empty list by the
             // base class.
-            return Task.Run(() => _inspectInfoGetter.Value.GetCatalogInspectInfo(account.Account_Id, account.Business_Id));
+            return Task.Run<IEnumerable<Inspect_Info>>(() => _inspectInfoGetter.Value.GetCatalogInspectInfo(account.Account_Id, account.Business_Id));
         }
 
         /// <summary>

@@ -47,7 +47,7 @@ namespace valmeRa.Downloader
             (await HandleErrorsForSyncAsync(x => x.GetFormsIfNew_IDS(account.User_Login, account.User_Password, deviceUniqueId, lastSync, String.Empty, inspectInfo?.ToArray(), 0, String.Empty), proxy))
                 .Map(x => x.AsEnumerable());
 
-        protected override Task<IEnumerable<Inspect_Info>> GetInspectInfoAsync(Account account) => Task.Run(() => _inspectInfoGetter.Value.GetFormInspectInfo(account.Account_Id, account.Business_Id));
+        protected override Task<IEnumerable<Inspect_Info>> GetInspectInfoAsync(Account account) => Task.Run<IEnumerable<Inspect_Info>>(() => _inspectInfoGetter.Value.GetFormInspectInfo(account.Account_Id, account.Business_Id));
 
         /// <summary>
         /// A non-positive Form_Id from the server is replaced by the negated requested id. For

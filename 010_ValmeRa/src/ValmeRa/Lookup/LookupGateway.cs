@@ -28,10 +28,10 @@ namespace valmeRa.Lookup
             var lookupData = await PerformLookup(urlRequest);
             if (lookupData.IsFailure)
             {
-                return Result.Fail<List<Result<LookupResult>>>(lookupData.Error);
+                return Result.Failure<List<Result<LookupResult>>>(lookupData.Error);
             }
 
-            return Result.Ok(lookupData.Value.ToLookupResults());
+            return Result.Success(lookupData.Value.ToLookupResults());
         }
 
         private async Task<Result<LookupDataOnline>> PerformLookup(string url)

@@ -100,15 +100,15 @@ namespace valmeRa.Lookup
             // An Element_Id missing from the JSON deserializes as 0 and fails here.
             if (questionNumber < 1)
             {
-                return Result.Fail<LookupResult>("Question number must be a positive integer");
+                return Result.Failure<LookupResult>("Question number must be a positive integer");
             }
 
             if (string.IsNullOrWhiteSpace(queryResult))
             {
-                return Result.Fail<LookupResult>("No result was found for the query");
+                return Result.Failure<LookupResult>("No result was found for the query");
             }
 
-            return Result.Ok(new LookupResult(questionNumber, queryResult));
+            return Result.Success(new LookupResult(questionNumber, queryResult));
         }
 
         protected override IEnumerable<object> GetEqualityComponents()

@@ -60,7 +60,7 @@ namespace valmeRa.Network
                     await Task.Delay(TimeSpan.FromMilliseconds(8000));
                     return await HandleErrorsAsync(x => Task.Run(() => proxyFunction(x)), proxy);
                 })
-                .OnFailure(proxy.Abort);
+                .TapError(proxy.Abort);
         }
 
         protected Task<IExtendedPSService> CreateProxyAsync(CancellationToken token)

@@ -46,13 +46,13 @@ namespace valmeRa.UpdateChecker
                 // returned.
                 if (results.Any(x => x.IsFailure))
                 {
-                    return Result.Fail<Dictionary<Type, IEnumerable<int>>>("CheckAllUpdates failed");
+                    return Result.Failure<Dictionary<Type, IEnumerable<int>>>("CheckAllUpdates failed");
                 }
 
                 // Despite the name, these are the id lists of every update type, not just forms.
                 var formIds = results.Select(x => x.Value);
 
-                return Result.Ok(new Dictionary<Type, IEnumerable<int>>
+                return Result.Success(new Dictionary<Type, IEnumerable<int>>
                 {
                     {typeof(PSWCF27.Form_Definition), formIds.ElementAt(0)},
                     {typeof(PSWCF27.Form_Catalog), formIds.ElementAt(1)},
@@ -69,7 +69,7 @@ namespace valmeRa.UpdateChecker
 
             // Reached only when an exception was thrown. The exception is swallowed, not logged,
             // and the same failure is returned as for a failed check.
-            return Result.Fail<Dictionary<Type, IEnumerable<int>>>("CheckAllUpdates failed");
+            return Result.Failure<Dictionary<Type, IEnumerable<int>>>("CheckAllUpdates failed");
         }
         
         /// <summary>
@@ -83,10 +83,10 @@ namespace valmeRa.UpdateChecker
             if (formsResult.IsSuccess)
             {
                 var forms = formsResult.Value;
-                return Result.Ok(forms?.Any(x => x.Form_Id == formId) ?? false);
+                return Result.Success(forms?.Any(x => x.Form_Id == formId) ?? false);
             }
             
-            return Result.Fail<bool>(formsResult.Error);
+            return Result.Failure<bool>(formsResult.Error);
         }
     }
 }

@@ -28,8 +28,8 @@ namespace valmeRa.Upload
     /// </summary>
     public class UploadGateway : IUploadGateway
     {
-        private const string DefaultEndpoint = @"https://service-host.example/API27/PSWCF27.PSService.svc/basic";
-        private const string DefaultFilesEndpoint = @"https://service-host.example/api27files2/PS27APIService.svc";
+        private static string DefaultEndpoint => ServerAddress.Resolve(@"https://service-host.example/API27/PSWCF27.PSService.svc/basic");
+        private static string DefaultFilesEndpoint => ServerAddress.Resolve(@"https://service-host.example/api27files2/PS27APIService.svc");
         
         private readonly Lazy<IConnectionService> _connectionServiceService;
         private readonly Lazy<IEventAggregator> _eventAggregator;

@@ -1,6 +1,9 @@
 using System;
 using System.ServiceModel;
 using PSWCF27;
+using psonline27;
+using ValmeRa;
+using valmeRa.Network;
 
 namespace valmeRa.Wcf
 {
@@ -14,8 +17,8 @@ namespace valmeRa.Wcf
         /// The plain http scheme suits BasicHttpBinding's default security mode of None. An https
         /// address would need a transport security mode.
         /// </summary>
-        private const string defaultEndpoint = "http://service.example/API27/PSWCF27.PSService.svc/basic";
-        private const string defaultFilesEndpoint = "http://service.example/API27FILES/PS27APIService.svc";
+        private static string defaultEndpoint => ServerAddress.Resolve("http://service.example/API27/PSWCF27.PSService.svc/basic");
+        private static string defaultFilesEndpoint => ServerAddress.Resolve("http://service.example/API27FILES/PS27APIService.svc");
 
         public IExtendedPSService CreateProxy(string url = "")
         {

@@ -1,0 +1,20 @@
+using System;
+
+namespace valmeRa.Network
+{
+    /// <summary>
+    /// Points the back end's addresses at another server when VELTERIO_SERVER is set, for example
+    /// to http://127.0.0.1:5080: the scheme, host and port are replaced and the path is kept.
+    /// Unset, an address is used as written. The variable is read on each use.
+    /// </summary>
+    public static class ServerAddress
+    {
+        public const string Variable = "VELTERIO_SERVER";
+
+        public static string Resolve(string url)
+        {
+            var server = Environment.GetEnvironmentVariable(Variable);
+            return string.IsNullOrWhiteSpace(server) ? url : server.TrimEnd('/') + new Uri(url).PathAndQuery;
+        }
+    }
+}
