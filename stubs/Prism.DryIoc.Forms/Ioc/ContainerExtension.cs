@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
+using Prism.Mvvm;
 using Prism.Navigation;
 using Unity;
 using Unity.Lifetime;
@@ -94,13 +95,21 @@ namespace Prism.Ioc
                 throw new InvalidOperationException($"No page is registered for navigation as '{name}'.");
 
             var page = (Page)_unity.Resolve(entry.View, null);
-            if (entry.ViewModel != null)
+            if (ViewModelLocator.GetAutowireViewModel(page) != true)
+                Autowire(page);
+            return page;
+        }
+
+        /// <summary>Sets the view model registered with the page's type, if any, as its BindingContext.</summary>
+        internal void Autowire(Page page)
+        {
+            var viewModel = _pages.Values.FirstOrDefault(x => x.View == page.GetType()).ViewModel;
+            if (viewModel != null)
             {
                 var navigation = new PageNavigationService(this, page);
-                page.BindingContext = _unity.Resolve(entry.ViewModel, null,
+                page.BindingContext = _unity.Resolve(viewModel, null,
                     new DependencyOverride(typeof(INavigationService), navigation));
             }
-            return page;
         }
 
         private void AddPage(Type view, Type viewModel)

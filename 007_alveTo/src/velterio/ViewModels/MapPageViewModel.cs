@@ -18,6 +18,7 @@ using alveTo.UI.Controls.Maps.LayeredMap;
 using alveTo.UI.MapSelector;
 using alveTo.UI.ViewModels;
 using alveTo.UI.ViewModels.Maps;
+using MapType = Xamarin.Forms.GoogleMaps.MapType;
 
 namespace velterio.ViewModels
 {

@@ -123,7 +123,7 @@ namespace velterio.ViewModels
             // error is shown and the page stays open.
             await (await Task.Run(() => AttemptDownload(bounds, zoom, name.Text)))
                 .Tap(() => NavigationService.GoBackAsync())
-                .OnFailure(x => 
+                .TapError(x => 
                 {
                     _dialogService.ShowAlertAsync("Download Failed", x, "Okay");
                 });

@@ -7,9 +7,11 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using alveTo.OfflineMaps;
 using alveTo.UI.Controls.Maps;
+using Xamarin.Forms.Xaml;
 
 namespace velterio.Views
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MapPageView : SafeAreaAwarePageBase, IDestructible, INavigationAware
     {
         /// <summary>
@@ -82,7 +84,7 @@ namespace velterio.Views
                 PolygonToolbox.IsVisible = false;
                 // Closing the polygon toolbox before the reset keeps the toolbox from showing over
                 // a map that has no polygon.
-                map.ResetMap(deleteDefaultLayers: true);
+                map.ResetMap(all: true);
             }
             else if (button == ClosePolygonButton)
             {

@@ -7,9 +7,11 @@ using Prism.Navigation;
 using velterio.Common.UI.Pages;
 using Xamarin.Forms;
 using velterio.ViewModels;
+using Xamarin.Forms.Xaml;
 
 namespace velterio.Views
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OfflineMapView : SafeAreaAwarePageBase
     {
         /// <summary>
@@ -77,5 +79,10 @@ namespace velterio.Views
 
             await SetResultAsync(string.Empty);
         }
+
+        /// <summary>
+        /// The page's back button, which leaves with an empty name as the device's back does.
+        /// </summary>
+        async void OnBackClicked(object sender, EventArgs e) => await SetResultAsync(string.Empty);
     }
 }

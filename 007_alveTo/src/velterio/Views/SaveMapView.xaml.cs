@@ -2,9 +2,11 @@ using Prism.Navigation;
 using velterio.Common.UI.Pages;
 using Xamarin.Forms;
 using velterio.ViewModels;
+using Xamarin.Forms.Xaml;
 
 namespace velterio.Views
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SaveMapView : SafeAreaAwarePageBase, INavigationAware
     {
         private SaveOfflineMapViewModel? ViewModel => BindingContext as SaveOfflineMapViewModel;

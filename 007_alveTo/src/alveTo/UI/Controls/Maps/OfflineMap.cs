@@ -15,7 +15,10 @@ namespace alveTo.UI.Controls.Maps
     {
         public static readonly BindableProperty IsOfflineProperty = BindableProperty.Create(nameof(IsOffline), typeof(bool), typeof(OfflineMap), false, BindingMode.OneWay, null, OnIsOfflineChanged);
 
-        public Action<bool> LoadMap;
+        /// <summary>
+        /// Set by the platform's map renderer; until one does, switching does nothing here.
+        /// </summary>
+        public Action<bool> LoadMap = isOffline => { };
         
         public int DefaultMaxZoom = 21;
 
@@ -31,7 +34,6 @@ namespace alveTo.UI.Controls.Maps
             var isOfflineMap = (bool)newValue;
             var map = (OfflineMap)bindable;
             
-            // LoadMap must be assigned before IsOffline changes, or this throws.
             map.LoadMap(isOfflineMap);
 
             if (!isOfflineMap)
@@ -60,8 +62,9 @@ namespace alveTo.UI.Controls.Maps
             };
             
             // Returns null when no map is loaded or the saved map has no tile with that x, y and
-            // zoom.
-            return _savedMap?.Tiles.FirstOrDefault(tile => tile.Info == tileInfo)?.Data;
+            // zoom. Each call gets its own stream, as the renderer disposes the one it reads.
+            var data = _savedMap?.Tiles.FirstOrDefault(tile => tile.Info == tileInfo)?.Data;
+            return data == null ? null : new MemoryStream(data.ToArray());
         }
 
         public void LoadMapData(SavedMap map)

@@ -13,7 +13,7 @@ namespace alveTo.UI.Controls.Maps
     using Xamarin.Essentials;
     using Xamarin.Forms;
     using Xamarin.Forms.GoogleMaps;
-    using Geolocation = alveTo.Mappers.Geolocation;
+    using Geolocation = alveTo.Geolocation;
 
     /// <summary>
     /// Map control that builds an outline from draggable pins kept in _pins and mirrored in the

@@ -5,9 +5,11 @@ using alveTo.UI.ViewModels.Maps;
 using Xamarin.Forms;
 using System.Threading.Tasks;
 using Prism;
+using Xamarin.Forms.Xaml;
 
 namespace velterio.geo.UI.Views
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class LayersPage : ContentPage
     {
         /// <summary>
@@ -39,6 +41,15 @@ namespace velterio.geo.UI.Views
             await NavigationService.NavigateAsync(nameof(LayersPage), p);
             // Returns only when the view model completes the source, not when navigation ends.
             await _tcs.Task;
+        }
+
+        /// <summary>
+        /// The device's back goes through the view model too, or AddLayersAsync would never return.
+        /// </summary>
+        protected override bool OnBackButtonPressed()
+        {
+            (BindingContext as LayersPageViewModel)?.BackCommand.Execute(null);
+            return true;
         }
     }
 }

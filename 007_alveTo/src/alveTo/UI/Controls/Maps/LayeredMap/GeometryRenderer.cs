@@ -365,12 +365,9 @@ namespace alveTo.UI.Controls.Maps.LayeredMap
 
             if (style != null && style.Line?.Color != null)
             {
-                var colour = style.Line?.Color;
-                // The KML colour's text form is handed to FromHex as is; KML stores colours as
-                // alpha, blue, green, red, so the channel order of the result depends on that text
-                // form.
-                var formedHex = Color.FromHex(colour.ToString());
-                linePath.StrokeColor = formedHex;
+                // Read by channel: KML writes colours as alpha, blue, green, red, which FromHex
+                // would take as alpha, red, green, blue.
+                linePath.StrokeColor = ToColor(style.Line.Color.Value);
             }
 
             if (lineString.Parent is Placemark placemark)
@@ -403,8 +400,7 @@ namespace alveTo.UI.Controls.Maps.LayeredMap
             var fillColor = Color.Transparent;
             if (style != null && style.Polygon?.Color != null)
             {
-                var colour = style.Polygon?.Color;
-                fillColor = Color.FromHex(colour.ToString());
+                fillColor = ToColor(style.Polygon.Color.Value);
             }
 
             // When outline is on, the stroke uses the fill colour, so the edge matches the fill
@@ -446,6 +442,8 @@ namespace alveTo.UI.Controls.Maps.LayeredMap
             });
             _mapObjects.Add(outerPolygon);
         }
+
+        private static Color ToColor(Color32 colour) => Color.FromRgba(colour.Red, colour.Green, colour.Blue, colour.Alpha);
 
         private void LoadData(Stream dataStream)
         {
