@@ -30,7 +30,16 @@ namespace velterio.Tests
             public bool IsInvokeRequired => false;
             public OSAppTheme RequestedTheme => OSAppTheme.Light;
             public string RuntimePlatform => Device.Android;
-            public void BeginInvokeOnMainThread(Action action) => action();
+            /// <summary>
+            /// At once, on the caller's thread, but one at a time, as on a single main thread.
+            /// </summary>
+            public void BeginInvokeOnMainThread(Action action)
+            {
+                lock (this)
+                {
+                    action();
+                }
+            }
             public Ticker CreateTicker() => null;
             public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
             public string GetHash(string input) => input;

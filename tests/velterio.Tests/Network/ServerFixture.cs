@@ -69,7 +69,11 @@ namespace velterio.Tests.Network
         }
     }
 
-    [CollectionDefinition("server")]
+    /// <summary>
+    /// Run alone, after the other tests: the server's address is a setting of the whole process,
+    /// and the map page tests start an Application, of which there is one at a time.
+    /// </summary>
+    [CollectionDefinition("server", DisableParallelization = true)]
     public class ServerCollection : ICollectionFixture<ServerFixture>
     {
     }
