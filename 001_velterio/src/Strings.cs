@@ -15,8 +15,6 @@ using Prism.Services;
 using velterio.Services;
 using velterio.Services.Database;
 using Prism.Common;
-using velterio.Models.Services;
-using velterio.Refractored.Controls;
 using DryIoc;
 
 namespace velterio

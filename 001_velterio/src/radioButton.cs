@@ -1,10 +1,8 @@
 using Xamarin.Forms;
-using velterio.ViewModels.CustomViews;
 using velterio.Models;
 using Acr.UserDialogs;
 using velterio.Services.Database;
 using velterio.Helpers;
-using velterio.Models.Services;
 
 namespace velterio
 {

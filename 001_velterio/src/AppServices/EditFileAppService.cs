@@ -93,14 +93,14 @@ namespace velterio.AppServices
 
         public async Task DeleteFile(int fileId, string fileName)
         {
-            var confirmed = await Strings.ConfirmDeleteAlert(fileName, plural: true);
+            var confirmed = await Strings.ConfirmDeleteAlert(fileName, doubleConfirm: true);
             if (!confirmed) return;
             _fileRepository.FullDeleteFile(fileId);
         }
 
         public async Task DeleteFiles(IEnumerable<int> tickedFileIds)
         {
-            var confirmed = await Strings.ConfirmDeleteAlert("the selected files", plural: true);
+            var confirmed = await Strings.ConfirmDeleteAlert("the selected files", doubleConfirm: true);
             if (!confirmed) return;
             tickedFileIds.ToList().ForEach(x =>
             {

@@ -149,7 +149,7 @@ namespace velterio.AppServices
                 .TryGetValueForKey("AutoLogout")
                 .Bind(x => GetTimeSpan(x))
                 .Map(x => timeSinceLastLogin > x)
-                .Unwrap(false);
+                .GetValueOrDefault(false);
 
         }
 

@@ -1,0 +1,9 @@
+using System;
+
+namespace velterio.Services.Time
+{
+    public class TimeService : ITimeService
+    {
+        public DateTime GetCurrentTime() => DateTime.UtcNow;
+    }
+}
