@@ -4,6 +4,7 @@
 // renderers' hooks, creates App with the host's initializer, and runs the console until the end
 // of its input.
 using System;
+using System.IO;
 using System.Linq;
 using Prism.Ioc;
 using Prism.Navigation;
@@ -18,7 +19,7 @@ namespace velterio.Host
         public static int Main()
         {
             var loop = new MainLoop();
-            var console = Start(loop);
+            var console = Start(loop, Console.In, Console.Out);
             console.Run(() =>
             {
                 var app = new App(new HostInitializer());
@@ -28,8 +29,17 @@ namespace velterio.Host
         }
 
         /// <summary>Everything MainActivity does before LoadApplication, and the console that plays the screen.</summary>
-        public static ConsoleRenderer Start(MainLoop loop)
+        public static ConsoleRenderer Start(MainLoop loop, TextReader input, TextWriter output)
         {
+            // On Android the personal folder (where SharedSqlite keeps the app's database) is the
+            // app's files folder; .NET here takes it from HOME, so HOME is pointed there, once the
+            // data folder is pinned (it is itself found from HOME when VELTERIO_DATA_DIR is unset).
+            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable(FileSystem.DataDirVariable)))
+            {
+                Environment.SetEnvironmentVariable(FileSystem.DataDirVariable, Path.GetDirectoryName(FileSystem.AppDataDirectory));
+            }
+            Environment.SetEnvironmentVariable("HOME", FileSystem.AppDataDirectory);
+
             Device.PlatformServices = new HostPlatform(loop);
             DependencyService.Register<ISystemResourcesProvider, HostResources>();
 
@@ -39,12 +49,12 @@ namespace velterio.Host
             App.DisplayScaleFactor = density;
             App.DisplayMinLength = Math.Min(App.DisplayScreenWidth, App.DisplayScreenHeight);
 
-            var console = new ConsoleRenderer(loop, Console.In, Console.Out);
+            var console = new ConsoleRenderer(loop, input, output);
             HostRenderers.Attach(console);
             console.GoBack = () => ContainerLocator.Container.Resolve<INavigationService>().GoBackAsync();
             MediaPicker.ChoosePhoto = () => console.AskAsync("photo: the path of an image file (answer nothing to cancel)");
             FilePicker.ChooseFile = () => console.AskAsync("file: the path of a file (answer nothing to cancel)");
-            console.Commands["geo"] = position => Say(HostGeo.Current.SetPosition(position).IsSuccess ? "[geo] " + position : "[geo] not lat,lon: " + position);
+            console.Commands["geo"] = position => output.WriteLine(HostGeo.Current.SetPosition(position).IsSuccess ? "[geo] " + position : "[geo] not lat,lon: " + position);
             console.Commands["offline"] = _ => Connectivity.RaiseConnectivityChanged(NetworkAccess.None);
             console.Commands["online"] = _ => Connectivity.RaiseConnectivityChanged(NetworkAccess.Internet);
             console.Commands["sleep"] = _ => Application.Current.SendSleep();
@@ -53,7 +63,5 @@ namespace velterio.Host
                 .ReceiveAsync(new miroTro.Notification { Title = text, Body = text, MetaData = text.Split(' ').Where(w => w.Contains('=')).ToDictionary(w => w.Split('=')[0], w => w.Split('=')[1]) });
             return console;
         }
-
-        private static void Say(string text) => Console.WriteLine(text);
     }
 }
