@@ -1,7 +1,5 @@
-using velterio.Common.DataType;
-using velterio.Common.UI.Helper;
 using velterio.Common.UI.Pages;
-using velterio.UI.ViewModels;
+using velterio.ViewModels;
 using Prism.Commands;
 using Prism.Navigation;
 using Xamarin.Essentials;

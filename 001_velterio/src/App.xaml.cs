@@ -10,7 +10,6 @@ using velterio.Common.UI.Services;
 using velterio.Data;
 using velterio.Logger.AnalyticsLogger;
 using velterio.Models;
-using velterio.Models.Entities;
 using velterio.Services.Clipboard;
 using velterio.Services.Database;
 using velterio.Services.Dialog;
@@ -19,7 +18,6 @@ using valmeRa.Network;
 using velterio.Services.Notifications;
 using velterio.Services.Online;
 using velterio.Services.Time;
-using velterio.Upload;
 using velterio.Validation;
 using velterio.ViewModels;
 using velterio.Views;
@@ -30,9 +28,7 @@ using dalvaNex.Common;
 using dalvaNex.Entities;
 using dalvaNex.Extensions;
 using dalvaNex.Files;
-using dalvaNex.Files.Models;
 using dalvaNex.Forms;
-using dalvaNex.Forms.Models;
 using dalvaNex.LockService;
 using dalvaNex.OfflineMaps;
 using dalvaNex.OnlineFiles;
@@ -49,7 +45,6 @@ using Prism.DryIoc;
 using Prism.Events;
 using Prism.Ioc;
 using Prism.Navigation;
-using Prism.Plugin.Popups;
 using velterio.Android.Events;
 using SQLite;
 using Xamarin.Essentials;
@@ -95,7 +90,7 @@ namespace velterio
             InitializeComponent();
             // CSharpFunctionalExtensions joins combined Result error messages with this separator.
             // It is set before any Result is created so every message uses the same one.
-            Result.ErrorMessagesSeparator = "@@@";
+            CSharpFunctionalExtensions.Result.Configuration.ErrorMessagesSeparator = "@@@";
             InitSpacingBar();
             InitialiseRepositories();
             // This is awaited so migration finishes before the login service and any upload or
@@ -358,27 +353,27 @@ namespace velterio
         private void InitialiseRepositories()
         {
             var connection = Container.Resolve<IPlatformSqlite>();
-            connection.Connection.CreateTablesOnce(CreateFlags.None,
+            connection.Connection.CreateTablesOnce(CreateFlags.None, new[] {
                 typeof(FormCatalog),
                 typeof(FormDefinition),
                 typeof(FormSection),
                 typeof(FormQuestion),
-                typeof(FormAttachment),
+                typeof(dalvaNex.Forms.FormAttachment),
                 typeof(Asset_),
                 typeof(Job_),
                 typeof(Business_),
                 typeof(Project_),
                 typeof(OptionList),
                 typeof(OptionItem),
-                typeof(LocalAccount)
+                typeof(LocalAccount) }
             );
             // Result tables are filled locally, so their implicit primary keys are
             // auto-incremented. The tables above use CreateFlags.None, so their keys are left
             // exactly as the entity types define them.
-            connection.Connection.CreateTablesOnce(CreateFlags.AutoIncPK,
+            connection.Connection.CreateTablesOnce(CreateFlags.AutoIncPK, new[] {
                 typeof(ResultFile),
                 typeof(ResultSection),
-                typeof(ResultAnswer)
+                typeof(ResultAnswer) }
             );
             // Each repository creates its own tables against the shared connection before any of
             // them is used.

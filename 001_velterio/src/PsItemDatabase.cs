@@ -35,7 +35,7 @@ namespace velterio
                 _database.DeleteAll<FormDefinition>();
                 _database.DeleteAll<FormSection>();
                 _database.DeleteAll<FormQuestion>();
-                _database.DeleteAll<FormAttachment>();
+                _database.DeleteAll<dalvaNex.Forms.FormAttachment>();
             }
         }
 

@@ -1,6 +1,5 @@
 using Acr.UserDialogs;
 using velterio.Android.Events;
-using velterio.Android.Extensions;
 using velterio.Common.ErrorLogger;
 using velterio.Common.Models;
 using velterio.Common.UI.Controls.SketchPad;

@@ -93,7 +93,7 @@ namespace velterio.ViewModels
         public float SyncProgress { get => _syncProgress; private set => SetProperty(ref _syncProgress, value); }
         public bool EditAllBoxChecked
         {
-            get => _editAllBoxChecked; private set
+            get => _editAllBoxChecked; set
             {
                 // Only a real change pushes the value to the files, and only to those currently
                 // visible through the filter.
@@ -113,6 +113,12 @@ namespace velterio.ViewModels
         public Command<ResultFile> IndividualMenuCommand { get; private set; }
 
         public System.Windows.Input.ICommand MenuCommand { get; private set; }
+
+        public string Navigation => "All Files";
+
+        public System.Windows.Input.ICommand SearchCommand { get; private set; }
+
+        public System.Windows.Input.ICommand SortCommand { get; private set; }
 
         public System.Windows.Input.ICommand MultiLockCommand { get; private set; }
 
@@ -144,6 +150,12 @@ namespace velterio.ViewModels
             MultiSyncCommand = new Command(MultiSyncEvent);
             MultiDeleteCommand = new Command(MultiDeleteEvent);
             MenuCommand = new Command(PageMenuEvent);
+            SearchCommand = new Command(() => RaisePropertyChanged(nameof(FilteredFiles)));
+            SortCommand = new Command(async () =>
+            {
+                var option = await _dialogService.ShowActionSheetAsync("Sort By:", "Cancel", null, "Index", "Name", "Status", "Last Used");
+                if (option != "Cancel") SortBy = option;
+            });
 
             _eventAggregator.GetEvent<UploadFileProgressEvent>().Subscribe(OnUploadFileProgress);
         }

@@ -3,14 +3,12 @@ using Prism.Commands;
 using Prism.Events;
 using Prism.Navigation;
 using velterio.AppServices;
-using velterio.Common.DataAccess;
 using dalvaNex.Forms;
 using velterio.Services.Dialog;
 using velterio.Services.PDF;
 using velterio.ViewModels.Base;
 using velterio.Views;
 using valmeRa.Events;
-using valmeRa.Services;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -239,7 +237,7 @@ namespace velterio.ViewModels
                 // IsLoading is cleared after both paths.
                 Result result = await Task.Run(async () =>
                     (await RequestSyncAllAttachments())
-                    .OnFailure((error) => _dialogService.ShowAlertAsync("Download Error", error, "Okay")));
+                    .TapError((error) => { _dialogService.ShowAlertAsync("Download Error", error, "Okay"); }));
                 IsLoading = false;
             }
         }

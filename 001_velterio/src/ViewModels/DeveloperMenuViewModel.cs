@@ -8,7 +8,7 @@ using velterio.Common.Services.Device;
 using velterio.Models;
 using velterio.Services.Dialog;
 using velterio.ViewModels.Base;
-using valmeRa.Services;
+using dalvaNex.Files;
 using System;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -103,7 +103,7 @@ namespace velterio.ViewModels
 
         private void DeleteAttachmentsEvent()
         {
-            App.Database.DeleteAllItemsOfTypeT<FormAttachment>();
+            App.Database.DeleteAllItemsOfTypeT<dalvaNex.Forms.FormAttachment>();
         }
 
         private void NotificationEvent()
@@ -117,7 +117,7 @@ namespace velterio.ViewModels
                 .SetNumber(notificationCount) //Set Number of badge 
                 .SetSmallIcon(Resource.Drawable.ic_notification)
                 .SetContentText($"The button has been clicked {notificationCount} times.");
-            Android.App.NotificationManager notificationManager = (Android.App.NotificationManager)Platform.AppContext.GetSystemService(Context.NotificationService);
+            global::Android.App.NotificationManager notificationManager = (global::Android.App.NotificationManager)Platform.AppContext.GetSystemService(Context.NotificationService);
             notificationManager.Notify(id, notificationBuilder.Build());
 
             // The counter is local, so the shown count is always 1.
@@ -125,7 +125,7 @@ namespace velterio.ViewModels
 
             // The notification is posted before this check, so it appears whether or not Google
             // Play Services is present.
-            var googlePlayExists = Android.Gms.Common.GoogleApiAvailability.Instance.IsGooglePlayServicesAvailable(Platform.AppContext) == Android.Gms.Common.ConnectionResult.Success;
+            var googlePlayExists = global::Android.Gms.Common.GoogleApiAvailability.Instance.IsGooglePlayServicesAvailable(Platform.AppContext) == global::Android.Gms.Common.ConnectionResult.Success;
             if (!googlePlayExists)
             {
                 Application.Current.MainPage.DisplayAlert("Notifications Unavailable", "Google Play Services is not supported on this device", "Okay");

@@ -342,7 +342,7 @@ namespace velterio.ViewModels
                 .Where(x => !hiddenTypeIds.Contains(x.System_Type_Id))
                 .Where(x => !hiddenCatalogIds.Contains(x.Id))
                 .Where(x => x.Status_Id != 0)
-                .OrderBy(x => x.Catalog_Index == 0 ? 999 : x.Catalog_Index);
+                .OrderBy(x => x.Catalog_Index == 0 ? 999 : x.Catalog_Index).AsEnumerable();
             
             if(!GlobalSettings.ShowHiddenCatalogs)
             {
@@ -403,11 +403,11 @@ namespace velterio.ViewModels
                 MajorMessage = Strings.downloadingAllCatalogs;
                 var downloadAllResult = await Task.Run(async () => 
                 {
-                    // Bind starts the attachment sync only if the data sync succeeded. OnFailure
+                    // Bind starts the attachment sync only if the data sync succeeded. TapError
                     // shows the error from whichever step failed.
                     return await _downloadService.SyncAllData(Account)   
                     .Bind(SyncAllAttachmentsAsync)
-                    .OnFailure(error => { _dialogService.ShowAlertAsync("Download Error", error, "Okay"); });
+                    .TapError(error => { _dialogService.ShowAlertAsync("Download Error", error, "Okay"); });
                 });
 
                 // The catalog list and buttons are refreshed only after a successful sync. On
@@ -482,9 +482,9 @@ namespace velterio.ViewModels
         {
             // If form 259 is missing, the action shortcut is hidden. The icon is read once, at
             // construction.
-            _formReadRepository.GetLegacyForm(ActionFormId)
+            Maybe.From(_formReadRepository.GetLegacyForm(ActionFormId))
                 .ToResult("Action form does not exist")
-                .OnFailure(_ =>
+                .TapError(_ =>
                 {
                     ActionVisible = false;
                 })

@@ -296,7 +296,7 @@ namespace velterio.ViewModels
                 {
                     // The alert runs only when SyncAllData returns a failure, and its error text
                     // becomes the message.
-                    await _downloadAppService.Value.SyncAllData(Account).OnFailure(
+                    await _downloadAppService.Value.SyncAllData(Account).TapError(
                         x => { _dialogService.ShowAlertAsync("Could Not Download Updates", x, "Okay"); });
                 });
             }

@@ -1,4 +1,4 @@
-using velterio.App.Extensions;
+using velterio.Extensions;
 using velterio.Common.UI.Services;
 using velterio.Helpers;
 using velterio.Models;

@@ -1,7 +1,6 @@
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using velterio.Common.Contracts;
 using System.Threading.Tasks;
 using velterio.Common.UI.Pages;
 using Prism.Navigation;

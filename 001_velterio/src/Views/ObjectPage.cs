@@ -1,5 +1,5 @@
 using System;
-using velterio.App;
+using static velterio.App;
 using velterio.ViewModels;
 using velterio.Views.ViewCells;
 using Xamarin.Forms;

@@ -7,6 +7,13 @@ namespace velterio.Views
 {
     public partial class ResultsView : SafeAreaAwarePageBase, IDestructible
     {
+        // The named elements; InitializeComponent (ResultsView.xaml.cs) builds them in code.
+        private SafeAreaAwarePageBase FilePage;
+        private SearchBar searchBar;
+        private Button sort;
+        private ListView listView;
+        private velterio.CheckBox editBox;
+
         void __InitComponentRuntime()
         {
 

@@ -1,11 +1,9 @@
-using velterio.Services.API;
-using velterio.Services.DataAccess;
-using velterio.Services.Logger;
-using velterio.UI;
+using System.Threading.Tasks;
+using velterio.ViewModels;
 using Prism.Navigation;
+using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static velterio.Models.ResultsModel;
 
 namespace velterio.Views
 {
@@ -16,6 +14,23 @@ namespace velterio.Views
         {
             InitializeComponent();
         } 
+
+        public void Destroy()
+        {
+            // Detaching the view tree lets its elements be collected.
+            Content = null;
+
+            MainThread.BeginInvokeOnMainThread(async () =>
+            {
+                await Task.Delay(1);
+                System.GC.Collect();
+            });
+
+            if (BindingContext is ResultsViewModel viewModel)
+            {
+                viewModel.Destroy();
+            }
+        }
 
         /// <summary>
         /// Builds the page in code; bindings without a source resolve against BindingContext, so
@@ -42,7 +57,7 @@ namespace velterio.Views
             // Top toolbar
             var toolbar = new StackLayout { Spacing = 15, Orientation = StackOrientation.Horizontal };
             toolbar.SetBinding(VisualElement.BackgroundColorProperty, new Binding("ToolbarColor", source: App.Layouts));
-            toolbar.SetBinding(Layout.PaddingProperty, new Binding("TopPadding", source: this));
+            toolbar.SetBinding(Xamarin.Forms.Layout.PaddingProperty, new Binding("TopPadding", source: this));
             toolbar.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsLoading", converter: inverseBooleanConverter));
 
             var backImage = new Image { Source = "back.png", IsOpaque = true };
@@ -122,7 +137,7 @@ namespace velterio.Views
             listView.SetBinding(ItemsView<Cell>.ItemsSourceProperty, "FilteredFiles");
             listView.SetBinding(ListView.SelectedItemProperty, new Binding("SelectedFile", BindingMode.TwoWay));
             listView.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsLoading", converter: inverseBooleanConverter));
-            listView.ItemTemplate = new DataTemplate(LoadResultTemplate);
+            listView.ItemTemplate = new DataTemplate(LoadDataTemplate);
             root.Children.Add(listView);
 
             var hintLabel = new Label
@@ -137,14 +152,14 @@ namespace velterio.Views
             root.Children.Add(hintLabel);
 
             var bottomSpacer = new StackLayout();
-            bottomSpacer.SetBinding(Layout.PaddingProperty, new Binding("BottomPadding", source: this));
+            bottomSpacer.SetBinding(Xamarin.Forms.Layout.PaddingProperty, new Binding("BottomPadding", source: this));
             bottomSpacer.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsEditMode", converter: inverseBooleanConverter));
             root.Children.Add(bottomSpacer);
 
             // Loading and sync progress
             var loadingPanel = new StackLayout();
             loadingPanel.SetBinding(VisualElement.IsVisibleProperty, "IsLoading");
-            loadingPanel.SetBinding(Layout.PaddingProperty, new Binding("TopPadding", source: this));
+            loadingPanel.SetBinding(Xamarin.Forms.Layout.PaddingProperty, new Binding("TopPadding", source: this));
 
             loadingPanel.Children.Add(new ActivityIndicator { IsRunning = true });
 
@@ -172,7 +187,7 @@ namespace velterio.Views
             };
             editBar.SetBinding(VisualElement.BackgroundColorProperty, new Binding(".", source: ColorLibrary.toolbarColor));
             editBar.SetBinding(VisualElement.IsVisibleProperty, "IsEditMode");
-            editBar.SetBinding(Layout.PaddingProperty, new Binding("BottomPadding", source: this));
+            editBar.SetBinding(Xamarin.Forms.Layout.PaddingProperty, new Binding("BottomPadding", source: this));
 
             editBox = new velterio.CheckBox { StyleId = "editBox", VerticalOptions = LayoutOptions.Center };
             editBox.SetBinding(velterio.CheckBox.CheckedProperty, "EditAllBoxChecked");

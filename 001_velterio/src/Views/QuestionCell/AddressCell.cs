@@ -1,12 +1,10 @@
 using System;
-using velterio.App;
+using static velterio.App;
 using velterio.Common.UI.Services;
-using velterio.UI.Cameras;
 using alveTo;
 using Prism.Events;
 using CSharpFunctionalExtensions;
 using sysaVia.Files;
-using alveTo.UI.Maps;
 using Xamarin.Forms;
 
 namespace velterio.Views.QuestionCell
@@ -113,11 +111,11 @@ namespace velterio.Views.QuestionCell
                     // text, so the error message is saved as the answer and the user sees why it
                     // failed.
                     var location = await geo.Bind(x => _geoAddressConverter.GetAddressFromPosition(x))
-                        .OnFailureCompensate(error => Result.Success(error));
+                        .Compensate(error => Result.Success(error));
                     // The coordinates go through the same step: the formatted position with
                     // accuracy, or the error text when no position came back.
                     var coords = geo.Map(x => x.GetFormattedStringWithAccuracy())
-                        .OnFailureCompensate(error => Result.Success(error));
+                        .Compensate(error => Result.Success(error));
 
                     SaveAnswerAddress(location.Value, coords.Value);
                 }

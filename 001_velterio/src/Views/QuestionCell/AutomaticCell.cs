@@ -1,11 +1,9 @@
 using alveTo;
-using velterio.App;
+using static velterio.App;
 using velterio.Common.UI.Services;
-using alveTo.UI.Maps;
 using Prism.Events;
 using sysaVia.Files;
 using Xamarin.Forms;
-using velterio.UI.Cameras;
 
 namespace velterio.Views.QuestionCell
 {

@@ -4,13 +4,10 @@ using sysaVia.UI.Common;
 using sysaVia.UI.Barcode;
 using Prism.Events;
 using sysaVia.Files;
-using velterio.App;
+using static velterio.App;
 using velterio.Common.UI.Services;
-using velterio.UI.Cameras;
-using velterio.UI.Strings;
 using velterio.ViewModels.Base;
 using Xamarin.Forms;
-using velterio.UI;
 
 namespace velterio.Views.QuestionCell
 {

@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using CSharpFunctionalExtensions;
 using velterio.Common.UI.Services;
-using velterio.UI.Cameras;
 using alveTo;
 using sysaVia.Files;
 using Prism.Events;

@@ -6,7 +6,6 @@ using Prism.Navigation;
 
 using velterio.Common.UI.Services;
 using velterio.ViewModels.Base;
-using velterio.Views.Images;
 
 using Xamarin.Forms;
 
@@ -62,7 +61,7 @@ namespace velterio.Views.QuestionCell
         {
             // The Unknown state is stored as an empty string instead of the button text, so the
             // question reads as unanswered.
-            if (_button._status == CheckButtonStatus.Unknown)
+            if ((CheckButtonStatus)_button._status == CheckButtonStatus.Unknown)
             {
                 SaveAnswer("");
                 return;

@@ -7,7 +7,6 @@ using velterio.AppServices;
 using velterio.Common.UI.Services;
 using velterio.Services.Database;
 using velterio.ViewModels.Base;
-using velterio.Views.Images;
 using sysaVia.Files;
 using sysaVia.Forms;
 using sysaVia.Lists;

@@ -4,7 +4,6 @@ using Prism.Events;
 using velterio.Common.UI.Controls;
 using velterio.Common.UI.Services;
 using velterio.ViewModels.Base;
-using velterio.Views.Images;
 using sysaVia.Files;
 using Xamarin.Forms;
 
@@ -47,7 +46,7 @@ namespace velterio.Views.QuestionCell
 
         protected override void AddDataEntryField(bool isReadOnly)
         {
-            AddBorder(view: _datePicker, isValue: false);
+            AddBorder(_datePicker, false);
 
             var autoButton = App.Images.GetAutoButton();
             var deleteImage = App.Images.GetDeleteImage();

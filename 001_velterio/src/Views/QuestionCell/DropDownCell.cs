@@ -63,7 +63,7 @@ namespace velterio.Views.QuestionCell
         protected override void SpecificResetAnswer()
         {
             // Empty segments are dropped, so a null or empty answer means nothing is selected.
-            var splitAnswers = _answer.Data.Text?.Split(ArrayConversionHelper.listSeperator, StringSplitOptions.None)
+            var splitAnswers = _answer.Data.Text?.Split(new[] { ArrayConversionHelper.listSeperator }, StringSplitOptions.None)
                 .Where(x => !string.IsNullOrEmpty(x))
                 .ToList();
 
@@ -106,7 +106,7 @@ namespace velterio.Views.QuestionCell
                 {
                     TextColor = App.Layouts.AnswerTextColor,
                 };
-                AddBorder(view: tempEntry, isValue: false);
+                AddBorder(tempEntry, false);
                 _dropDowns.Add(tempEntry);
             }
 
@@ -246,10 +246,10 @@ namespace velterio.Views.QuestionCell
             var eCodes = tempEntities.Select(x => x.Entity_Code);
 
             AnswerData newData = AnswerData.UpdateEntity(
-                newText: text,
-                newEncodings: eCodes,
-                newScoring: scores,
-                oldData: _answer.Data);
+                text: text,
+                code: eCodes,
+                score: scores,
+                old: _answer.Data);
 
             InternalSaveAnswer(newData);
         }

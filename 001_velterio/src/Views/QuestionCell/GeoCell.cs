@@ -106,7 +106,7 @@ namespace velterio.Views.QuestionCell
                     var result = await _getGeoService.GetGeoAsync(true);
 
                     // On failure the error text is saved as the answer instead of a position.
-                    location = result.Map(x => x.GetFormattedStringWithAccuracy()).OnFailureCompensate(error => Result.Success(error)).Value;
+                    location = result.Map(x => x.GetFormattedStringWithAccuracy()).Compensate(error => Result.Success(error)).Value;
                     SaveAnswer(location);
                 }
                 finally

@@ -6,7 +6,6 @@ using CSharpFunctionalExtensions;
 using Prism.Events;
 using Prism.Mvvm;
 using Prism.Navigation;
-using velterio.Common.UI.Controls.BorderedEditor;
 using velterio.Common.UI.Effects.BorderedEditor;
 using velterio.Common.UI.Services;
 using velterio.Events;
@@ -82,11 +81,11 @@ namespace velterio.Views.QuestionCell
 
             if (converter == null)
             {
-                view.SetBinding(binding, path);
+                xf.BindableObjectExtensions.SetBinding(view, binding, path);
             }
             else
             {
-                view.SetBinding(binding, path, converter: converter);
+                xf.BindableObjectExtensions.SetBinding(view, binding, path, converter: converter);
             }
         }
 
@@ -199,7 +198,7 @@ namespace velterio.Views.QuestionCell
             _validationService
                 .ValidateAnswer(Settings, data)
                 .Tap(() => { ValidationMessage = ""; })
-                .OnFailure(x => { ValidationMessage = x; });
+                .TapError(x => { ValidationMessage = x; });
         }
 
         private void ResetAnswer(AnswerPath path)

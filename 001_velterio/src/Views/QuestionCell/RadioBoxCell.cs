@@ -5,6 +5,7 @@ using Prism.Events;
 using valdeLio.Filtering;
 using sysaVia.UI.SelectionList;
 using System.Linq;
+using sysaVia.Forms;
 using Xamarin.Forms;
 using System.ComponentModel;
 

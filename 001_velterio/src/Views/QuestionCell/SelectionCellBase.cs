@@ -70,7 +70,7 @@ namespace velterio.Views.QuestionCell
         {
             // Splits stored text with the same separator SaveAnswer joins with, so names must not
             // contain it.
-            return _answer.Data.Text.convertStringToArray(ArrayConversionHelper.boxSeperator);
+            return ArrayConversionHelper.convertStringToArray(_answer.Data.Text, ArrayConversionHelper.boxSeperator);
         }
 
         protected Func<SelectionItem, bool> GetFilter()

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CSharpFunctionalExtensions;
-using velterio.App;
+using static velterio.App;
 using velterio.Helpers;
 using sysaVia.Files;
 using sysaVia.Forms;
@@ -75,7 +75,7 @@ namespace velterio.Views.ViewCells
             // Question layout
             SetQuestionLayout(section, file, questionCellFactory, subCellFactory);
 
-            Result<DataSection, FileSectionNotFoundException> mainSectionResult = file.TryGetDataForSection(
+            Maybe<DataSection> mainSectionResult = file.TryGetDataForSection(
             Section.Id);
 
             // Value is read without checking the result, so a file with no data for this section

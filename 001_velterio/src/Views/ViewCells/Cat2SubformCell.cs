@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Prism.Ioc;
-using velterio.App;
+using static velterio.App;
 using velterio.Events;
 using velterio.Helpers;
 using velterio.ViewModels.Base;
@@ -12,6 +12,7 @@ using sysaVia.Files;
 using sysaVia.Forms;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using FileBase = sysaVia.Files.FileBase;
 
 namespace velterio.Views.ViewCells
 {
@@ -222,7 +223,7 @@ namespace velterio.Views.ViewCells
 
             Image info = App.Images.GetInfoButton();
 
-            containerLayout.Children.Add(info, column: 1, row: 0);
+            containerLayout.Children.Add(info, 1, 0);
 
             info.GestureRecognizers.Clear();
             info.GestureRecognizers.Add(new TapGestureRecognizer

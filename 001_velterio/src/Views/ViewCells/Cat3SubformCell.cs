@@ -1,6 +1,7 @@
 using System;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using FileBase = sysaVia.Files.FileBase;
 using velterio.Common;
 using velterio.Extensions;
 using velterio.ViewModels.Base;

@@ -12,7 +12,7 @@ namespace alveTo.UI.ViewModels
     /// </summary>
     public class ViewModelBase : BindableBase, INavigationAware, IDestructible
     {
-        protected readonly INavigationService NavigationService;
+        public readonly INavigationService NavigationService;
         private bool _isLoading;
         private bool _isInitialising = true;
 
@@ -25,13 +25,13 @@ namespace alveTo.UI.ViewModels
         public bool IsLoading
         {
             get => _isLoading;
-            private set => SetProperty(ref _isLoading, value);
+            protected set => SetProperty(ref _isLoading, value);
         }
 
         public bool IsInitialising
         {
             get { return _isInitialising; }
-            private set { SetProperty(ref _isInitialising, value); }
+            protected set { SetProperty(ref _isInitialising, value); }
         }
         
         public GlobalUIInfoFacade UI { get; }
