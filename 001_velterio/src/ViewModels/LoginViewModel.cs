@@ -6,6 +6,7 @@ using Prism.Navigation;
 using velterio.AppServices;
 using velterio.Common.Services.Device;
 using velterio.Helpers;
+using velterio.Models;
 using velterio.Services.Dialog;
 using velterio.Validation;
 using velterio.ViewModels.Base;

@@ -2,6 +2,7 @@ using velterio.Extensions;
 using velterio.Common.UI.Services;
 using velterio.Helpers;
 using velterio.Models;
+using FormAttachment = dalvaNex.Forms.FormAttachment;
 using velterio.ViewModels;
 using velterio.Views.ViewCells;
 using sysaVia.Forms;
