@@ -1,7 +1,8 @@
-using velterio.App.Extensions;
+using velterio.Extensions;
 using velterio.Common.UI.Services;
 using velterio.Helpers;
 using velterio.Models;
+using FormAttachment = dalvaNex.Forms.FormAttachment;
 using velterio.ViewModels;
 using velterio.Views.ViewCells;
 using sysaVia.Forms;
