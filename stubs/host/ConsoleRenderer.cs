@@ -332,7 +332,7 @@ namespace velterio.Host
                 case Switch toggle:
                     Add(lines, indent, $"switch {(toggle.IsToggled ? "on" : "off")}", () => toggle.IsToggled = !toggle.IsToggled);
                     return;
-                case CheckBox check:
+                case Xamarin.Forms.CheckBox check:
                     Add(lines, indent, $"check {(check.IsChecked ? "[x]" : "[ ]")}", () => check.IsChecked = !check.IsChecked);
                     return;
                 case Picker picker:

@@ -31,14 +31,14 @@ namespace velterio.Host
         /// <summary>Everything MainActivity does before LoadApplication, and the console that plays the screen.</summary>
         public static ConsoleRenderer Start(MainLoop loop, TextReader input, TextWriter output)
         {
-            // On Android the personal folder (where SharedSqlite keeps the app's database) is the
-            // app's files folder; .NET here takes it from HOME, so HOME is pointed there, once the
-            // data folder is pinned (it is itself found from HOME when VELTERIO_DATA_DIR is unset).
-            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable(FileSystem.DataDirVariable)))
-            {
-                Environment.SetEnvironmentVariable(FileSystem.DataDirVariable, Path.GetDirectoryName(FileSystem.AppDataDirectory));
-            }
-            Environment.SetEnvironmentVariable("HOME", FileSystem.AppDataDirectory);
+            // SharedSqlite keeps the app's database in the personal documents folder, on Android a
+            // folder of the app's own; .NET here takes it as $HOME/Documents (empty when that is
+            // missing), so HOME is pointed at the app data folder's root, once that root is pinned
+            // (it is itself found from HOME when VELTERIO_DATA_DIR is unset).
+            var root = Path.GetDirectoryName(FileSystem.AppDataDirectory);
+            Environment.SetEnvironmentVariable(FileSystem.DataDirVariable, root);
+            Environment.SetEnvironmentVariable("HOME", root);
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments, Environment.SpecialFolderOption.DoNotVerify));
 
             Device.PlatformServices = new HostPlatform(loop);
             DependencyService.Register<ISystemResourcesProvider, HostResources>();
@@ -59,7 +59,7 @@ namespace velterio.Host
             console.Commands["online"] = _ => Connectivity.RaiseConnectivityChanged(NetworkAccess.Internet);
             console.Commands["sleep"] = _ => Application.Current.SendSleep();
             console.Commands["resume"] = _ => Application.Current.SendResume();
-            console.Commands["notify"] = text => ((HostNotificationService)ContainerLocator.Container.Resolve<miroTro.INotificationService>())
+            console.Commands["notify"] = text => _ = ((HostNotificationService)ContainerLocator.Container.Resolve<miroTro.INotificationService>())
                 .ReceiveAsync(new miroTro.Notification { Title = text, Body = text, MetaData = text.Split(' ').Where(w => w.Contains('=')).ToDictionary(w => w.Split('=')[0], w => w.Split('=')[1]) });
             return console;
         }
