@@ -7,6 +7,7 @@
 // would; the program ends at the end of the input.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -27,6 +28,8 @@ namespace velterio.Host
         private static readonly System.Reflection.PropertyInfo PlatformEnabled =
             typeof(VisualElement).GetProperty("IsPlatformEnabled", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public);
         private Page _appeared;
+        private long _completed;
+        private int _quietTurns;
         private string _shown;
         private int _posted;
         private volatile int _executed;
@@ -38,10 +41,10 @@ namespace velterio.Host
             _input = input;
             _output = output;
             MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, a) =>
-                Open($"[alert] {a.Title}: {a.Message} (answer {string.Join(" / ", new[] { a.Accept, a.Cancel }.Where(b => b != null))})", text =>
+                Open($"[alert] {a.Title}: {a.Message} (answer {string.Join(" / ", new[] { a.Accept, a.Cancel }.Where(b => b != null))}, or 1 / 2)", text =>
                 {
-                    var accept = a.Accept != null && string.Equals(text, a.Accept, StringComparison.OrdinalIgnoreCase);
-                    if (!accept && a.Accept != null && !string.Equals(text, a.Cancel, StringComparison.OrdinalIgnoreCase)) return false;
+                    var accept = a.Accept != null && (text == "1" || string.Equals(text, a.Accept, StringComparison.OrdinalIgnoreCase));
+                    if (!accept && a.Accept != null && text != "2" && !string.Equals(text, a.Cancel, StringComparison.OrdinalIgnoreCase)) return false;
                     a.SetResult(accept);
                     return true;
                 }));
@@ -161,7 +164,13 @@ namespace velterio.Host
         private void OnIdle(int turns)
         {
             Present();
-            if (turns < 2 || (_loop.PendingOperations > 0 && _dialogs.Count == 0)) return;
+            // Work started without being awaited (Task.Run) is not counted as an operation, so
+            // the thread pool must also have been quiet for a turn; after 3 s that is let go.
+            var completed = ThreadPool.CompletedWorkItemCount;
+            _quietTurns = completed == _completed && ThreadPool.PendingWorkItemCount == 0 ? _quietTurns + 1 : 0;
+            _completed = completed;
+            var settled = _loop.PendingOperations <= 0 && (_quietTurns >= 2 || turns >= 30);
+            if (turns < 2 || (!settled && _dialogs.Count == 0)) return;
             if (_readyFor != _executed || turns % 10 == 0)
             {
                 Show(false);
@@ -304,7 +313,7 @@ namespace velterio.Host
             {
                 case Label label:
                     var text = label.FormattedText != null ? string.Concat(label.FormattedText.Spans.Select(s => s.Text)) : label.Text;
-                    if (!string.IsNullOrWhiteSpace(text) && (!inRow || tapped != null)) Add(lines, indent, $"label \"{text}\"", tapped);
+                    if (!string.IsNullOrWhiteSpace(text) && (!inRow || tapped != null)) Add(lines, indent, $"label \"{text}\"{(tapped == null ? "" : " (tap)")}", tapped);
                     return;
                 case Entry entry:
                     Add(lines, indent, $"entry \"{(entry.IsPassword ? new string('*', entry.Text?.Length ?? 0) : entry.Text)}\" ({entry.Placeholder})", type: t =>
@@ -347,6 +356,12 @@ namespace velterio.Host
                 case TimePicker time:
                     Add(lines, indent, $"time {time.Time:hh\\:mm}", pick: t => time.Time = TimeSpan.Parse(t));
                     return;
+                case Slider slider:
+                    Add(lines, indent, $"slider {slider.Value:0.##} ({slider.Minimum:0.##} to {slider.Maximum:0.##})", pick: t => slider.Value = double.Parse(t, CultureInfo.InvariantCulture));
+                    return;
+                case Stepper stepper:
+                    Add(lines, indent, $"stepper {stepper.Value:0.##} ({stepper.Minimum:0.##} to {stepper.Maximum:0.##})", pick: t => stepper.Value = double.Parse(t, CultureInfo.InvariantCulture));
+                    return;
                 case ActivityIndicator busy:
                     if (busy.IsRunning) lines.Add(indent + "     (busy)");
                     return;
@@ -375,6 +390,7 @@ namespace velterio.Host
                     return;
                 case View area when tapped != null:
                     Add(lines, indent, $"tap area \"{Summary(area)}\"", tapped);
+                    inRow = true;
                     break;
             }
             foreach (var child in ((IElementController)element).LogicalChildren.ToList())
