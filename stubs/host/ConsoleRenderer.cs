@@ -2,7 +2,8 @@
 // only: there is no screen, so the console shows the page on top (its title, toolbar items and
 // each visible label, entry, editor, button, switch, picker, list and table row, numbered), the
 // alerts, action sheets and prompts of Page (sent through MessagingCenter, as Forms does) and of
-// UserDialogs, and takes typed lines: tap N, type N text, pick N item, back, answer text, show.
+// UserDialogs, and takes typed lines: tap N, type N text, pick N item, back, answer text, show
+// (a line starting with # is a comment).
 // Each line waits until the work of the one before it is done, so a piped script runs as a person
 // would; the program ends at the end of the input.
 using System;
@@ -90,7 +91,7 @@ namespace velterio.Host
                 string line;
                 while ((line = _input.ReadLine()) != null)
                 {
-                    if (line.Trim().Length > 0) Submit(() => Execute(line.Trim()));
+                    if (line.Trim().Length > 0 && !line.TrimStart().StartsWith("#")) Submit(() => Execute(line.Trim()));
                 }
                 _loop.Post(_loop.Stop);
             }) { IsBackground = true };
