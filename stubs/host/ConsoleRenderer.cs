@@ -26,8 +26,6 @@ namespace velterio.Host
         private readonly TextWriter _output;
         private readonly List<Item> _items = new List<Item>();
         private readonly List<Dialog> _dialogs = new List<Dialog>();
-        private static readonly System.Reflection.PropertyInfo PlatformEnabled =
-            typeof(VisualElement).GetProperty("IsPlatformEnabled", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public);
         private Page _appeared;
         private long _completed;
         private int _quietTurns;
@@ -254,9 +252,9 @@ namespace velterio.Host
             if (main == null) return;
             var pages = new[] { main }.Concat(main.Navigation.NavigationStack).Concat(main.Navigation.ModalStack)
                 .SelectMany(p => p is NavigationPage n ? new[] { p }.Concat(n.Navigation.NavigationStack) : new[] { p });
-            foreach (var page in pages.Where(p => p != null && !(bool)PlatformEnabled.GetValue(p)))
+            foreach (var page in pages.Where(p => p != null && !p.IsPlatformEnabled))
             {
-                PlatformEnabled.SetValue(page, true);
+                page.IsPlatformEnabled = true;
             }
             var top = TopPage();
             if (top == _appeared) return;

@@ -27,7 +27,7 @@ namespace velterio.Tests.Host
             try
             {
                 var console = Program.Start(new MainLoop(), new StringReader("type 1 inspector\ntype 2 inspect1\ntap 3\n"), output);
-                var host = new Thread(() => console.Run(() => new App(new HostInitializer()).SendStart()));
+                var host = new Thread(() => console.Run(() => new global::velterio.App(new HostInitializer()).SendStart()));
                 host.Start();
                 Assert.True(host.Join(TimeSpan.FromMinutes(2)), output.ToString());
             }
