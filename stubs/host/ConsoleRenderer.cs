@@ -26,6 +26,7 @@ namespace velterio.Host
         private readonly TextWriter _output;
         private readonly List<Item> _items = new List<Item>();
         private readonly List<Dialog> _dialogs = new List<Dialog>();
+        private readonly HashSet<Element> _watched = new HashSet<Element>();
         private Page _appeared;
         private long _completed;
         private int _quietTurns;
@@ -164,11 +165,15 @@ namespace velterio.Host
         {
             Present();
             // Work started without being awaited (Task.Run) is not counted as an operation, so
-            // the thread pool must also have been quiet for a turn; after 3 s that is let go.
+            // the thread pool must also have been quiet (nothing queued, run or finished) for a
+            // turn; after 3 s that is let go. An operation that waits a second with the pool quiet
+            // waits for the user (a page that answers it).
             var completed = ThreadPool.CompletedWorkItemCount;
-            _quietTurns = completed == _completed && ThreadPool.PendingWorkItemCount == 0 ? _quietTurns + 1 : 0;
+            ThreadPool.GetMaxThreads(out var most, out _);
+            ThreadPool.GetAvailableThreads(out var free, out _);
+            _quietTurns = completed == _completed && ThreadPool.PendingWorkItemCount == 0 && free == most ? _quietTurns + 1 : 0;
             _completed = completed;
-            var settled = _loop.PendingOperations <= 0 && (_quietTurns >= 2 || turns >= 30);
+            var settled = _loop.PendingOperations <= 0 ? _quietTurns >= 2 || turns >= 30 : _quietTurns >= 10;
             if (turns < 2 || (!settled && _dialogs.Count == 0)) return;
             if (_readyFor != _executed || turns % 10 == 0)
             {
@@ -248,19 +253,37 @@ namespace velterio.Host
         /// </summary>
         private void Present()
         {
-            var main = Application.Current?.MainPage;
-            if (main == null) return;
+            var app = Application.Current;
+            if (app?.MainPage == null) return;
+            if (_watched.Add(app))
+            {
+                // A page that leaves gets Disappearing as it goes, before navigation destroys it.
+                app.PropertyChanging += (sender, e) => { if (e.PropertyName == nameof(Application.MainPage)) Leave(); };
+                app.ModalPopping += (sender, e) => Leave();
+            }
+            var main = app.MainPage;
             var pages = new[] { main }.Concat(main.Navigation.NavigationStack).Concat(main.Navigation.ModalStack)
                 .SelectMany(p => p is NavigationPage n ? new[] { p }.Concat(n.Navigation.NavigationStack) : new[] { p });
             foreach (var page in pages.Where(p => p != null && !p.IsPlatformEnabled))
             {
                 page.IsPlatformEnabled = true;
+                if (page is NavigationPage navigation && _watched.Add(navigation))
+                {
+                    navigation.Popped += (sender, e) => Leave();
+                    navigation.PoppedToRoot += (sender, e) => Leave();
+                }
             }
             var top = TopPage();
             if (top == _appeared) return;
             _appeared?.SendDisappearing();
             _appeared = top;
             top?.SendAppearing();
+        }
+
+        private void Leave()
+        {
+            _appeared?.SendDisappearing();
+            _appeared = null;
         }
 
         private static Page TopPage()
@@ -312,7 +335,7 @@ namespace velterio.Host
             {
                 case Label label:
                     var text = label.FormattedText != null ? string.Concat(label.FormattedText.Spans.Select(s => s.Text)) : label.Text;
-                    if (!string.IsNullOrWhiteSpace(text) && (!inRow || tapped != null)) Add(lines, indent, $"label \"{text}\"{(tapped == null ? "" : " (tap)")}", tapped);
+                    if (tapped != null || (!inRow && !string.IsNullOrWhiteSpace(text))) Add(lines, indent, $"label \"{text}\"{(tapped == null ? "" : " (tap)")}", tapped);
                     return;
                 case Entry entry:
                     Add(lines, indent, $"entry \"{(entry.IsPassword ? new string('*', entry.Text?.Length ?? 0) : entry.Text)}\" ({entry.Placeholder})", type: t =>
