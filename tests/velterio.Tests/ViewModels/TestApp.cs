@@ -1,0 +1,95 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using alveTo;
+using CSharpFunctionalExtensions;
+using Prism;
+using Prism.Ioc;
+using valmeRa.Wcf;
+using velterio.Common.Services.Device;
+using velterio.Common.UI.Services;
+using velterio.Services.Location;
+using velterio.Services.PDF;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+
+namespace velterio.Tests.ViewModels
+{
+    /// <summary>
+    /// The app as the program starts it (App with its own registrations), on a fresh data
+    /// folder, against the back end's stand-in; the platform gives only what the tests reach.
+    /// Alerts are answered with their first button and kept.
+    /// </summary>
+    sealed class TestApp : IDisposable
+    {
+        private readonly string _dataFolder = TestSetup.DataFolder;
+        public readonly List<(string Title, string Message)> Alerts = new List<(string, string)>();
+
+        public TestApp()
+        {
+            Environment.SetEnvironmentVariable("VELTERIO_DATA_DIR", Path.Combine(Path.GetTempPath(), "velterio-app-" + Guid.NewGuid().ToString("N")));
+            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (_, alert) =>
+            {
+                lock (Alerts) Alerts.Add((alert.Title, alert.Message));
+                alert.SetResult(true);
+            });
+            App = new App(new Platform());
+            // As a renderer would, so that the pages show their alerts.
+            App.PropertyChanged += (_, e) => { if (e.PropertyName == nameof(Application.MainPage)) App.MainPage.IsPlatformEnabled = true; };
+            if (App.MainPage != null) App.MainPage.IsPlatformEnabled = true;
+        }
+
+        public App App { get; }
+
+        public T Resolve<T>() => App.Container.Resolve<T>();
+
+        /// <summary>The page the user sees.</summary>
+        public Page Top
+        {
+            get
+            {
+                var modals = App.MainPage?.Navigation.ModalStack;
+                var top = modals?.Count > 0 ? modals.Last() : App.MainPage;
+                return top is NavigationPage navigation ? navigation.CurrentPage : top;
+            }
+        }
+
+        public static IEnumerable<Element> Descendants(Element element) =>
+            ((IElementController)element).LogicalChildren.SelectMany(x => new[] { x }.Concat(Descendants(x)));
+
+        public static async Task Until(Func<bool> condition)
+        {
+            for (var waited = 0; !condition(); waited += 20)
+            {
+                if (waited > 20000) throw new TimeoutException();
+                await Task.Delay(20);
+            }
+        }
+
+        public void Dispose()
+        {
+            MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
+            Environment.SetEnvironmentVariable("VELTERIO_DATA_DIR", _dataFolder);
+        }
+
+        private class Platform : IPlatformInitializer, ISafeAreaInsetProvider, IGetGeoService, IPDFSaveAndOpen
+        {
+            public void RegisterTypes(IContainerRegistry containerRegistry)
+            {
+                containerRegistry.RegisterInstance<IDevice>(new Network.Device());
+                containerRegistry.Register<IWcfProxyFactory, WcfProxyFactory>();
+                containerRegistry.RegisterInstance<ISafeAreaInsetProvider>(this);
+                containerRegistry.RegisterInstance<IGetGeoService>(this);
+                containerRegistry.Register<IGeoAddressConverter, GeoAddressConverter>();
+                containerRegistry.RegisterInstance<IPDFSaveAndOpen>(this);
+            }
+
+            public float TopInset => 0;
+            public float BottomInset => 0;
+            public Task<Result<Geolocation>> GetGeoAsync(bool accurate) => Task.FromResult(Result.Failure<Geolocation>("No location here"));
+            public Task SaveAndView(string fileName, MemoryStream stream, PDFOpenContext context) => Task.CompletedTask;
+        }
+    }
+}
