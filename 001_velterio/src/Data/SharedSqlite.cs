@@ -36,7 +36,7 @@ namespace velterio.Data
 			get
 			{
 				var filename = "PSSQLiteV2.db3";
-                return Path.Combine(Xamarin.Essentials.FileSystem.AppDataDirectory, filename);
+                return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), filename);
 			}
 		}
 	}

@@ -10,6 +10,7 @@ using Prism.Ioc;
 using valmeRa.Wcf;
 using velterio.Common.Services.Device;
 using velterio.Common.UI.Services;
+using velterio.Services;
 using velterio.Services.Location;
 using velterio.Services.PDF;
 using Xamarin.Forms;
@@ -25,11 +26,17 @@ namespace velterio.Tests.ViewModels
     sealed class TestApp : IDisposable
     {
         private readonly string _dataFolder = TestSetup.DataFolder;
+        private readonly string _home = Environment.GetEnvironmentVariable("HOME");
         public readonly List<(string Title, string Message)> Alerts = new List<(string, string)>();
 
         public TestApp()
         {
-            Environment.SetEnvironmentVariable("VELTERIO_DATA_DIR", Path.Combine(Path.GetTempPath(), "velterio-app-" + Guid.NewGuid().ToString("N")));
+            // SharedSqlite keeps the database in the personal documents folder, which .NET takes
+            // from HOME here: both point at a fresh folder, as the host does.
+            var root = Path.Combine(Path.GetTempPath(), "velterio-app-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("VELTERIO_DATA_DIR", root);
+            Environment.SetEnvironmentVariable("HOME", root);
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments, Environment.SpecialFolderOption.DoNotVerify));
             MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (_, alert) =>
             {
                 lock (Alerts) Alerts.Add((alert.Title, alert.Message));
@@ -72,9 +79,10 @@ namespace velterio.Tests.ViewModels
         {
             MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
             Environment.SetEnvironmentVariable("VELTERIO_DATA_DIR", _dataFolder);
+            Environment.SetEnvironmentVariable("HOME", _home);
         }
 
-        private class Platform : IPlatformInitializer, ISafeAreaInsetProvider, IGetGeoService, IPDFSaveAndOpen
+        private class Platform : IPlatformInitializer, ISafeAreaInsetProvider, IGetGeoService, IPDFSaveAndOpen, IDirectoryManager
         {
             public void RegisterTypes(IContainerRegistry containerRegistry)
             {
@@ -84,12 +92,15 @@ namespace velterio.Tests.ViewModels
                 containerRegistry.RegisterInstance<IGetGeoService>(this);
                 containerRegistry.Register<IGeoAddressConverter, GeoAddressConverter>();
                 containerRegistry.RegisterInstance<IPDFSaveAndOpen>(this);
+                containerRegistry.RegisterInstance<IDirectoryManager>(this);
             }
 
             public float TopInset => 0;
             public float BottomInset => 0;
             public Task<Result<Geolocation>> GetGeoAsync(bool accurate) => Task.FromResult(Result.Failure<Geolocation>("No location here"));
             public Task SaveAndView(string fileName, MemoryStream stream, PDFOpenContext context) => Task.CompletedTask;
+            public string CreateExternalDirectoryIfNecessary(string folderName) => CreateInternalDirectoryIfNecessary(folderName);
+            public string CreateInternalDirectoryIfNecessary(string folderName) => Directory.CreateDirectory(Path.Combine(Xamarin.Essentials.FileSystem.AppDataDirectory, folderName)).FullName;
         }
     }
 }
