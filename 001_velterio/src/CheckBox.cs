@@ -10,7 +10,7 @@ namespace velterio
         /// is updated as well.
         /// </summary>
         public static readonly BindableProperty CheckedProperty =
-            BindableProperty.Create("Checked", typeof(bool), typeof(LabeledCheckBox), false, defaultBindingMode: BindingMode.TwoWay, propertyChanged: OnCheckedPropertyChanged);
+            BindableProperty.Create("Checked", typeof(bool), typeof(CheckBox), false, defaultBindingMode: BindingMode.TwoWay, propertyChanged: OnCheckedPropertyChanged);
 
         /// <summary>
         /// Writing back the same value does not raise propertyChanged again, so this does not

@@ -43,11 +43,11 @@ namespace VelterioServer
         public string GetSysConfig(string user, string password, string key) =>
             Active(user, password) != null && Seed.SysConfig.TryGetValue(key ?? "", out var value) ? value : "";
 
-        public int[] FormIds(string user, string password, DateTime since) =>
-            New(user, password, since, Seed.Forms.Select(f => (f.Item.Form_Id, f.Item.Business_Id, f.Time_Stamp)));
+        public int[] FormIds(string user, string password, DateTime since, int[] held = null) =>
+            New(user, password, since, Seed.Forms.Select(f => (f.Item.Form_Id, f.Item.Business_Id, f.Time_Stamp)), held);
 
-        public int[] CatalogIds(string user, string password, DateTime since) =>
-            New(user, password, since, Seed.Catalogs.Select(c => (c.Item.Catalog_Id, c.Item.Business_Id, c.Time_Stamp)));
+        public int[] CatalogIds(string user, string password, DateTime since, int[] held = null) =>
+            New(user, password, since, Seed.Catalogs.Select(c => (c.Item.Catalog_Id, c.Item.Business_Id, c.Time_Stamp)), held);
 
         public int[] ListIds(string user, string password, DateTime since) =>
             New(user, password, since, Seed.Lists.Select(l => (l.List.Group_Id, l.List.Business_Id, l.List.Time_Stamp)));
@@ -61,10 +61,14 @@ namespace VelterioServer
             return entities.Where(e => ids.Contains(e.Entity_Id)).ToArray();
         }
 
-        private int[] New(string user, string password, DateTime since, IEnumerable<(int Id, int Business, DateTime Stamp)> items)
+        /// <summary>
+        /// New: changed since the last request, or (forms and catalogs, which the app asks for after
+        /// recording its sync time) not among those the device holds.
+        /// </summary>
+        private int[] New(string user, string password, DateTime since, IEnumerable<(int Id, int Business, DateTime Stamp)> items, int[] held = null)
         {
             var account = Active(user, password);
-            return account == null ? new int[0] : items.Where(x => x.Business == account.Business_Id && x.Stamp > since).Select(x => x.Id).ToArray();
+            return account == null ? new int[0] : items.Where(x => x.Business == account.Business_Id && (x.Stamp > since || held != null && !held.Contains(x.Id))).Select(x => x.Id).ToArray();
         }
 
         /// <summary>

@@ -25,6 +25,9 @@ namespace VelterioServer
             string P(string name) => body.Elements().FirstOrDefault(e => e.Name.LocalName == name)?.Value;
             int I(string name) => int.Parse(P(name));
             DateTime Since() => XmlConvert.ToDateTime(P("last_request"), XmlDateTimeSerializationMode.RoundtripKind);
+            // The ids of the items the device says it holds (Inspect_Info ID); null when the request sends none.
+            int[] Held() => body.Elements().FirstOrDefault(e => e.Name.LocalName == "inspect")?.Elements()
+                .Select(i => int.Parse(i.Elements().First(e => e.Name.LocalName == "ID").Value)).ToArray();
             var (user, password) = (P("user_login") ?? P("user"), P("user_password") ?? P("pwd"));
 
             if (op == "UploadRequest")
@@ -48,8 +51,8 @@ namespace VelterioServer
             {
                 "ValidateAccount" => backEnd.ValidateAccount(user, password),
                 "GetSysConfig" => backEnd.GetSysConfig(user, password, P("key")),
-                "GetFormsIfNew_IDS" => backEnd.FormIds(user, password, Since()),
-                "GetCatalogsIfNew_IDS" => backEnd.CatalogIds(user, password, Since()),
+                "GetFormsIfNew_IDS" => backEnd.FormIds(user, password, Since(), Held()),
+                "GetCatalogsIfNew_IDS" => backEnd.CatalogIds(user, password, Since(), Held()),
                 "GetListsIfNew_IDS" => backEnd.ListIds(user, password, Since()),
                 "GetAssetsIfNew_IDS" => backEnd.EntityIds(user, password, Since(), backEnd.Seed.Assets),
                 "GetJobsIfNew_IDS" => backEnd.EntityIds(user, password, Since(), backEnd.Seed.Jobs),

@@ -1,0 +1,163 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+using CSharpFunctionalExtensions;
+using dalvaNex.Entities;
+using dalvaNex.Files;
+using dalvaNex.Forms;
+using Prism.Events;
+using sysaVia.FileFormServices;
+using sysaVia.Files;
+using sysaVia.UI.Events;
+using sysaVia.UI.Lookup;
+using valmeRa.Lookup;
+using valmeRa.Server;
+using velterio.AppServices;
+using velterio.Mappers;
+using velterio.Services;
+using velterio.Services.Database;
+using velterio.Services.Encryption;
+using velterio.Tests.Persistence;
+using Xunit;
+
+namespace velterio.Tests.App
+{
+    /// <summary>
+    /// The app services that run without App: files made and copied, the export, the password
+    /// hash, a question's option lists and the lookup.
+    /// </summary>
+    public class AppServiceTests : IDisposable
+    {
+        const int AccountId = 7;
+        readonly TempDatabase _db = new TempDatabase();
+
+        public void Dispose() => _db.Dispose();
+
+        FileRepository Files() => new FileRepository(_db, new FileMapper(), _db.Locker);
+
+        CreateFileAppService SaveFormAndService()
+        {
+            new FormWriteRepository(_db, _db.Locker).SaveForm(new FormDefinition
+            {
+                Id = 1, Catalog_Id = 5, Form_Name = "Inspection", Form_Settings = "",
+                Sections = new[] { new FormSection { Id = 10, Form_Id = 1, Category_Id = 1, Section_Index = 1, Section_Name = "Main", Section_Settings = "",
+                    Questions = new[] { new FormQuestion { Id = 100, Section_Id = 10, Category_Id = (int)sysaVia.Forms.QuestionType.Text, Question = "Wall", Question_Index = 1, Question_Settings = "" } } } }
+            }, AccountId);
+            return new CreateFileAppService(new FormReadRepository(_db, new FormMapper(), _db.Locker), Files(), new CreateFileService(new ClaimIdService(_db)));
+        }
+
+        [Fact]
+        public void A_file_is_created_from_a_stored_form_and_duplicated_with_its_answers_under_a_new_id()
+        {
+            var service = SaveFormAndService();
+
+            var file = service.CreateFile(1, AccountId);
+            file.UpdateAnswer(file.AnswerTo(100).Path, AnswerData.FromText("cracked"));
+            Files().SaveFile(file);
+            var copy = service.DuplicateFile(file.Id);
+
+            Assert.Equal(AccountId, Files().GetFileById(file.Id).AuthorId);
+            Assert.NotEqual(file.Id, copy.Id);
+            Assert.Equal("cracked", Files().GetFileById(copy.Id).AnswerTo(100).Data.Text);
+        }
+
+        class TempFolders : IDirectoryManager
+        {
+            public readonly string Root = Path.Combine(Path.GetTempPath(), "velterio-export-" + Guid.NewGuid().ToString("N"));
+            public string CreateExternalDirectoryIfNecessary(string folderName) => Directory.CreateDirectory(Path.Combine(Root, folderName)).FullName;
+            public string CreateInternalDirectoryIfNecessary(string folderName) => CreateExternalDirectoryIfNecessary(folderName);
+        }
+
+        [Fact]
+        public void A_file_is_exported_as_xml_text_into_the_files_folder()
+        {
+            var file = SaveFormAndService().CreateFile(1, AccountId);
+            file.ManualRenameFile("Site A");
+            file.UpdateAnswer(file.AnswerTo(100).Path, AnswerData.FromText("cracked"));
+            Files().SaveFile(file);
+            var folders = new TempFolders();
+
+            // As EditFileAppService.ExportFile does it.
+            var legacy = Files().GetLegacyFile(file.Id);
+            new WriteToFileService(folders).SaveText($"{legacy.File_Name}.xml", XMLProcessor.Serialize(new WcfToDatabaseMapper().MapDatabaseFile(legacy)));
+
+            var xml = System.Xml.Linq.XDocument.Load(Path.Combine(folders.Root, "VelteRio_Files", "Site A.xml"));
+            Assert.Contains(xml.Descendants(), x => x.Name.LocalName == "File_Name" && x.Value == "Site A");
+            Assert.Contains(xml.Descendants(), x => x.Value == "cracked");
+            Directory.Delete(folders.Root, true);
+        }
+
+        [Fact]
+        public void The_password_hash_is_the_lowercase_hex_md5_the_server_keeps()
+        {
+            Assert.Equal("88bd7f3f7144dc842b999f87ed849937", new MD5EncryptionService().EncryptString("inspect1"));
+        }
+
+        [Fact]
+        public void A_question_gets_its_list_then_the_parent_lists_and_a_list_not_held_comes_back_unavailable()
+        {
+            EntityWriteRepository.InitialiseTables(_db);
+            OptionItem Item(int id, string name, string code, int index) => new OptionItem { Id = id, Entity_Name = name, Entity_Code = code, Entity_Index = index };
+            new EntityWriteRepository(_db, _db.Locker).SaveGroups(AccountId, new[]
+            {
+                new OptionList { Id = 302, Group_Name = "Hazard", Items = new BaseEntity[] { Item(3021, "Trip", "T", 1), Item(3022, "Asbestos", "A", 2) }.ToList() },
+                new OptionList { Id = 303, Group_Name = "Detail", Parent_Group_Id = 302, Items = new BaseEntity[] { Item(3031, "Loose carpet", "LC", 1) }.ToList() }
+            });
+            var getter = new EntityGetter(new EntityReadRepository(_db, _db.Locker));
+
+            var lists = getter.GetEntityLists("", 303, AccountId);
+            var hazards = lists[1].Items;
+
+            Assert.Equal(new[] { 303, 302 }, lists.Select(x => x.Id));
+            Assert.Equal(new[] { "Trip", "Asbestos" }, getter.OrderOptionListItems(hazards, "").Select(x => x.Entity_Name));
+            Assert.Equal(new[] { "Asbestos", "Trip" }, getter.OrderOptionListItems(hazards, "Name").Select(x => x.Entity_Name));
+            Assert.Equal(-1, getter.GetEntityLists("", 999, AccountId).Single().Id);
+        }
+
+        class SignedIn : IAccountProvider
+        {
+            public Maybe<AccountDetails> GetAccountDetails() => new AccountDetails("inspector", "88bd7f3f7144dc842b999f87ed849937", "device-1");
+        }
+
+        [Fact]
+        public async Task A_lookup_fills_the_url_and_publishes_each_answer_the_service_returns()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            var listener = new HttpListener();
+            listener.Prefixes.Add($"http://127.0.0.1:{port}/");
+            listener.Start();
+            string asked = null;
+            var serve = Task.Run(async () =>
+            {
+                var context = await listener.GetContextAsync();
+                asked = context.Request.Url.PathAndQuery;
+                var body = Encoding.UTF8.GetBytes("{\"Status_Id\":1,\"Elements\":[{\"Element_Id\":101,\"Element_Result\":\"Harbour Tower\"},{\"Element_Id\":0,\"Element_Result\":\"no question\"}]}");
+                await context.Response.OutputStream.WriteAsync(body);
+                context.Response.Close();
+            });
+            var events = new EventAggregator();
+            var published = new System.Collections.Generic.List<(int, string, AnswerPath)>();
+            events.GetEvent<LookupResultEvent>().Subscribe(x => published.Add(x));
+            var file = SaveFormAndService().CreateFile(1, AccountId);
+            file.UpdateAnswer(file.AnswerTo(100).Path, AnswerData.FromText("HT-01"));
+            var answer = file.AnswerTo(100);
+            var lookup = new LookupAppService(new LookupGateway(), events, new SignedIn(), new Network.Device());
+            lookup.Initialise($"http://127.0.0.1:{port}/lookup?user={{@USER@}}&code={{@VALUE@}}", answer);
+
+            var result = await lookup.LookupAsync();
+            await serve;
+            listener.Stop();
+
+            Assert.True(result.IsSuccess);
+            Assert.Equal("/lookup?user=inspector&code=HT-01", asked);
+            Assert.Equal(new[] { (101, "Harbour Tower", answer.Path) }, published);
+        }
+    }
+}
