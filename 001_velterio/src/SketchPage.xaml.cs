@@ -1,6 +1,5 @@
 using Acr.UserDialogs;
 using velterio.Android.Events;
-using velterio.Android.Extensions;
 using velterio.Common.ErrorLogger;
 using velterio.Common.Models;
 using velterio.Common.UI.Controls.SketchPad;
@@ -49,9 +48,9 @@ namespace velterio
         private static readonly Dictionary<string, MenuOptions> MenuOptions = new Dictionary<string, MenuOptions>
         {
             {"Colour", MenuOption.Color},
-            {"Draw Style", MenuOption.DrawStyle},
+            {"Draw Style", MenuOption.Style},
             {"Delete", MenuOption.Delete},
-            {"Save To Gallery", MenuOption.SaveToGallery}
+            {"Save To Gallery", MenuOption.Save}
         };
 
         private CancellationTokenSource _cancelFadeOutTokenSource;
@@ -214,7 +213,7 @@ namespace velterio
             {
                 // The caller's task completes only when a sketch is produced. TrySetResult ignores
                 // later completions, so repeated back taps do not throw.
-                var sketch = await SketchPad.SaveAsync.Invoke();
+                var sketch = await SketchPad.GetSketchInfoAsync.Invoke();
                 if (sketch != null)
                 {
                     _tcs.TrySetResult(sketch);
@@ -247,7 +246,7 @@ namespace velterio
 
                     SketchPad.StrokeColor = color.Value;
                     break;
-                case MenuOption.DrawStyle:
+                case MenuOption.Style:
                     var drawMode = await GetValueAsync(DrawModes, "Menu");
                     if (!drawMode.HasValue) return;
 

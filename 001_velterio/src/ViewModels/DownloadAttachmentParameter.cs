@@ -1,5 +1,5 @@
 using System;
-using velterio.Models;
+using dalvaNex.Forms;
 
 namespace velterio.ViewModels
 {

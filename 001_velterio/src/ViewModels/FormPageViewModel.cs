@@ -29,7 +29,7 @@ using sysaVia.UI.Events;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using File = sysaVia.Files.File;
-using FormAttachment = velterio.Models.FormAttachment;
+using FormAttachment = dalvaNex.Forms.FormAttachment;
 
 namespace velterio.ViewModels
 {
