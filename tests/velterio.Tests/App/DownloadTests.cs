@@ -31,42 +31,19 @@ namespace velterio.Tests.App
     public class DownloadTests : IDisposable
     {
         readonly ServerFixture _server;
-        readonly TempDatabase _db = new TempDatabase();
+        readonly AppParts _app = new AppParts();
 
         public DownloadTests(ServerFixture server) => _server = server;
 
-        public void Dispose() => _db.Dispose();
-
-        static Lazy<T> L<T>(T value) => new Lazy<T>(() => value);
+        public void Dispose() => _app.Dispose();
 
         [Fact]
         public async Task Download_all_fills_the_database_with_the_accounts_lists_entities_forms_and_catalogs()
         {
-            _db.Connection.CreateTable<FormCatalog>();
-            _db.Connection.CreateTable<FormAttachment>();
-            EntityWriteRepository.InitialiseTables(_db);
-            var forms = new FormReadRepository(_db, new FormMapper(), _db.Locker);
-            var entities = new EntityReadRepository(_db, _db.Locker);
-            var accounts = new AccountRepository(_db, new AccountMapper(), _db.Locker);
-            IConnectionService connection = new ConnectionService();
-            var errors = L<IErrorLogger>(new Errors());
-            var persistence = L<IPersistenceService>(new PersistenceService(accounts));
-            var inspectInfo = L<IInspectInfoGetter>(new InspectInfoGetter(forms, entities));
-            var events = new EventAggregator();
-            var device = L<IDevice>(new Network.Device());
-            var proxies = L<IWcfProxyFactory>(new WcfProxyFactory());
-            var download = new DownloadAppService(
-                L<IFormDownloader>(new FormDownloader(errors, L(connection), persistence, inspectInfo, L<IEventAggregator>(events), device, proxies)),
-                L<ICatalogDownloader>(new CatalogDownloader(errors, L(connection), persistence, inspectInfo, L<IEventAggregator>(events), device, proxies)),
-                L<IEntityDownloader>(new EntityDownloader(errors, L(connection), persistence, inspectInfo, L<IEventAggregator>(events), device, proxies)),
-                L<IAttachmentDownloader>(new AttachmentDownloader(errors, L(connection), L<IEventAggregator>(events), device, proxies, persistence)),
-                L<IListDownloader>(new ListDownloader(errors, L(connection), persistence, inspectInfo, L<IEventAggregator>(events), device, proxies)),
-                L<IAccountService>(new AccountService(L(connection), errors, proxies)),
-                device.Value, new FormWriteRepository(_db, _db.Locker), forms, new WcfToDatabaseMapper(), new WcfToDomainMapper(), accounts,
-                new EntityWriteRepository(_db, _db.Locker), events);
+            var (forms, entities, accounts) = (_app.Forms, _app.Entities, _app.Accounts);
             var account = new WcfToDomainMapper().MapWcfAccount(_server.Inspector());
 
-            var result = await download.SyncAllData(account);
+            var result = await _app.Download().SyncAllData(account);
 
             Assert.True(result.IsSuccess, result.IsFailure ? result.Error : "");
             var seeded = _server.Seed;
