@@ -81,8 +81,6 @@ namespace velterio.Tests.ViewModels
             var login = app.Resolve<LoginAppService>();
             Assert.True((await login.Login("inspector", "inspect1", "test-device-1")).IsSuccess);
             Assert.True((await app.Resolve<DownloadAppService>().SyncAllData(login.CurrentLogin)).IsSuccess);
-            var repo = app.Resolve<dalvaNex.Forms.FormReadRepository>();
-            System.Console.Error.WriteLine("DEBUG headers=" + repo.GetAllFormHeadersForAccount(login.CurrentLogin.Id).Count() + " legacy=" + repo.GetLegacyForm(101) + " acc=" + login.CurrentLogin.Id + " db=" + ((velterio.Data.SharedSqlite)app.Resolve<dalvaNex.Common.IPlatformSqlite>()).Filename);
             return app;
         }
 
@@ -94,7 +92,7 @@ namespace velterio.Tests.ViewModels
             await navigation.NavigateAsync("ResultsView", NavigationParametersCreator.Create(101));
             await Until(() => app.Top is ResultsView);
             ((ResultsViewModel)app.Top.BindingContext).NewResultCommand.Execute(null);
-            try { await Until(() => app.Top is FormPage && Descendants(app.Top).OfType<QuestionCellBase>().Any()); } catch { System.Console.Error.WriteLine("DEBUG top=" + app.Top + " alerts=" + string.Join("; ", app.Alerts) + " file=" + (app.Top.BindingContext as FormPageViewModel)?.File); throw; }
+            await Until(() => app.Top is FormPage && Descendants(app.Top).OfType<QuestionCellBase>().Any());
             return (FormPageViewModel)app.Top.BindingContext;
         }
 

@@ -42,13 +42,13 @@ namespace velterio.Tests.ViewModels
                 lock (Alerts) Alerts.Add((alert.Title, alert.Message));
                 alert.SetResult(true);
             });
-            App = new App(new Platform());
+            App = new velterio.App(new Platform());
             // As a renderer would, so that the pages show their alerts.
             App.PropertyChanged += (_, e) => { if (e.PropertyName == nameof(Application.MainPage)) App.MainPage.IsPlatformEnabled = true; };
             if (App.MainPage != null) App.MainPage.IsPlatformEnabled = true;
         }
 
-        public App App { get; }
+        public velterio.App App { get; }
 
         public T Resolve<T>() => App.Container.Resolve<T>();
 

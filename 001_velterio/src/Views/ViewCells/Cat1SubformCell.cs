@@ -141,7 +141,7 @@ namespace velterio.Views.ViewCells
                 arrowImage,
                 Image.SourceProperty,
                 nameof(AreQuestionsVisible),
-                new ExpandCollaspeConverter());
+                new ExpandCollaspeConverter(), BindingMode.OneWay);
 
             var nameLabel = new Label
             {
