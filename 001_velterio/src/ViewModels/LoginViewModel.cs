@@ -112,9 +112,9 @@ namespace velterio.ViewModels
 
         private async Task RegisterAsync()
         {
-            // The registration file is filled in and sent as the guest account.
-            _loginAppService.GuestLogin();
-            var guest = _loginAppService.CurrentLogin;
+            // The registration file is filled in and sent as the guest account, once its form is
+            // on the device.
+            var guest = _loginAppService.GetSysAccount();
             var formId = (int)StandardForms.Registration;
 
             IsLoading = true;
@@ -128,6 +128,7 @@ namespace velterio.ViewModels
                     await _dialogService.ShowAlertAsync("Registration", synced.Error, "Okay");
                     return;
                 }
+                _loginAppService.GuestLogin();
                 fileId = await Task.Run(() => _createFileAppService.CreateFile(formId, guest.Id).Id);
             }
             finally
