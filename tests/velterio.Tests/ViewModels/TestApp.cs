@@ -19,8 +19,8 @@ using Xamarin.Forms.Internals;
 namespace velterio.Tests.ViewModels
 {
     /// <summary>
-    /// The app as the program starts it (App with its own registrations), on a fresh data
-    /// folder, against the back end's stand-in; the platform gives only what the tests reach.
+    /// The app as the program starts it (App with the host's initializer), on a fresh data
+    /// folder, against the back end's stand-in.
     /// Alerts are answered with their first button and kept.
     /// </summary>
     sealed class TestApp : IDisposable
@@ -42,7 +42,7 @@ namespace velterio.Tests.ViewModels
                 lock (Alerts) Alerts.Add((alert.Title, alert.Message));
                 alert.SetResult(true);
             });
-            App = new velterio.App(new Platform());
+            App = new velterio.App(new velterio.Host.HostInitializer());
             // As a renderer would, so that the pages show their alerts.
             App.PropertyChanged += (_, e) => { if (e.PropertyName == nameof(Application.MainPage)) App.MainPage.IsPlatformEnabled = true; };
             if (App.MainPage != null) App.MainPage.IsPlatformEnabled = true;
@@ -80,27 +80,6 @@ namespace velterio.Tests.ViewModels
             MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
             Environment.SetEnvironmentVariable("VELTERIO_DATA_DIR", _dataFolder);
             Environment.SetEnvironmentVariable("HOME", _home);
-        }
-
-        private class Platform : IPlatformInitializer, ISafeAreaInsetProvider, IGetGeoService, IPDFSaveAndOpen, IDirectoryManager
-        {
-            public void RegisterTypes(IContainerRegistry containerRegistry)
-            {
-                containerRegistry.RegisterInstance<IDevice>(new Network.Device());
-                containerRegistry.Register<IWcfProxyFactory, WcfProxyFactory>();
-                containerRegistry.RegisterInstance<ISafeAreaInsetProvider>(this);
-                containerRegistry.RegisterInstance<IGetGeoService>(this);
-                containerRegistry.Register<IGeoAddressConverter, GeoAddressConverter>();
-                containerRegistry.RegisterInstance<IPDFSaveAndOpen>(this);
-                containerRegistry.RegisterInstance<IDirectoryManager>(this);
-            }
-
-            public float TopInset => 0;
-            public float BottomInset => 0;
-            public Task<Result<Geolocation>> GetGeoAsync(bool accurate) => Task.FromResult(Result.Failure<Geolocation>("No location here"));
-            public Task SaveAndView(string fileName, MemoryStream stream, PDFOpenContext context) => Task.CompletedTask;
-            public string CreateExternalDirectoryIfNecessary(string folderName) => CreateInternalDirectoryIfNecessary(folderName);
-            public string CreateInternalDirectoryIfNecessary(string folderName) => Directory.CreateDirectory(Path.Combine(Xamarin.Essentials.FileSystem.AppDataDirectory, folderName)).FullName;
         }
     }
 }
