@@ -385,6 +385,7 @@ namespace velterio
             OfflineMapRepository.InitialiseTables(connection);
             ServerFileIdWriteRepository.InitialiseTables(connection);
             StartupActionRepository.InitialiseTables(connection);
+            dalvaNex.Notifications.NotificationReadRepository.InitialiseTables(connection);
             // Created last, once every table exists.
             Database = new PsItemDatabase(connection);
         }

@@ -66,6 +66,7 @@ namespace Prism.Navigation
             foreach (var name in names)
             {
                 var page = _container.CreatePage(name);
+                if (page is NavigationPage navigation) navigation.Popped += OnPopped;
                 Each<IInitialize>(page, x => x.Initialize(arguments));
                 if (pages.Count > 0)
                 {
@@ -114,7 +115,9 @@ namespace Prism.Navigation
             if (current.Parent is NavigationPage holder && holder.CurrentPage == current
                 && holder.Navigation.NavigationStack.Count > 1)
             {
-                gone = await holder.PopAsync();
+                _goingBack = true;
+                try { gone = await holder.PopAsync(); }
+                finally { _goingBack = false; }
             }
             else
             {
@@ -131,6 +134,22 @@ namespace Prism.Navigation
             Each<INavigationAware>(TopPage(app), x => x.OnNavigatedTo(arguments));
             foreach (var page in PagesOf(gone))
                 Each<IDestructible>(page, x => x.Destroy());
+        }
+
+        // Set while this service pops a page itself, as Prism's PageNavigationService.NavigationSource.
+        private static bool _goingBack;
+
+        /// <summary>
+        /// As Prism's NavigationPageSystemGoBackBehavior: a page popped from a NavigationPage by the
+        /// device's back button (or by Forms directly) gets the lifecycle calls of a go-back.
+        /// </summary>
+        private static void OnPopped(object sender, NavigationEventArgs e)
+        {
+            if (_goingBack) return;
+            var arguments = Copy(null, NavigationMode.Back);
+            Each<INavigationAware>(e.Page, x => x.OnNavigatedFrom(arguments));
+            Each<INavigationAware>(((NavigationPage)sender).CurrentPage, x => x.OnNavigatedTo(arguments));
+            Each<IDestructible>(e.Page, x => x.Destroy());
         }
 
         /// <summary>The page the user sees: the last modal page or MainPage, inside any NavigationPage.</summary>

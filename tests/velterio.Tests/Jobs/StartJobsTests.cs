@@ -1,3 +1,8 @@
+using System;
+using System.IO;
+using System.Linq;
+using dalvaNex.StartupActions;
+using valmeRa.Network;
 using velterio.Tests.Network;
 using Xunit;
 
@@ -11,14 +16,68 @@ namespace velterio.Tests.Jobs
         }
 
         /// <summary>
-        /// J1, J2: App started as the host starts it opens LoginView; the seeded inspector typed in
-        /// and Login tapped reach HomeView against the back end's stand-in.
+        /// J1, J2, J3: App started as the host starts it opens LoginView; an empty field and a
+        /// wrong password get the app's messages, the seeded inspector reaches HomeView and logs
+        /// out from the main menu. With the server unreachable, the stored account logs in offline
+        /// and a wrong password is refused.
         /// </summary>
         [Fact]
-        public void The_host_starts_at_LoginView_and_a_login_reaches_HomeView()
+        public void The_host_starts_at_LoginView_a_login_reaches_HomeView_online_and_offline_and_a_logout_returns()
         {
-            var shown = new HostSession().Run(HostSession.LogIn);
-            Assert.Contains("== HomeView", HostSession.From(shown, "LoginView"));
+            var session = new HostSession();
+            var shown = session.Run("tap 3", "answer 1", "type 1 inspector", "type 2 wrong", "tap 3", "answer 1",
+                "type 2 inspect1", "tap 3", "tap 1", "tap 24", "answer 1");
+            shown = HostSession.From(shown, "LoginView");
+            Assert.Contains("[alert] Login Error: A username and password are required", shown);
+            Assert.Contains("[alert] Login Failed: Username or password is incorrect", shown);
+            Assert.Contains("== LoginView", HostSession.From(HostSession.From(shown, "HomeView"), "MainMenuView"));
+
+            var server = Environment.GetEnvironmentVariable(ServerAddress.Variable);
+            try
+            {
+                Environment.SetEnvironmentVariable(ServerAddress.Variable, "http://127.0.0.1:1");
+                shown = session.Run("type 1 inspector", "type 2 wrong", "tap 3", "answer 1", "type 2 inspect1", "tap 3");
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable(ServerAddress.Variable, server);
+            }
+            Assert.Contains("[alert] Offline Login Failed", HostSession.From(shown, "LoginView"));
+            Assert.Contains("== HomeView", shown);
+        }
+
+        /// <summary>
+        /// J4, J5: the start-up work keeps the system config in GlobalSettings once a day; on the
+        /// next start a file due to be locked is locked, and an account past its AutoLogout time
+        /// (CFG "AutoLogout=120;", 120 days) is logged out to LoginView.
+        /// </summary>
+        [Fact]
+        public void A_start_locks_the_files_due_logs_out_an_account_past_AutoLogout_and_takes_the_system_config_once_a_day()
+        {
+            var session = new HostSession();
+            session.Run(HostSession.LogIn.Concat(new[] { "tap 3", "answer Maybe Later", "tap 5", "tap 6", "tap 2", "back" }).ToArray());
+            var preferences = Path.Combine(session.Folder, "files", "preferences.json");
+            var config = File.ReadAllText(preferences);
+            Assert.Contains("\"disable_registration_form\": true", config);
+            Assert.Contains("\"sketchpad_resolution\": 0.5", config);
+            using (var db = session.Database())
+            {
+                db.Insert(new FileToAutolock { FileId = db.ExecuteScalar<int>("select Id from ResultFile"), UtcTimeToUpload = DateTime.UtcNow.AddMinutes(-1) });
+                db.Execute("update LocalAccount set LastLogin = ?", DateTime.UtcNow.AddDays(-121).Ticks);
+            }
+
+            var shown = session.Run("show");
+
+            Assert.DoesNotContain("HomeView", shown);
+            Assert.Contains("== LoginView", shown);
+            Assert.Contains("[Register] (off)", shown);
+            Assert.Equal(config.Split('\n').Single(x => x.Contains("last_config_check")),
+                File.ReadAllText(preferences).Split('\n').Single(x => x.Contains("last_config_check")));
+            using (var db = session.Database())
+            {
+                Assert.Equal(2, db.ExecuteScalar<int>("select Status_Id from ResultFile"));
+                Assert.Equal(0, db.ExecuteScalar<int>("select count(*) from FileToAutolock"));
+            }
         }
     }
 }

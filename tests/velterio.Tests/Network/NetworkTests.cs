@@ -70,7 +70,7 @@ namespace velterio.Tests.Network
         {
             var result = await _clients.Catalogs.GetCatalogs(_server.Inspector());
 
-            Assert.Equal(new[] { (11, "Site Inspections", 1), (12, "Documents", 12) },
+            Assert.Equal(new[] { (11, "Site Inspections", 1), (32, "Documents", 12) },
                 result.Value.OrderBy(c => c.Catalog_Id).Select(c => (c.Catalog_Id, c.Catalog_Name, c.System_Type_Id)));
         }
 
@@ -118,7 +118,7 @@ namespace velterio.Tests.Network
                 new Lazy<valmeRa.Downloader.IEntityDownloader>(() => _clients.Entities)).CheckAllUpdates(_server.Inspector());
 
             Assert.Equal(new[] { 101, 102 }, updates.Value[typeof(Form_Definition)].OrderBy(x => x));
-            Assert.Equal(new[] { 11, 12 }, updates.Value[typeof(Form_Catalog)].OrderBy(x => x));
+            Assert.Equal(new[] { 11, 32 }, updates.Value[typeof(Form_Catalog)].OrderBy(x => x));
             Assert.Equal(new[] { 301, 302, 303 }, updates.Value[typeof(Option_List)].OrderBy(x => x));
             Assert.Equal(new[] { 731, 732 }, updates.Value[typeof(Asset)].OrderBy(x => x));
             Assert.Equal(new[] { 721 }, updates.Value[typeof(Job)]);
