@@ -1,6 +1,7 @@
 using System;
+using System.Diagnostics;
 using System.IO;
-using System.Threading;
+using System.Text;
 using SQLite;
 using velterio.Host;
 using Xunit;
@@ -8,8 +9,8 @@ using Xunit;
 namespace velterio.Tests.Jobs
 {
     /// <summary>
-    /// The program as a user runs it: stubs/host's start (Program.Start, App with HostInitializer)
-    /// on a data folder of its own, fed console lines until their end, against the back end's
+    /// The program as a user runs it: stubs/host's program (App with HostInitializer) run as its own
+    /// process on a data folder of its own, fed console lines until their end, against the back end's
     /// stand-in that the server collection starts. Run again on the same folder, it starts again on
     /// what the last run left.
     /// </summary>
@@ -17,28 +18,34 @@ namespace velterio.Tests.Jobs
     {
         public readonly string Folder = Path.Combine(Path.GetTempPath(), "velterio-job-" + Guid.NewGuid().ToString("N"));
 
-        /// <summary>Runs the host on the lines and gives what it printed.</summary>
+        /// <summary>Runs the host, as its own process, on the lines and gives what it printed.</summary>
         public string Run(params string[] lines)
         {
-            var platform = Xamarin.Forms.Device.PlatformServices;
-            var dataFolder = Environment.GetEnvironmentVariable("VELTERIO_DATA_DIR");
-            var home = Environment.GetEnvironmentVariable("HOME");
-            var output = new StringWriter();
-            try
+            var start = new ProcessStartInfo(Environment.ProcessPath)
             {
-                Environment.SetEnvironmentVariable("VELTERIO_DATA_DIR", Folder);
-                var console = Program.Start(new MainLoop(), new StringReader(string.Join("\n", lines) + "\n"), TextWriter.Synchronized(output));
-                var host = new Thread(() => console.Run(() => new global::velterio.App(new HostInitializer()).SendStart()));
-                host.Start();
-                Assert.True(host.Join(TimeSpan.FromMinutes(3)), output.ToString());
-            }
-            finally
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                UseShellExecute = false,
+            };
+            start.ArgumentList.Add(typeof(Program).Assembly.Location);
+            start.Environment["VELTERIO_DATA_DIR"] = Folder;
+            var output = new StringBuilder();
+            using var host = Process.Start(start);
+            DataReceivedEventHandler keep = (_, e) => { if (e.Data != null) lock (output) output.AppendLine(e.Data); };
+            host.OutputDataReceived += keep;
+            host.ErrorDataReceived += keep;
+            host.BeginOutputReadLine();
+            host.BeginErrorReadLine();
+            foreach (var line in lines) host.StandardInput.WriteLine(line);
+            host.StandardInput.Close();
+            if (!host.WaitForExit(180000)) host.Kill(true);
+            host.WaitForExit();
+            lock (output)
             {
-                Xamarin.Forms.Device.PlatformServices = platform;
-                Environment.SetEnvironmentVariable("VELTERIO_DATA_DIR", dataFolder);
-                Environment.SetEnvironmentVariable("HOME", home);
+                Assert.True(host.ExitCode == 0, output.ToString());
+                return output.ToString();
             }
-            return output.ToString();
         }
 
         /// <summary>The app's database as the last run left it.</summary>
