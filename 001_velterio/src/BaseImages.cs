@@ -27,6 +27,7 @@ namespace velterio
                 if(_standardIconSize == value) return;
                 _standardIconSize = value;
                 standardIconSize = value;
+                GlobalSettings.StandardIconSize = value;
                 OnPropertyChanged("StandardIconSize");
 
 

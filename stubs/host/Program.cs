@@ -41,6 +41,7 @@ namespace velterio.Host
             Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments, Environment.SpecialFolderOption.DoNotVerify));
 
             Device.PlatformServices = new HostPlatform(loop);
+            System.Net.Http.HttpClient.DefaultProxy = new HostNetwork();
             DependencyService.Register<ISystemResourcesProvider, HostResources>();
 
             const double density = 2.625;

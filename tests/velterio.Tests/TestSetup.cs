@@ -28,6 +28,9 @@ namespace velterio.Tests
             Environment.SetEnvironmentVariable("VELTERIO_DATA_DIR", DataFolder);
             Device.PlatformServices = new PlainPlatform();
             DependencyService.Register<ISystemResourcesProvider, PlainResources>();
+            // As the host's start sets it, before any HTTP client is made, so the host's
+            // `offline` cuts every client of the process.
+            System.Net.Http.HttpClient.DefaultProxy = new velterio.Host.HostNetwork();
         }
 
         class PlainPlatform : IPlatformServices

@@ -196,7 +196,7 @@ namespace velterio.AppServices
             if (unansweredQuestions.Any())
             {
                 // The quoted question text is cut to 30 characters with "..." appended.
-                return Result.Failure($"You cannot upload the file \'{file.FileName}\' until {unansweredQuestions.Count()} question(s) have been answered.\n\nThe first question that needs to be answered is:\n" +
+                return Result.Failure($"You cannot upload the file \'{file.FileName.Name}\' until {unansweredQuestions.Count()} question(s) have been answered.\n\nThe first question that needs to be answered is:\n" +
                                   $"\"{StringTruncator.TruncateLongString(unansweredQuestions.First().QuestionText, 30, "...")}\"");
             }
 

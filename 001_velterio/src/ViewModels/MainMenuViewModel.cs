@@ -407,12 +407,11 @@ namespace velterio.ViewModels
                 var feedbackFileCol = App.Database.GetResultFilesInForm(FeedbackFormId, Account.Id).Where(x => x.Updated == 0)
                     .ToList();
                 feedbackFileCol.ForEach(x => App.Database.FullDeleteResultFile(x.Id));
-                // Yields the id of the first remaining feedback file for this account. The created
-                // file's id is used only when none remain.
+                // Yields the id of the first remaining feedback file for this account. A file is
+                // created only when none remain.
                 var createdFiles = App.Database.GetResultFilesInForm(FeedbackFormId, Account.Id)
-                    .Select(x => x.Id).DefaultIfEmpty(_createFileAppService.CreateFile(FeedbackFormId, Account.Id).Id)
-                    .FirstOrDefault();
-                return createdFiles;
+                    .Select(x => x.Id).FirstOrDefault();
+                return createdFiles != 0 ? createdFiles : _createFileAppService.CreateFile(FeedbackFormId, Account.Id).Id;
             });
 
             var navdata = new FormPageNavData { FormId = FeedbackFormId, FileId = formFileId};

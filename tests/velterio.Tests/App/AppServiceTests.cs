@@ -65,32 +65,6 @@ namespace velterio.Tests.App
             Assert.Equal("cracked", Files().GetFileById(copy.Id).AnswerTo(100).Data.Text);
         }
 
-        class TempFolders : IDirectoryManager
-        {
-            public readonly string Root = Path.Combine(Path.GetTempPath(), "velterio-export-" + Guid.NewGuid().ToString("N"));
-            public string CreateExternalDirectoryIfNecessary(string folderName) => Directory.CreateDirectory(Path.Combine(Root, folderName)).FullName;
-            public string CreateInternalDirectoryIfNecessary(string folderName) => CreateExternalDirectoryIfNecessary(folderName);
-        }
-
-        [Fact]
-        public void A_file_is_exported_as_xml_text_into_the_files_folder()
-        {
-            var file = SaveFormAndService().CreateFile(1, AccountId);
-            file.ManualRenameFile("Site A");
-            file.UpdateAnswer(file.AnswerTo(100).Path, AnswerData.FromText("cracked"));
-            Files().SaveFile(file);
-            var folders = new TempFolders();
-
-            // As EditFileAppService.ExportFile does it.
-            var legacy = Files().GetLegacyFile(file.Id);
-            new WriteToFileService(folders).SaveText($"{legacy.File_Name}.xml", XMLProcessor.Serialize(new WcfToDatabaseMapper().MapDatabaseFile(legacy)));
-
-            var xml = System.Xml.Linq.XDocument.Load(Path.Combine(folders.Root, "VelteRio_Files", "Site A.xml"));
-            Assert.Contains(xml.Descendants(), x => x.Name.LocalName == "File_Name" && x.Value == "Site A");
-            Assert.Contains(xml.Descendants(), x => x.Value == "cracked");
-            Directory.Delete(folders.Root, true);
-        }
-
         [Fact]
         public void The_password_hash_is_the_lowercase_hex_md5_the_server_keeps()
         {

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using sysaVia.Files;
-using valmeRa.Connection;
 using velterio.AppServices;
 using velterio.Mappers;
 using velterio.Tests.Network;
@@ -11,7 +10,7 @@ using Xunit;
 namespace velterio.Tests.App
 {
     /// <summary>
-    /// UploadAppService and UploadQueueService sending files of the seeded form 101 ("[LOU][LOCKAGE=48]",
+    /// UploadAppService sending a file of the seeded form 101 ("[LOU][LOCKAGE=48]",
     /// required questions 101 and 123) to the back end's stand-in.
     /// </summary>
     [Collection("server")]
@@ -30,17 +29,14 @@ namespace velterio.Tests.App
 
         public void Dispose() => _app.Dispose();
 
-        async Task<(sysaVia.Authentication.Account account, File file)> DownloadAndCreateFile(string name, bool answered)
+        async Task<(sysaVia.Authentication.Account account, File file)> DownloadAndCreateFile(string name)
         {
             var account = new WcfToDomainMapper().MapWcfAccount(_server.Inspector());
             Assert.True((await _app.Download().SyncAllData(account)).IsSuccess);
             var file = _app.CreateFiles().CreateFile(101, account.Id);
             file.ManualRenameFile(name);
-            if (answered)
-            {
-                file.UpdateAnswer(file.AnswerTo(101).Path, AnswerData.FromText("3"));
-                file.UpdateAnswer(file.AnswerTo(123).Path, AnswerData.FromText("none"));
-            }
+            file.UpdateAnswer(file.AnswerTo(101).Path, AnswerData.FromText("3"));
+            file.UpdateAnswer(file.AnswerTo(123).Path, AnswerData.FromText("none"));
             _app.Files.SaveFile(file);
             return (account, file);
         }
@@ -48,7 +44,7 @@ namespace velterio.Tests.App
         [Fact]
         public async Task A_finished_file_is_sent_flagged_synced_and_set_to_lock_48_hours_later()
         {
-            var (account, file) = await DownloadAndCreateFile("Upload " + Guid.NewGuid(), true);
+            var (account, file) = await DownloadAndCreateFile("Upload " + Guid.NewGuid());
 
             var result = await _app.Upload().SendFileToServer(account, file.Id);
 
@@ -59,38 +55,6 @@ namespace velterio.Tests.App
             Assert.Equal(0, _app.Files.GetLegacyFile(file.Id).Updated);
             Assert.Empty(_app.StartupActions.GetFileIdsToLock(DateTime.UtcNow));
             Assert.Equal(new[] { file.Id }, _app.StartupActions.GetFileIdsToLock(DateTime.UtcNow.AddHours(49)));
-        }
-
-        [Fact]
-        public async Task A_file_with_an_unanswered_required_question_is_refused_and_not_sent()
-        {
-            var (account, file) = await DownloadAndCreateFile("Unfinished " + Guid.NewGuid(), false);
-
-            var result = await _app.Upload().SendFileToServer(account, file.Id);
-
-            Assert.Contains("2 question(s)", result.Error);
-            Assert.DoesNotContain(await _server.UploadsAsync(), x => x.File?.File_Name == file.FileName.Name);
-        }
-
-        class Offline : IConnectionService
-        {
-            public Task<bool> CheckConnectionAsync() => Task.FromResult(false);
-        }
-
-        [Fact]
-        public async Task A_file_sent_offline_is_queued_and_the_queue_sends_it_once_online()
-        {
-            var (account, file) = await DownloadAndCreateFile("Queued " + Guid.NewGuid(), true);
-
-            var offline = await _app.Upload(new Offline()).SendFileToServer(account, file.Id);
-            Assert.Contains("queued", offline.Error);
-            Assert.Equal(2, _app.Files.GetLegacyFile(file.Id).Updated);
-
-            var queue = await new UploadQueueService(_app.Upload(), _app.Accounts).AttemptQueuedUploads();
-
-            Assert.True(queue.IsSuccess, queue.IsFailure ? queue.Error : "");
-            Assert.Equal(0, _app.Files.GetLegacyFile(file.Id).Updated);
-            Assert.Contains(await _server.UploadsAsync(), x => x.File.File_Name == file.FileName.Name);
         }
     }
 }

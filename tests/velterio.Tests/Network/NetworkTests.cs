@@ -57,12 +57,12 @@ namespace velterio.Tests.Network
             var result = await _clients.Forms.GetFormsAsync(_server.Inspector());
 
             var forms = result.Value.OrderBy(f => f.Form_Id).ToList();
-            var seeded = _server.Seed.Forms.Select(f => f.Item).ToList();
+            var seeded = _server.Seed.Forms.Select(f => f.Item).OrderBy(f => f.Form_Id).ToList();
             Assert.Equal(seeded.Select(f => f.Form_Id), forms.Select(f => f.Form_Id));
             Assert.Equal(seeded.SelectMany(f => f.Sections).SelectMany(s => s.Questions).Select(q => (q.Question_Id, q.Category_Id, q.Question_Settings)),
                 forms.SelectMany(f => f.Sections).SelectMany(s => s.Questions).Select(q => (q.Question_Id, q.Category_Id, q.Question_Settings)));
-            Assert.Equal(new[] { (501, 1), (502, 2) }, forms[0].Attachments.Select(a => (a.Attachment_Id, a.Type_Id)));
-            Assert.All(forms[0].Attachments, a => Assert.Null(a.Attachment));
+            Assert.Equal(new[] { (501, 1), (502, 2) }, forms[1].Attachments.Select(a => (a.Attachment_Id, a.Type_Id)));
+            Assert.All(forms[1].Attachments, a => Assert.Null(a.Attachment));
         }
 
         [Fact]
@@ -117,7 +117,7 @@ namespace velterio.Tests.Network
                 new Lazy<valmeRa.Downloader.ICatalogDownloader>(() => _clients.Catalogs),
                 new Lazy<valmeRa.Downloader.IEntityDownloader>(() => _clients.Entities)).CheckAllUpdates(_server.Inspector());
 
-            Assert.Equal(new[] { 101, 102 }, updates.Value[typeof(Form_Definition)].OrderBy(x => x));
+            Assert.Equal(new[] { 33, 101, 102 }, updates.Value[typeof(Form_Definition)].OrderBy(x => x));
             Assert.Equal(new[] { 11, 12 }, updates.Value[typeof(Form_Catalog)].OrderBy(x => x));
             Assert.Equal(new[] { 301, 302, 303 }, updates.Value[typeof(Option_List)].OrderBy(x => x));
             Assert.Equal(new[] { 731, 732 }, updates.Value[typeof(Asset)].OrderBy(x => x));

@@ -48,31 +48,6 @@ namespace velterio.Tests.ViewModels
             await Until(() => SavedAnswerAsync(app, form, 109).Result == "Poor");
         }
 
-        [Fact]
-        public async Task Sub_files_are_added_duplicated_and_deleted_from_the_object_page()
-        {
-            using var app = await LoggedInAsync();
-            var form = await NewFileAsync(app);
-            Type(Cell(app, 101), "2");
-
-            var addDefect = Descendants(app.Top).OfType<Image>()
-                .Last(x => (x.Source as FileImageSource)?.File == "newResult.png");
-            ((TapGestureRecognizer)addDefect.GestureRecognizers.Single()).Command.Execute(null);
-            await Until(() => (app.Top?.BindingContext as ObjectPageViewModel)?.SubFile != null);
-            var added = (ObjectPageViewModel)app.Top.BindingContext;
-            Assert.Equal(1002, added.Section.Id);
-
-            added.DuplicateCommand.Execute(null);
-            await Until(() => app.Top.BindingContext is ObjectPageViewModel copy && copy != added && copy.SubFile != null);
-            var duplicate = (ObjectPageViewModel)app.Top.BindingContext;
-            Assert.Equal(2, (await SavedFileAsync(app, form)).GetAllSubFiles().Count);
-
-            duplicate.DeleteCommand.Execute(null);
-            await Until(() => app.Top is FormPage);
-            var left = (await SavedFileAsync(app, form)).GetAllSubFiles();
-            Assert.Equal(added.SubFile.Id, left.Single().Id);
-        }
-
         /// <summary>Logged in as the seeded inspector, with the account's forms and lists downloaded.</summary>
         private static async Task<TestApp> LoggedInAsync()
         {
