@@ -1,6 +1,6 @@
 // Stands in for the Xamarin.Forms Android renderers and dialogs, written against Xamarin.Forms
 // only: there is no screen, so the console shows the page on top (its title, toolbar items and
-// each visible label, entry, editor, button, switch, picker, list and table row, numbered), the
+// each visible label, entry, editor, button, switch, picker, map, list and table row, numbered), the
 // alerts, action sheets and prompts of Page (sent through MessagingCenter, as Forms does) and of
 // UserDialogs, and takes typed lines: tap N, type N text, pick N item, back, answer text, show
 // (a line starting with # is a comment).
@@ -34,9 +34,14 @@ namespace velterio.Host
         private int _posted;
         private volatile int _executed;
         private volatile int _readyFor;
+        private readonly int _busyAtStart;
 
         public ConsoleRenderer(MainLoop loop, TextReader input, TextWriter output)
         {
+            // Pool threads busy before the console starts (one that waits for it to end) are not the app's work.
+            ThreadPool.GetMaxThreads(out var most, out _);
+            ThreadPool.GetAvailableThreads(out var free, out _);
+            _busyAtStart = most - free;
             _loop = loop;
             _input = input;
             _output = output;
@@ -134,7 +139,7 @@ namespace velterio.Host
 
         public void Toast(string message, TimeSpan duration) => Say($"[toast] {message}");
 
-        private void Say(string text)
+        internal void Say(string text)
         {
             lock (_output) _output.WriteLine(text);
         }
@@ -167,11 +172,12 @@ namespace velterio.Host
             // Work started without being awaited (Task.Run) is not counted as an operation, so
             // the thread pool must also have been quiet (nothing queued, run or finished) for a
             // turn; after 3 s that is let go. An operation that waits a second with the pool quiet
-            // waits for the user (a page that answers it).
+            // waits for the user (a page that answers it). Up to two work items a turn are taken as
+            // the process's background (a test host polls for its parent's exit every 100 ms).
             var completed = ThreadPool.CompletedWorkItemCount;
             ThreadPool.GetMaxThreads(out var most, out _);
             ThreadPool.GetAvailableThreads(out var free, out _);
-            _quietTurns = completed == _completed && ThreadPool.PendingWorkItemCount == 0 && free == most ? _quietTurns + 1 : 0;
+            _quietTurns = completed - _completed <= 2 && ThreadPool.PendingWorkItemCount == 0 && most - free <= _busyAtStart ? _quietTurns + 1 : 0;
             _completed = completed;
             var settled = _loop.PendingOperations <= 0 ? _quietTurns >= 2 || turns >= 30 : _quietTurns >= 10;
             if (turns < 2 || (!settled && _dialogs.Count == 0)) return;
@@ -407,6 +413,9 @@ namespace velterio.Host
                         }
                     }
                     return;
+                case Xamarin.Forms.GoogleMaps.Map map:
+                    Add(lines, indent, MapText(map), pick: t => MoveMap(map, t));
+                    return;
                 case Image image when tapped != null:
                     Add(lines, indent, $"image [{Name(image.Source)}]", tapped);
                     return;
@@ -485,6 +494,23 @@ namespace velterio.Host
             if (element is VisualElement visual && !visual.IsVisible) return "";
             if (element is Label label) return label.FormattedText?.ToString() ?? label.Text ?? "";
             return string.Join(" | ", ((IElementController)element).LogicalChildren.Select(Summary).Where(t => !string.IsNullOrWhiteSpace(t)));
+        }
+
+        /// <summary>A map: its type, centre and zoom, pins, and the lines and areas drawn on it.</summary>
+        private static string MapText(Xamarin.Forms.GoogleMaps.Map map)
+        {
+            string At(Xamarin.Forms.GoogleMaps.Position p) => FormattableString.Invariant($"{p.Latitude:0.#####},{p.Longitude:0.#####}");
+            var region = map.VisibleRegion == null ? "" : $", centre {At(map.VisibleRegion.Center)}, zoom {map.CameraPosition?.Zoom:0}";
+            var pins = string.Join(" | ", map.Pins.Select(p => $"\"{p.Label}\" {At(p.Position)}"));
+            return $"map {map.MapType}{region}; pins: {pins}; {map.Polylines.Count} lines, {map.Polygons.Count} areas (pick lat,lon[,km] to move)";
+        }
+
+        /// <summary>The user drags the map to "lat,lon", its span kept, or zooms it as well to "lat,lon,km" (a radius).</summary>
+        private static void MoveMap(Xamarin.Forms.GoogleMaps.Map map, string position)
+        {
+            var parts = position.Split(',').Select(x => double.Parse(x, CultureInfo.InvariantCulture)).ToArray();
+            var kilometres = parts.Length > 2 ? parts[2] : (map.VisibleRegion?.LatitudeDegrees ?? 0.01) / 2 * 6371.0088 * Math.PI / 180;
+            map.MoveToRegion(Xamarin.Forms.GoogleMaps.MapSpan.FromCenterAndRadius(new Xamarin.Forms.GoogleMaps.Position(parts[0], parts[1]), Xamarin.Forms.GoogleMaps.Distance.FromKilometers(kilometres)));
         }
 
         private static string Name(ImageSource source) =>

@@ -35,24 +35,24 @@ namespace velterio.Host
                 else if (element is OfflineMap map && !Maps.TryGetValue(map, out _))
                 {
                     Maps.Add(map, map);
-                    map.LoadMap = isOffline => LoadMap(map, isOffline);
+                    map.LoadMap = isOffline => LoadMap(map, isOffline, console);
                     map.LoadMap(map.IsOffline);
                 }
             };
         }
 
-        private static void LoadMap(OfflineMap map, bool isOffline)
+        private static void LoadMap(OfflineMap map, bool isOffline, ConsoleRenderer console)
         {
             if (!isOffline)
             {
-                Console.WriteLine($"[map] online, {map.MapType}");
+                console.Say($"[map] online, {map.MapType}");
                 return;
             }
             map.ReCenterMapIfNeeded();
             var region = map.VisibleRegion;
             if (region == null)
             {
-                Console.WriteLine("[map] offline, no region shown");
+                console.Say("[map] offline, no region shown");
                 return;
             }
             var zoom = (int)Math.Round(map.CameraPosition?.Zoom ?? 0);
@@ -61,11 +61,11 @@ namespace velterio.Host
             var tiles = new GetTilesInBounds().GetTilesToDownload(box, zoom, zoom);
             if (tiles.IsFailure)
             {
-                Console.WriteLine("[map] offline: " + tiles.Error);
+                console.Say("[map] offline: " + tiles.Error);
                 return;
             }
             var held = tiles.Value.Count(t => map.GetStreamForTileAsync((int)t.PosX, (int)t.PosY, (int)t.Zoom).GetAwaiter().GetResult() != null);
-            Console.WriteLine($"[map] offline: {held} of {tiles.Value.Count} tiles at zoom {zoom} come from the saved map");
+            console.Say($"[map] offline: {held} of {tiles.Value.Count} tiles at zoom {zoom} come from the saved map");
         }
 
         private sealed class SketchPad

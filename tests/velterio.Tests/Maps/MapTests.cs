@@ -54,21 +54,17 @@ namespace velterio.Tests.Maps
             Assert.Equal(new[] { (2, 2, 0), (2, 2, 1), (3, 4, 1), (3, 4, 2) }, tiles.Select(t => (t.Zoom, (int)t.PosX, (int)t.PosY)));
         }
 
-        [Theory]
-        [InlineData(".kml")]
-        [InlineData(".kmz")]
-        public async Task A_picked_layer_file_is_drawn_onto_the_map(string extension)
+        /// <summary>
+        /// A KMZ's KML, with its styles and a polygon's hole (J22's job test picks a plain KML).
+        /// </summary>
+        [Fact]
+        public async Task A_picked_KMZ_layer_file_is_drawn_onto_the_map_with_its_styles()
         {
-            var path = Path.Combine(TestSetup.DataFolder, "site-" + Guid.NewGuid().ToString("N") + extension);
+            var path = Path.Combine(TestSetup.DataFolder, "site-" + Guid.NewGuid().ToString("N") + ".kmz");
             Directory.CreateDirectory(TestSetup.DataFolder);
-            if (extension == ".kml")
+            using (var zip = ZipFile.Open(path, ZipArchiveMode.Create))
+            using (var writer = new StreamWriter(zip.CreateEntry("doc.kml").Open()))
             {
-                File.WriteAllText(path, SiteKml);
-            }
-            else
-            {
-                using var zip = ZipFile.Open(path, ZipArchiveMode.Create);
-                using var writer = new StreamWriter(zip.CreateEntry("doc.kml").Open());
                 writer.Write(SiteKml);
             }
             var map = new TappableOfflineMap { MapLayers = new ObservableCollection<MapLayer>() };

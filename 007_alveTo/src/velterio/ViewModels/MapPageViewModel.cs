@@ -372,7 +372,7 @@ namespace velterio.ViewModels
 
         private async void OnSelectMapType()
         {
-            var result = await _mapSelector.SelectMapTypeAsync();
+            var result = await _mapSelector.SelectMapTypeAsync(layerDataProvider: this);
             if (result!=null)
             {
                 await SetMapTypeAsync(result);
