@@ -51,7 +51,8 @@ namespace velterio.Tests.Jobs
 
         /// <summary>
         /// J21: two maps saved from the server's tiles, sorted by name, searched, one deleted; the
-        /// other used on the map, and again when the map opens next.
+        /// other used on the map, and again when the map opens next; back from the list returns to
+        /// the map.
         /// </summary>
         [Fact]
         public void Offline_maps_are_saved_listed_deleted_and_used()
@@ -63,12 +64,13 @@ namespace velterio.Tests.Jobs
                 "tap 6", "pick 1 -33.8568,151.2153,0.02", "tap 4", "answer Harbour",
                 "tap 2", "answer Name", "type 1 har", "type 1",
                 "tap 4", "answer Delete", "answer d", "tap 3",
-                "back", "tap 51"));
+                "back", "tap 51", "tap 5", "answer Offline Maps", "back"));
 
             Assert.Matches("row \"Harbour.*\n.*\n.*row \"Yard", After(shown, "answer Harbour"));
             Assert.Matches("row \"Yard.*\n.*\n.*row \"Harbour", After(shown, "answer Name"));
             Assert.DoesNotContain("Yard", After(shown, "type 1 har"));
             Assert.DoesNotContain("Yard", After(shown, "answer d"));
+            Assert.StartsWith("== MapPageView", After(shown, "back"));
             foreach (var used in new[] { After(shown, "tap 3"), After(shown, "tap 51") })
             {
                 Assert.Contains("[map] offline: 6 of 6 tiles at zoom 20 come from the saved map", used);

@@ -48,8 +48,9 @@ namespace velterio.Views
 
         protected override bool OnBackButtonPressed()
         {
-            // Back gives an empty name; TrySetResult ignores this if a map was already picked.
-            Task.Run(() => SetResultAsync(string.Empty));
+            // Back gives an empty name; TrySetResult ignores this if a map was already picked. The
+            // back press itself pops the page, so this does not go back again.
+            Task.Run(() => SetResultAsync(string.Empty, goBack: false));
             return base.OnBackButtonPressed();
         }
 
