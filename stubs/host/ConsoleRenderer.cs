@@ -1,6 +1,6 @@
 // Stands in for the Xamarin.Forms Android renderers and dialogs, written against Xamarin.Forms
 // only: there is no screen, so the console shows the page on top (its title, toolbar items and
-// each visible label, entry, editor, button, switch, picker, list and table row, numbered), the
+// each visible label, entry, editor, button, switch, picker, map, list and table row, numbered), the
 // alerts, action sheets and prompts of Page (sent through MessagingCenter, as Forms does) and of
 // UserDialogs, and takes typed lines: tap N, type N text, pick N item, back, answer text, show
 // (a line starting with # is a comment).
@@ -134,7 +134,7 @@ namespace velterio.Host
 
         public void Toast(string message, TimeSpan duration) => Say($"[toast] {message}");
 
-        private void Say(string text)
+        internal void Say(string text)
         {
             lock (_output) _output.WriteLine(text);
         }
@@ -407,6 +407,9 @@ namespace velterio.Host
                         }
                     }
                     return;
+                case Xamarin.Forms.GoogleMaps.Map map:
+                    Add(lines, indent, MapText(map), pick: t => MoveMap(map, t));
+                    return;
                 case Image image when tapped != null:
                     Add(lines, indent, $"image [{Name(image.Source)}]", tapped);
                     return;
@@ -485,6 +488,23 @@ namespace velterio.Host
             if (element is VisualElement visual && !visual.IsVisible) return "";
             if (element is Label label) return label.FormattedText?.ToString() ?? label.Text ?? "";
             return string.Join(" | ", ((IElementController)element).LogicalChildren.Select(Summary).Where(t => !string.IsNullOrWhiteSpace(t)));
+        }
+
+        /// <summary>A map: its type, centre and zoom, pins, and the lines and areas drawn on it.</summary>
+        private static string MapText(Xamarin.Forms.GoogleMaps.Map map)
+        {
+            string At(Xamarin.Forms.GoogleMaps.Position p) => FormattableString.Invariant($"{p.Latitude:0.#####},{p.Longitude:0.#####}");
+            var region = map.VisibleRegion == null ? "" : $", centre {At(map.VisibleRegion.Center)}, zoom {map.CameraPosition?.Zoom:0}";
+            var pins = string.Join(" | ", map.Pins.Select(p => $"\"{p.Label}\" {At(p.Position)}"));
+            return $"map {map.MapType}{region}; pins: {pins}; {map.Polylines.Count} lines, {map.Polygons.Count} areas (pick lat,lon[,km] to move)";
+        }
+
+        /// <summary>The user drags the map to "lat,lon", its span kept, or zooms it as well to "lat,lon,km" (a radius).</summary>
+        private static void MoveMap(Xamarin.Forms.GoogleMaps.Map map, string position)
+        {
+            var parts = position.Split(',').Select(x => double.Parse(x, CultureInfo.InvariantCulture)).ToArray();
+            var kilometres = parts.Length > 2 ? parts[2] : (map.VisibleRegion?.LatitudeDegrees ?? 0.01) / 2 * 6371.0088 * Math.PI / 180;
+            map.MoveToRegion(Xamarin.Forms.GoogleMaps.MapSpan.FromCenterAndRadius(new Xamarin.Forms.GoogleMaps.Position(parts[0], parts[1]), Xamarin.Forms.GoogleMaps.Distance.FromKilometers(kilometres)));
         }
 
         private static string Name(ImageSource source) =>
