@@ -30,6 +30,8 @@ namespace velterio.Host
         private Page _appeared;
         private long _completed;
         private int _quietTurns;
+        private int _busyBefore;
+        private long _doneBefore;
         private string _shown;
         private int _posted;
         private volatile int _executed;
@@ -84,6 +86,17 @@ namespace velterio.Host
         /// <summary>Runs start on the main thread, then the typed lines; returns at the end of the input.</summary>
         public void Run(Action start)
         {
+            // The pool's threads busy and its work items done in a turn before the program starts
+            // (a test runner's, in the same process) are no work of the program's.
+            ThreadPool.GetMaxThreads(out var most, out _);
+            ThreadPool.GetAvailableThreads(out var free, out _);
+            _busyBefore = most - free;
+            for (var turn = 0; turn < 5; turn++)
+            {
+                var done = ThreadPool.CompletedWorkItemCount;
+                Thread.Sleep(100);
+                _doneBefore = Math.Max(_doneBefore, ThreadPool.CompletedWorkItemCount - done);
+            }
             var reader = new Thread(() =>
             {
                 Submit(start);
@@ -165,13 +178,13 @@ namespace velterio.Host
         {
             Present();
             // Work started without being awaited (Task.Run) is not counted as an operation, so
-            // the thread pool must also have been quiet (nothing queued, run or finished) for a
-            // turn; after 3 s that is let go. An operation that waits a second with the pool quiet
-            // waits for the user (a page that answers it).
+            // the thread pool must also have been quiet (nothing queued, run or finished beyond what
+            // it did before the program started) for a turn; after 3 s that is let go. An operation
+            // that waits a second with the pool quiet waits for the user (a page that answers it).
             var completed = ThreadPool.CompletedWorkItemCount;
             ThreadPool.GetMaxThreads(out var most, out _);
             ThreadPool.GetAvailableThreads(out var free, out _);
-            _quietTurns = completed == _completed && ThreadPool.PendingWorkItemCount == 0 && free == most ? _quietTurns + 1 : 0;
+            _quietTurns = completed - _completed <= _doneBefore && ThreadPool.PendingWorkItemCount == 0 && most - free <= _busyBefore ? _quietTurns + 1 : 0;
             _completed = completed;
             var settled = _loop.PendingOperations <= 0 ? _quietTurns >= 2 || turns >= 30 : _quietTurns >= 10;
             if (turns < 2 || (!settled && _dialogs.Count == 0)) return;
@@ -338,14 +351,14 @@ namespace velterio.Host
                     if (tapped != null || (!inRow && !string.IsNullOrWhiteSpace(text))) Add(lines, indent, $"label \"{text}\"{(tapped == null ? "" : " (tap)")}", tapped);
                     return;
                 case Entry entry:
-                    Add(lines, indent, $"entry \"{(entry.IsPassword ? new string('*', entry.Text?.Length ?? 0) : entry.Text)}\" ({entry.Placeholder})", type: t =>
+                    Add(lines, indent, $"entry \"{(entry.IsPassword ? new string('*', entry.Text?.Length ?? 0) : entry.Text)}\" ({entry.Placeholder})", type: t => Focused(entry, () =>
                     {
                         entry.Text = t;
                         entry.SendCompleted();
-                    });
+                    }));
                     return;
                 case Editor editor:
-                    Add(lines, indent, $"editor \"{editor.Text}\" ({editor.Placeholder})", type: t => editor.Text = t);
+                    Add(lines, indent, $"editor \"{editor.Text}\" ({editor.Placeholder})", type: t => Focused(editor, () => editor.Text = t));
                     return;
                 case SearchBar search:
                     Add(lines, indent, $"search \"{search.Text}\" ({search.Placeholder})", type: t =>
@@ -366,6 +379,9 @@ namespace velterio.Host
                 case Xamarin.Forms.CheckBox check:
                     Add(lines, indent, $"check {(check.IsChecked ? "[x]" : "[ ]")}", () => check.IsChecked = !check.IsChecked);
                     return;
+                case Common.UI.Controls.DateTimePicker dateTime:
+                    Add(lines, indent, $"date and time {dateTime.GetFormattedText()}", pick: t => Focused(dateTime, () => dateTime.SelectedDateTime = DateTime.Parse(t)));
+                    return;
                 case Picker picker:
                     var choices = picker.Items.ToList();
                     Add(lines, indent, $"picker \"{picker.SelectedItem}\" ({picker.Title}) of: {string.Join(" | ", choices)}", pick: t =>
@@ -373,10 +389,10 @@ namespace velterio.Host
                             : choices.FindIndex(c => string.Equals(c, t, StringComparison.OrdinalIgnoreCase)));
                     return;
                 case DatePicker date:
-                    Add(lines, indent, $"date {date.Date:yyyy-MM-dd}", pick: t => date.Date = DateTime.Parse(t));
+                    Add(lines, indent, $"date {date.Date:yyyy-MM-dd}", pick: t => Focused(date, () => date.Date = DateTime.Parse(t)));
                     return;
                 case TimePicker time:
-                    Add(lines, indent, $"time {time.Time:hh\\:mm}", pick: t => time.Time = TimeSpan.Parse(t));
+                    Add(lines, indent, $"time {time.Time:hh\\:mm}", pick: t => Focused(time, () => time.Time = TimeSpan.Parse(t)));
                     return;
                 case Slider slider:
                     Add(lines, indent, $"slider {slider.Value:0.##} ({slider.Minimum:0.##} to {slider.Maximum:0.##})", pick: t => slider.Value = double.Parse(t, CultureInfo.InvariantCulture));
@@ -489,6 +505,14 @@ namespace velterio.Host
 
         private static string Name(ImageSource source) =>
             source is FileImageSource file ? file.File : source is UriImageSource uri ? uri.Uri?.ToString() : source?.GetType().Name;
+
+        /// <summary>As on the device: the field has the focus while it is typed in or its dialog is open, and loses it after.</summary>
+        private static void Focused(VisualElement element, Action change)
+        {
+            ((IElementController)element).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
+            change();
+            ((IElementController)element).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
+        }
 
         private void Add(List<string> lines, string indent, string text, Action tap = null, Action<string> type = null, Action<string> pick = null)
         {

@@ -41,6 +41,9 @@ namespace velterio.Host
             Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments, Environment.SpecialFolderOption.DoNotVerify));
 
             Device.PlatformServices = new HostPlatform(loop);
+            // Animations tick on this loop: a ticker that an earlier start in this process (a
+            // test's) left on its own loop is let go, and the next animation makes one here.
+            Ticker.SetDefault(null);
             DependencyService.Register<ISystemResourcesProvider, HostResources>();
 
             const double density = 2.625;

@@ -33,10 +33,19 @@ namespace VelterioServer
         }
 
         /// <summary>
-        /// A wrong login, or none, is answered with an account of status 3 (wrong credentials).
+        /// A wrong login, or none, is answered with an account of status 3 (wrong credentials). A
+        /// login from a device gives the account that device's key, which the reply carries (the app
+        /// keeps it as the account's Device_Key and sends it with a lookup).
         /// </summary>
-        public Account ValidateAccount(string user, string password) =>
-            Seed.Accounts.FirstOrDefault(a => a.User_Login == user && a.User_Password == password) ?? new Account { Status_Id = 3 };
+        public Account ValidateAccount(string user, string password, string deviceKey = null)
+        {
+            var account = Seed.Accounts.FirstOrDefault(a => a.User_Login == user && a.User_Password == password);
+            if (account != null && !string.IsNullOrEmpty(deviceKey))
+            {
+                account.Device_Key = deviceKey;
+            }
+            return account ?? new Account { Status_Id = 3 };
+        }
 
         private Account Active(string user, string password) => ValidateAccount(user, password) is { Status_Id: 1 } account ? account : null;
 
@@ -113,6 +122,18 @@ namespace VelterioServer
                 Status_Id = found.Status_Id,
                 Type_Id = found.Type_Id
             };
+        }
+
+        /// <summary>
+        /// The lookup service's reply (the JSON the app reads) for an asset's tag: the question
+        /// named by name gets the asset's name, the one named by reference its reference number. An
+        /// unknown tag, an asset of another business or a wrong login finds nothing.
+        /// </summary>
+        public object LookupAsset(string user, string password, string code, int name, int reference)
+        {
+            var asset = OfBusiness(user, password, Seed.Assets, a => string.Equals(a.Entity_Code, code, StringComparison.OrdinalIgnoreCase), a => a.Business_Id);
+            var found = asset == null ? new (int, string)[0] : new[] { (name, asset.Entity_Name), (reference, asset.Reference_Number) };
+            return new { Status_Id = 1, Elements = found.Where(x => x.Item1 > 0 && x.Item2 != null).Select(x => new { Element_Id = x.Item1, Element_Result = x.Item2 }).ToArray() };
         }
 
         private T OfBusiness<T>(string user, string password, IEnumerable<T> items, Func<T, bool> match, Func<T, int> business) where T : class

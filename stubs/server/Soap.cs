@@ -49,7 +49,7 @@ namespace VelterioServer
 
             object result = op switch
             {
-                "ValidateAccount" => backEnd.ValidateAccount(user, password),
+                "ValidateAccount" => backEnd.ValidateAccount(user, password, P("device_unique")),
                 "GetSysConfig" => backEnd.GetSysConfig(user, password, P("key")),
                 "GetFormsIfNew_IDS" => backEnd.FormIds(user, password, Since(), Held()),
                 "GetCatalogsIfNew_IDS" => backEnd.CatalogIds(user, password, Since(), Held()),

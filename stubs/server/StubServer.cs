@@ -1,7 +1,8 @@
 // Stands in for the back end's web front: the SOAP 1.1 operations the app posts to any path
 // (/API27/PSWCF27.PSService.svc/basic, /api27files2/PS27APIService.svc), HEAD / for the app's
-// connectivity ping, plain PNG map tiles at /tiles/{z}/{x}/{y}.png, and the uploads the back end
-// has taken at GET /uploads (JSON).
+// connectivity ping, plain PNG map tiles at /tiles/{z}/{x}/{y}.png, the uploads the back end
+// has taken at GET /uploads (JSON), and a question's lookup of an asset by its tag at
+// GET /lookup/asset (JSON).
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
@@ -26,6 +27,8 @@ namespace VelterioServer
 
             app.MapMethods("/", new[] { "GET", "HEAD" }, () => Results.Text("velterio back-end stand-in"));
             app.MapGet("/uploads", () => Results.Json(backEnd.ListUploads(), Seed.Json));
+            app.MapGet("/lookup/asset", (string user, string password, string code, int? name, int? reference) =>
+                Results.Json(backEnd.LookupAsset(user, password, code, name ?? 0, reference ?? 0), Seed.Json));
             app.MapGet("/tiles/{z:int}/{x:int}/{y:int}.png", (int z, int x, int y) => Results.File(Tile(x, y), "image/png"));
             app.MapPost("/{**path}", (HttpContext context) => Soap.HandleAsync(context, backEnd));
             return app;

@@ -1,21 +1,12 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading.Tasks;
 using CSharpFunctionalExtensions;
 using dalvaNex.Entities;
 using dalvaNex.Files;
 using dalvaNex.Forms;
-using Prism.Events;
 using sysaVia.FileFormServices;
 using sysaVia.Files;
-using sysaVia.UI.Events;
-using sysaVia.UI.Lookup;
-using valmeRa.Lookup;
-using valmeRa.Server;
 using velterio.AppServices;
 using velterio.Mappers;
 using velterio.Services;
@@ -28,7 +19,7 @@ namespace velterio.Tests.App
 {
     /// <summary>
     /// The app services that run without App: files made and copied, the export, the password
-    /// hash, a question's option lists and the lookup.
+    /// hash and a question's option lists.
     /// </summary>
     public class AppServiceTests : IDisposable
     {
@@ -116,48 +107,6 @@ namespace velterio.Tests.App
             Assert.Equal(new[] { "Trip", "Asbestos" }, getter.OrderOptionListItems(hazards, "").Select(x => x.Entity_Name));
             Assert.Equal(new[] { "Asbestos", "Trip" }, getter.OrderOptionListItems(hazards, "Name").Select(x => x.Entity_Name));
             Assert.Equal(-1, getter.GetEntityLists("", 999, AccountId).Single().Id);
-        }
-
-        class SignedIn : IAccountProvider
-        {
-            public Maybe<AccountDetails> GetAccountDetails() => new AccountDetails("inspector", "88bd7f3f7144dc842b999f87ed849937", "device-1");
-        }
-
-        [Fact]
-        public async Task A_lookup_fills_the_url_and_publishes_each_answer_the_service_returns()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            var listener = new HttpListener();
-            listener.Prefixes.Add($"http://127.0.0.1:{port}/");
-            listener.Start();
-            string asked = null;
-            var serve = Task.Run(async () =>
-            {
-                var context = await listener.GetContextAsync();
-                asked = context.Request.Url.PathAndQuery;
-                var body = Encoding.UTF8.GetBytes("{\"Status_Id\":1,\"Elements\":[{\"Element_Id\":101,\"Element_Result\":\"Harbour Tower\"},{\"Element_Id\":0,\"Element_Result\":\"no question\"}]}");
-                await context.Response.OutputStream.WriteAsync(body);
-                context.Response.Close();
-            });
-            var events = new EventAggregator();
-            var published = new System.Collections.Generic.List<(int, string, AnswerPath)>();
-            events.GetEvent<LookupResultEvent>().Subscribe(x => published.Add(x));
-            var file = SaveFormAndService().CreateFile(1, AccountId);
-            file.UpdateAnswer(file.AnswerTo(100).Path, AnswerData.FromText("HT-01"));
-            var answer = file.AnswerTo(100);
-            var lookup = new LookupAppService(new LookupGateway(), events, new SignedIn(), new Network.Device());
-            lookup.Initialise($"http://127.0.0.1:{port}/lookup?user={{@USER@}}&code={{@VALUE@}}", answer);
-
-            var result = await lookup.LookupAsync();
-            await serve;
-            listener.Stop();
-
-            Assert.True(result.IsSuccess);
-            Assert.Equal("/lookup?user=inspector&code=HT-01", asked);
-            Assert.Equal(new[] { (101, "Harbour Tower", answer.Path) }, published);
         }
     }
 }

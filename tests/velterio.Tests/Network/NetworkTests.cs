@@ -117,7 +117,7 @@ namespace velterio.Tests.Network
                 new Lazy<valmeRa.Downloader.ICatalogDownloader>(() => _clients.Catalogs),
                 new Lazy<valmeRa.Downloader.IEntityDownloader>(() => _clients.Entities)).CheckAllUpdates(_server.Inspector());
 
-            Assert.Equal(new[] { 101, 102 }, updates.Value[typeof(Form_Definition)].OrderBy(x => x));
+            Assert.Equal(new[] { 101, 102, 103 }, updates.Value[typeof(Form_Definition)].OrderBy(x => x));
             Assert.Equal(new[] { 11, 12 }, updates.Value[typeof(Form_Catalog)].OrderBy(x => x));
             Assert.Equal(new[] { 301, 302, 303 }, updates.Value[typeof(Option_List)].OrderBy(x => x));
             Assert.Equal(new[] { 731, 732 }, updates.Value[typeof(Asset)].OrderBy(x => x));

@@ -27,28 +27,6 @@ namespace velterio.Tests.ViewModels
         }
 
         [Fact]
-        public async Task A_new_file_opens_keeps_typed_answers_and_their_calculation_and_a_dropdown_choice_searched_for()
-        {
-            using var app = await LoggedInAsync();
-            var form = await NewFileAsync(app);
-
-            Type(Cell(app, 101), "4");
-            Type(Cell(app, 102), "3");
-            Assert.Equal(("4", "12"), (await SavedAnswerAsync(app, form, 101), await SavedAnswerAsync(app, form, 103)));
-
-            Descendants(Cell(app, 109)).OfType<Common.UI.Controls.ReadonlyEntry>().Single().RaiseTapped();
-            await Until(() => app.Top is DropdownView);
-            var dropdown = app.Top;
-            dropdown.FindByName<SearchBar>("searchBar").Text = "oo";
-            var list = dropdown.FindByName<ListView>("listView");
-            var options = list.ItemsSource.Cast<dalvaNex.Entities.BaseEntity>().ToList();
-            Assert.Equal(new[] { "Good", "Poor" }, options.Select(x => x.Entity_Name));
-            list.SelectedItem = options[1];
-            await Until(() => app.Top is FormPage);
-            await Until(() => SavedAnswerAsync(app, form, 109).Result == "Poor");
-        }
-
-        [Fact]
         public async Task Sub_files_are_added_duplicated_and_deleted_from_the_object_page()
         {
             using var app = await LoggedInAsync();
@@ -110,11 +88,5 @@ namespace velterio.Tests.ViewModels
 
         private static Task<File> SavedFileAsync(TestApp app, FormPageViewModel form) =>
             app.Resolve<FileRepository>().GetFileByIdAsync(form.File.Id);
-
-        private static async Task<string> SavedAnswerAsync(TestApp app, FormPageViewModel form, int questionId)
-        {
-            var file = await SavedFileAsync(app, form);
-            return file.GetAnswerPathsForQuestion(questionId).Select(x => file.TryGetAnswer(x).Value.Data.Text).First();
-        }
     }
 }

@@ -43,7 +43,7 @@ namespace valmeRa.Lookup
             {
                 // Any {0} in url is replaced with nothing. A url with other braces makes Format
                 // throw, and that is reported as an access failure.
-                var uri = new Uri(string.Format(url, string.Empty));
+                var uri = new Uri(Network.ServerAddress.Resolve(string.Format(url, string.Empty)));
                 response = await _client.GetAsync(uri);
             }
             catch (Exception e)
