@@ -338,14 +338,14 @@ namespace velterio.Host
                     if (tapped != null || (!inRow && !string.IsNullOrWhiteSpace(text))) Add(lines, indent, $"label \"{text}\"{(tapped == null ? "" : " (tap)")}", tapped);
                     return;
                 case Entry entry:
-                    Add(lines, indent, $"entry \"{(entry.IsPassword ? new string('*', entry.Text?.Length ?? 0) : entry.Text)}\" ({entry.Placeholder})", type: t =>
+                    Add(lines, indent, $"entry \"{(entry.IsPassword ? new string('*', entry.Text?.Length ?? 0) : entry.Text)}\" ({entry.Placeholder})", type: t => Focused(entry, () =>
                     {
                         entry.Text = t;
                         entry.SendCompleted();
-                    });
+                    }));
                     return;
                 case Editor editor:
-                    Add(lines, indent, $"editor \"{editor.Text}\" ({editor.Placeholder})", type: t => editor.Text = t);
+                    Add(lines, indent, $"editor \"{editor.Text}\" ({editor.Placeholder})", type: t => Focused(editor, () => editor.Text = t));
                     return;
                 case SearchBar search:
                     Add(lines, indent, $"search \"{search.Text}\" ({search.Placeholder})", type: t =>
@@ -366,6 +366,9 @@ namespace velterio.Host
                 case Xamarin.Forms.CheckBox check:
                     Add(lines, indent, $"check {(check.IsChecked ? "[x]" : "[ ]")}", () => check.IsChecked = !check.IsChecked);
                     return;
+                case Common.UI.Controls.DateTimePicker dateTime:
+                    Add(lines, indent, $"date and time {dateTime.GetFormattedText()}", pick: t => Focused(dateTime, () => dateTime.SelectedDateTime = DateTime.Parse(t)));
+                    return;
                 case Picker picker:
                     var choices = picker.Items.ToList();
                     Add(lines, indent, $"picker \"{picker.SelectedItem}\" ({picker.Title}) of: {string.Join(" | ", choices)}", pick: t =>
@@ -373,10 +376,10 @@ namespace velterio.Host
                             : choices.FindIndex(c => string.Equals(c, t, StringComparison.OrdinalIgnoreCase)));
                     return;
                 case DatePicker date:
-                    Add(lines, indent, $"date {date.Date:yyyy-MM-dd}", pick: t => date.Date = DateTime.Parse(t));
+                    Add(lines, indent, $"date {date.Date:yyyy-MM-dd}", pick: t => Focused(date, () => date.Date = DateTime.Parse(t)));
                     return;
                 case TimePicker time:
-                    Add(lines, indent, $"time {time.Time:hh\\:mm}", pick: t => time.Time = TimeSpan.Parse(t));
+                    Add(lines, indent, $"time {time.Time:hh\\:mm}", pick: t => Focused(time, () => time.Time = TimeSpan.Parse(t)));
                     return;
                 case Slider slider:
                     Add(lines, indent, $"slider {slider.Value:0.##} ({slider.Minimum:0.##} to {slider.Maximum:0.##})", pick: t => slider.Value = double.Parse(t, CultureInfo.InvariantCulture));
@@ -509,6 +512,14 @@ namespace velterio.Host
 
         private static string Name(ImageSource source) =>
             source is FileImageSource file ? file.File : source is UriImageSource uri ? uri.Uri?.ToString() : source?.GetType().Name;
+
+        /// <summary>As on the device: the field has the focus while it is typed in or its dialog is open, and loses it after.</summary>
+        private static void Focused(VisualElement element, Action change)
+        {
+            ((IElementController)element).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
+            change();
+            ((IElementController)element).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
+        }
 
         private void Add(List<string> lines, string indent, string text, Action tap = null, Action<string> type = null, Action<string> pick = null)
         {

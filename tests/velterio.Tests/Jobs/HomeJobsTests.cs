@@ -44,7 +44,7 @@ namespace velterio.Tests.Jobs
             Assert.Contains("6. row \"Site Inspection\"\n      7. image [menu.png]\n  8. row \"Quick Check\"", catalog);
             using (var db = session.Database())
             {
-                Assert.Equal(new[] { 33, 101, 102 }, db.QueryScalars<int>("select Id from FormDefinition order by Id"));
+                Assert.Equal(new[] { 33, 101, 102, 103 }, db.QueryScalars<int>("select Id from FormDefinition order by Id"));
                 Assert.Equal(new[] { 301, 302, 303 }, db.QueryScalars<int>("select Id from OptionList order by Id"));
                 Assert.Equal(new[] { 731, 732 }, db.QueryScalars<int>("select Id from Asset_ order by Id"));
                 Assert.Equal(0, db.ExecuteScalar<int>("select count(*) from FormAttachment where Attachment is null"));
