@@ -129,6 +129,9 @@ namespace Xamarin.Forms.GoogleMaps
 
         public double LongitudeDegrees { get; }
 
+        /// <summary>The radius north and south of the centre: FromCenterAndRadius's radius.</summary>
+        public Distance Radius => Distance.FromKilometers(LatitudeDegrees / 2 * MetersPerDegreeLatitude / 1000);
+
         /// <summary>
         /// The box around the circle of that radius: the radius north and south in degrees of
         /// latitude, and east and west in degrees of longitude at the centre's latitude.

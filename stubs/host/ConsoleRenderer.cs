@@ -334,7 +334,7 @@ namespace velterio.Host
             switch (element)
             {
                 case Label label:
-                    var text = label.FormattedText != null ? string.Concat(label.FormattedText.Spans.Select(s => s.Text)) : label.Text;
+                    var text = LabelText(label);
                     if (tapped != null || (!inRow && !string.IsNullOrWhiteSpace(text))) Add(lines, indent, $"label \"{text}\"{(tapped == null ? "" : " (tap)")}", tapped);
                     return;
                 case Entry entry:
@@ -489,25 +489,27 @@ namespace velterio.Host
         private static string Summary(Element element)
         {
             if (element is VisualElement visual && !visual.IsVisible) return "";
-            if (element is Label label) return label.FormattedText?.ToString() ?? label.Text ?? "";
+            if (element is Label label) return LabelText(label) ?? "";
             return string.Join(" | ", ((IElementController)element).LogicalChildren.Select(Summary).Where(t => !string.IsNullOrWhiteSpace(t)));
         }
+
+        private static string LabelText(Label label) =>
+            label.FormattedText != null ? string.Concat(label.FormattedText.Spans.Select(s => s.Text)) : label.Text;
 
         /// <summary>A map: its type, centre and zoom, pins, and the lines and areas drawn on it.</summary>
         private static string MapText(Xamarin.Forms.GoogleMaps.Map map)
         {
             string At(Xamarin.Forms.GoogleMaps.Position p) => FormattableString.Invariant($"{p.Latitude:0.#####},{p.Longitude:0.#####}");
-            var region = map.VisibleRegion == null ? "" : $", centre {At(map.VisibleRegion.Center)}, zoom {map.CameraPosition?.Zoom:0}";
             var pins = string.Join(" | ", map.Pins.Select(p => $"\"{p.Label}\" {At(p.Position)}"));
-            return $"map {map.MapType}{region}; pins: {pins}; {map.Polylines.Count} lines, {map.Polygons.Count} areas (pick lat,lon[,km] to move)";
+            return $"map {map.MapType}, centre {At(map.VisibleRegion.Center)}, zoom {map.CameraPosition.Zoom:0}; pins: {pins}; {map.Polylines.Count} lines, {map.Polygons.Count} areas (pick lat,lon[,km] to move)";
         }
 
         /// <summary>The user drags the map to "lat,lon", its span kept, or zooms it as well to "lat,lon,km" (a radius).</summary>
         private static void MoveMap(Xamarin.Forms.GoogleMaps.Map map, string position)
         {
             var parts = position.Split(',').Select(x => double.Parse(x, CultureInfo.InvariantCulture)).ToArray();
-            var kilometres = parts.Length > 2 ? parts[2] : (map.VisibleRegion?.LatitudeDegrees ?? 0.01) / 2 * 6371.0088 * Math.PI / 180;
-            map.MoveToRegion(Xamarin.Forms.GoogleMaps.MapSpan.FromCenterAndRadius(new Xamarin.Forms.GoogleMaps.Position(parts[0], parts[1]), Xamarin.Forms.GoogleMaps.Distance.FromKilometers(kilometres)));
+            var radius = parts.Length > 2 ? Xamarin.Forms.GoogleMaps.Distance.FromKilometers(parts[2]) : map.VisibleRegion.Radius;
+            map.MoveToRegion(Xamarin.Forms.GoogleMaps.MapSpan.FromCenterAndRadius(new Xamarin.Forms.GoogleMaps.Position(parts[0], parts[1]), radius));
         }
 
         private static string Name(ImageSource source) =>

@@ -49,15 +49,9 @@ namespace velterio.Host
                 return;
             }
             map.ReCenterMapIfNeeded();
-            var region = map.VisibleRegion;
-            if (region == null)
-            {
-                console.Say("[map] offline, no region shown");
-                return;
-            }
-            var zoom = (int)Math.Round(map.CameraPosition?.Zoom ?? 0);
-            var box = new Bounds(region.Center.Latitude - region.LatitudeDegrees / 2, region.Center.Longitude - region.LongitudeDegrees / 2,
-                region.Center.Longitude + region.LongitudeDegrees / 2, region.Center.Latitude + region.LatitudeDegrees / 2);
+            var zoom = (int)Math.Round(map.CameraPosition.Zoom);
+            var corners = map.Region;
+            var box = new Bounds(corners.NearLeft.Latitude, corners.NearLeft.Longitude, corners.FarRight.Longitude, corners.FarRight.Latitude);
             var tiles = new GetTilesInBounds().GetTilesToDownload(box, zoom, zoom);
             if (tiles.IsFailure)
             {

@@ -27,7 +27,7 @@ namespace velterio.Tests
         {
             Environment.SetEnvironmentVariable("VELTERIO_DATA_DIR", DataFolder);
             Device.PlatformServices = new PlainPlatform();
-            DependencyService.Register<ISystemResourcesProvider, PlainResources>();
+            DependencyService.Register<ISystemResourcesProvider, velterio.Host.HostResources>();
         }
 
         class PlainPlatform : IPlatformServices
@@ -57,11 +57,6 @@ namespace velterio.Tests
             public void StartTimer(TimeSpan interval, Func<bool> callback) { }
             public void QuitApplication() { }
             public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => new SizeRequest(new Size(0, 0));
-        }
-
-        class PlainResources : ISystemResourcesProvider
-        {
-            public IResourceDictionary GetSystemResources() => new ResourceDictionary();
         }
     }
 }
