@@ -6,11 +6,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
-using Xunit;
-
-// The host's start sets the process's platform, data folder and app for the length of a run, so
-// tests run one at a time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace velterio.Tests
 {
