@@ -60,9 +60,10 @@ namespace velterio.Tests.Jobs
         }
 
         /// <summary>
-        /// J15, J17, J16: on ResultsView a file renamed, duplicated and exported, the copy deleted
-        /// in edit mode; a Quick Check file made; both forms' files on AllResultsView, one renamed
-        /// there, the unfinished one refused by its name and locked as one of many, the finished
+        /// J15, J17, J16: on ResultsView a file renamed, duplicated and exported, the copy locked
+        /// and opened with its answers, a counter's among them, then deleted in edit mode; a
+        /// Quick Check file made; both forms' files on AllResultsView, one renamed there, the
+        /// unfinished one refused by its name and locked as one of many, the finished
         /// one sent as one of many and found at the server.
         /// </summary>
         [Fact]
@@ -72,14 +73,19 @@ namespace velterio.Tests.Jobs
             var session = new HostSession();
             var shown = await RunAsync(session, ToSiteInspection.Concat(new[]
             {
-                "tap 2", "type 7 3", "tap 1", "tap 9", "answer Rename", "answer Site A", "tap 9", "answer Duplicate", "answer Duplicate",
-                "tap 12", "answer Export", "answer Okay", "tap 3", "answer Edit", "tap 8", "tap 17", "answer d",
+                "tap 2", "type 7 3", "tap 59", "answer Workers", "tap 63", "tap 1", "tap 9", "answer Rename", "answer Site A", "tap 9", "answer Duplicate", "answer Duplicate",
+                "tap 9", "answer Finish/Lock", "answer Lock", "tap 7", "tap 1", "tap 12", "answer Export", "answer Okay", "tap 3", "answer Edit", "tap 8", "tap 17", "answer d",
                 "back", "tap 6", "tap 2", "type 6 Roof", "tap 1", "back", "back", "tap 1", "tap 21",
                 "tap 11", "answer Rename", "answer " + name, "tap 2", "answer Edit", "tap 11", "answer Okay",
                 "tap 7", "tap 13", "tap 10", "tap 14", "answer Lock"
             }).ToArray());
 
             Assert.Contains("row \"COPY: Site A\"", HostSession.From(shown, "ResultsView"));
+            var locked = shown.Split("> answer Lock")[1].Split("> tap 1")[0];
+            Assert.DoesNotContain("Unable to Load File", locked);
+            Assert.Contains("label \"COPY: Site A\"", HostSession.From(locked, "FormPage"));
+            Assert.Contains("editor \"3\"", locked);
+            Assert.Matches("label \"Workers\"\n.*\n.*label \"1\"", locked);
             var all = HostSession.From(shown, "AllResultsView");
             Assert.Contains("row \"Site A\"", all);
             Assert.Contains($"row \"{name}\"", all);

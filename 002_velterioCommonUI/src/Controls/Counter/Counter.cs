@@ -67,7 +67,7 @@ namespace velterio.Common.UI.Controls.Counter
         public void SetReadOnly()
         {
             _isReadOnly = true;
-            foreach (var item in _counterModels)
+            foreach (var item in _counterModels.Where(x => x.Model != null))
             {
                 item.Model.IsReadOnly = true;
             }
