@@ -1,12 +1,12 @@
 namespace velterio.Models
 {
     /// <summary>
-    /// Forms every account has, sent to the server on exit. No registration form id shows in
-    /// the project, so Registration matches no form.
+    /// Forms every account has, sent to the server on exit. Registration is the guest account's
+    /// form, filled in from LoginView.
     /// </summary>
     public enum StandardForms
     {
-        Registration = -1,
+        Registration = 34,
         Feedback = 33
     }
 

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using dalvaNex.StartupActions;
 using valmeRa.Network;
 using velterio.Tests.Network;
@@ -11,8 +12,31 @@ namespace velterio.Tests.Jobs
     [Collection("server")]
     public class StartJobsTests
     {
+        readonly ServerFixture _server;
+
         public StartJobsTests(ServerFixture server)
         {
+            _server = server;
+        }
+
+        /// <summary>
+        /// Register from LoginView: the guest downloads the registration form and fills in a new
+        /// file; sent with its flagged e-mail empty it is refused, answered it is uploaded as the
+        /// guest, and the app is back on LoginView.
+        /// </summary>
+        [Fact]
+        public async Task Register_sends_the_guests_registration_file_once_its_required_question_is_answered()
+        {
+            var email = Guid.NewGuid().ToString("N").Substring(0, 8) + "@example.com";
+            var shown = new HostSession().Run("tap 5", "type 6 Ann Lee", "tap 9", "answer Send", "answer Okay",
+                "type 8 " + email, "tap 9", "answer Send", "answer Okay");
+
+            Assert.Contains("[alert] File Incomplete", HostSession.From(shown, "FormPage").Split("> type 8")[0]);
+            Assert.Contains("[alert] Registration Complete", shown);
+            Assert.Contains("== LoginView", shown.Split("> tap 9").Last());
+            var upload = Assert.Single(await _server.UploadsAsync(), x => x.Closed && x.File.Sections.Any(s => s.Answers.Any(a => a.Answer == email)));
+            Assert.Equal((34, 1), (upload.Form_Id, upload.Account_Id));
+            Assert.Contains(upload.File.Sections.Single().Answers, a => a.Question_Id == 3411 && a.Answer == "Ann Lee");
         }
 
         /// <summary>
@@ -58,7 +82,7 @@ namespace velterio.Tests.Jobs
             session.Run(HostSession.LogIn.Concat(new[] { "tap 3", "answer Maybe Later", "tap 5", "tap 6", "tap 2", "back" }).ToArray());
             var preferences = Path.Combine(session.Folder, "files", "preferences.json");
             var config = File.ReadAllText(preferences);
-            Assert.Contains("\"disable_registration_form\": true", config);
+            Assert.Contains("\"disable_registration_form\": false", config);
             Assert.Contains("\"sketchpad_resolution\": 0.5", config);
             using (var db = session.Database())
             {
@@ -70,7 +94,7 @@ namespace velterio.Tests.Jobs
 
             Assert.DoesNotContain("HomeView", shown);
             Assert.Contains("== LoginView", shown);
-            Assert.Contains("[Register] (off)", shown);
+            Assert.DoesNotContain("[Register] (off)", shown);
             Assert.Equal(config.Split('\n').Single(x => x.Contains("last_config_check")),
                 File.ReadAllText(preferences).Split('\n').Single(x => x.Contains("last_config_check")));
             using (var db = session.Database())

@@ -57,7 +57,7 @@ namespace velterio.Tests.Network
             var result = await _clients.Forms.GetFormsAsync(_server.Inspector());
 
             var forms = result.Value.OrderBy(f => f.Form_Id).ToList();
-            var seeded = _server.Seed.Forms.Select(f => f.Item).OrderBy(f => f.Form_Id).ToList();
+            var seeded = _server.Seed.Forms.Select(f => f.Item).Where(f => f.Business_Id == 7).OrderBy(f => f.Form_Id).ToList();
             Assert.Equal(seeded.Select(f => f.Form_Id), forms.Select(f => f.Form_Id));
             Assert.Equal(seeded.SelectMany(f => f.Sections).SelectMany(s => s.Questions).Select(q => (q.Question_Id, q.Category_Id, q.Question_Settings)),
                 forms.SelectMany(f => f.Sections).SelectMany(s => s.Questions).Select(q => (q.Question_Id, q.Category_Id, q.Question_Settings)));

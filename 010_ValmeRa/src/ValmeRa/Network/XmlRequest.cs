@@ -231,9 +231,8 @@ namespace valmeRa.Network
 
         private XDocument CreateSoapEnvelope(string action)
         {
-            // Each pair becomes an element: {Login: "x"} gives <Login>x</Login>. Values are not
-            // escaped, so a value containing < or & breaks the parse or adds elements.
-            var body = string.Join(string.Empty, BodyKeyValues.Select(kv => (object)$"<{kv.Key}>{kv.Value}</{kv.Key}>").ToArray());
+            // Each pair becomes an element: {Login: "x"} gives <Login>x</Login>, its value escaped.
+            var body = string.Join(string.Empty, BodyKeyValues.Select(kv => (object)$"<{kv.Key}>{System.Security.SecurityElement.Escape(kv.Value)}</{kv.Key}>").ToArray());
             return XDocument.Parse(string.Format(SoapEnvelopePayload, action, "www.velterio.example/API27/", body));
         }
         private XDocument CreateBase64EncodedSoapEnvelope(string base64Text)
