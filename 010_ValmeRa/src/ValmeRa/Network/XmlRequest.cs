@@ -376,7 +376,7 @@ namespace valmeRa.Network
             var result = "";
             foreach (var header in Headers)
             {
-                var headerValue = string.Format(HeaderPayload, header.Key, header.Value);
+                var headerValue = string.Format(HeaderPayload, header.Key, System.Security.SecurityElement.Escape(header.Value));
                 result += "\n" + headerValue;
             }
             return result;
