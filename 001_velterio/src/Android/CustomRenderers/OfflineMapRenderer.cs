@@ -41,6 +41,8 @@ namespace velterio.Android.CustomRenderers
         {
             if (e.NewElement == null)
             {
+                DisposeTileOverlay();
+                base.OnElementChanged(e);
                 return;
             }
 
