@@ -87,8 +87,8 @@ namespace velterio.Android.CustomRenderers.SketchPadView
         protected override void Dispose(bool disposing)
         {
             // The preview is stopped before the helper is disposed and the camera released.
-            _cameraHelper.StopPreview();
-            _cameraHelper.Dispose();
+            _cameraHelper?.StopPreview();
+            _cameraHelper?.Dispose();
             _scaleGestureDetector?.Dispose();
 
             base.Dispose(disposing);
