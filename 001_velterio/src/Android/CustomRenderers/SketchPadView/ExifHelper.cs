@@ -22,7 +22,9 @@ namespace velterio.Android.CustomRenderers.SketchPadView
                 // flip.
                 case 180 when mirrored:
                     return Orientation.FlipVertical;
-                case 270:
+                case 270 when !mirrored:
+                    return Orientation.Rotate270;
+                case 270 when mirrored:
                     return Orientation.Transverse;
                 case 90 when !mirrored:
                     return Orientation.Rotate90;
