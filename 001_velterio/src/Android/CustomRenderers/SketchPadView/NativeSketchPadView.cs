@@ -406,6 +406,11 @@ namespace velterio.Android.CustomRenderers.SketchPadView
             _originalImage = isFromCamera ? fixedImage : null;
             await SetBackgroundImageFromBitmapAsync(fixedImage);
 
+            if(isFromGallery)
+            {
+                _originalImage = null;
+            }
+
             IsNotEmpty = fixedImage != null;
         }
 
@@ -596,6 +601,7 @@ namespace velterio.Android.CustomRenderers.SketchPadView
             if(_drawMode == DrawMode.Line || _drawMode == DrawMode.Circle)
             {
                 _startPoint = point;
+                CurrentPath = new Path();
             }
             else
             {
@@ -688,6 +694,10 @@ namespace velterio.Android.CustomRenderers.SketchPadView
             if(_drawMode == DrawMode.Freehand)
             {
                 CurrentPath = SmoothedPathWithGranularity(20, out _currentPoints);
+            }
+            else if(CurrentPath.IsEmpty)
+            {
+                return;
             }
 
             // Commits the stroke with the color that is active at release time.
@@ -1156,6 +1166,20 @@ namespace velterio.Android.CustomRenderers.SketchPadView
                 stream.Seek(0, SeekOrigin.Begin);
             }
 
+            if(orientation == null)
+            {
+                if(!stream.CanSeek)
+                {
+                    var memoryStream = new MemoryStream();
+                    await stream.CopyToAsync(memoryStream);
+                    stream = memoryStream;
+                }
+
+                stream.Seek(0, SeekOrigin.Begin);
+                orientation = (Orientation)new ExifInterface(stream).GetAttributeInt(ExifInterface.TagOrientation, 0);
+                stream.Seek(0, SeekOrigin.Begin);
+            }
+
             Bitmap bitmap = await BitmapFactory.DecodeStreamAsync(stream);
 
             if(bitmap == null)
@@ -1226,7 +1250,7 @@ namespace velterio.Android.CustomRenderers.SketchPadView
         }
 
         /// <summary>
-        /// Shows the stored original again. Stamped copies are never kept.
+        /// Shows the stored original again in place of the stamped copy.
         /// </summary>
         private void RemoveTimeStamp(Bitmap originalImage)
         {
@@ -1235,7 +1259,7 @@ namespace velterio.Android.CustomRenderers.SketchPadView
 
         /// <summary>
         /// Draws on a mutable copy so the original stays clean for RemoveTimeStamp. The copy is
-        /// disposed in finally after it has been handed to SetBackgroundImage.
+        /// disposed in finally only when it was not handed to SetBackgroundImage.
         /// </summary>
         private async Task AddTimeStampAsync(Bitmap originalBitmap)
         {
@@ -1333,7 +1357,7 @@ namespace velterio.Android.CustomRenderers.SketchPadView
                 if(!string.IsNullOrEmpty(geoData))
                 {
                     var geoLocation = $"GPS: {geoData}";
-                    yAxis = yAxis + h1v1 + (textHeight / 2f);
+                    yAxis = yAxis + h1v1 + textHeight;
 
                     canvas.DrawText(geoLocation, xAxis, yAxis, textPaint);
                 }
@@ -1342,7 +1366,10 @@ namespace velterio.Android.CustomRenderers.SketchPadView
             }
             finally
             {
-                bitmap.Dispose();
+                if(_currentBitmap != bitmap)
+                {
+                    bitmap.Dispose();
+                }
                 textPaint.Dispose();
                 backGroundPaint.Dispose();
             }
