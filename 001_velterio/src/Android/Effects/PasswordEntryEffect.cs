@@ -30,6 +30,8 @@ namespace velterio.Android.Effects
 
         private TouchListener _touchListener;
 
+        private bool _isRevealed;
+
         private static Drawable GetDrawable(int resourceId)
         {
             var size = (int) IconSize.DpToPx();
@@ -83,6 +85,7 @@ namespace velterio.Android.Effects
             if (Control is FormsEditText control)
             {
                 var drawableToSet = touchedDown ? _hidePwdDrawable : _showPwdDrawable;
+                _isRevealed = touchedDown;
                 // A null transformation shows plain text; releasing restores masking with a new
                 // PasswordTransformationMethod.
                 control.TransformationMethod = touchedDown ? null : new PasswordTransformationMethod();
@@ -116,9 +119,10 @@ namespace velterio.Android.Effects
             {
                 var action = e.Action;
 
-                // Only Down and Up are handled; Move and Cancel fall through and leave the field
+                // Only Down, Up and Cancel are handled; Move falls through and leaves the field
                 // in its current state.
-                if ((action == MotionEventActions.Down || action == MotionEventActions.Up) &&
+                if ((action == MotionEventActions.Down || action == MotionEventActions.Up ||
+                     action == MotionEventActions.Cancel) &&
                     _parent.TryGetTarget(out var effect))
                 {
                     return effect.ValidateTouchEvent(e.RawX, action == global::Android.Views.MotionEventActions.Down);
@@ -133,11 +137,13 @@ namespace velterio.Android.Effects
             if (Element is Entry entry && Control is FormsEditText control)
             {
                 var drawableWidth = (entry.IsPassword ? _showPwdDrawable : _hidePwdDrawable)?.IntrinsicWidth ?? 0;
-                // RawX is in screen coordinates while Right is relative to the parent, so this
-                // only matches when the view's parent starts at the screen's left edge.
-                var isRightHit = rawX > control.Right - drawableWidth;
+                // RawX is in screen coordinates, so it is compared to the view's right edge on
+                // screen.
+                var location = new int[2];
+                control.GetLocationOnScreen(location);
+                var isRightHit = rawX > location[0] + control.Width - drawableWidth;
 
-                if (isRightHit)
+                if (isRightHit || (!touchedDown && _isRevealed))
                 {
                     RaiseRightButtonTapped(touchedDown);
                 }
