@@ -287,9 +287,9 @@ namespace velterio
             base.OnResume();
             // true means the app is back in the foreground. OnSleep publishes false.
             Container.Resolve<IEventAggregator>().GetEvent<AppStateChangedEvent>().Publish(true);
-            // Run on a worker thread so the resume check does not block the UI. The start-up path
-            // awaits the same method directly instead.
-            await Task.Run(async () => await AutomaticOnResume());
+            // Awaited on the UI thread, as the start-up path does, because it may navigate and
+            // show an alert.
+            await AutomaticOnResume();
         }
 
         private async Task AutomaticOnResume()
