@@ -75,11 +75,11 @@ namespace velterio.AppServices
 
         private async Task NotifyUserOfVersionUpdate(string deviceVersionString, string latestVersionString)
         {
-            // Versions compare as doubles, so a value like "1.10" parses as 1.1 and ranks below
-            // "1.9"; a multi-dot name such as "1.2.3" fails to parse and no alert is shown.
+            // Versions compare part by part, so "1.10" ranks above "1.9" and multi-dot names
+            // such as "1.2.3" are compared; a value that fails to parse shows no alert.
             if (!string.IsNullOrEmpty(latestVersionString) &&
-                double.TryParse(latestVersionString, out var latestVersion) &&
-                double.TryParse(deviceVersionString, out var deviceVersion))
+                TryParseVersion(latestVersionString, out var latestVersion) &&
+                TryParseVersion(deviceVersionString, out var deviceVersion))
             {
                 if (latestVersion > deviceVersion &&
                     await Strings.NewVelterioVersionAlert(deviceVersionString, latestVersionString))
@@ -89,6 +89,13 @@ namespace velterio.AppServices
                     GlobalSettings.IgnoreUpdates = true;
                 }
             }
+        }
+
+        private static bool TryParseVersion(string versionString, out Version version)
+        {
+            return Version.TryParse(
+                versionString != null && !versionString.Contains(".") ? versionString + ".0" : versionString,
+                out version);
         }
 
         private async Task<Result> UpdateGlobalSettings(Account sysAccount)
