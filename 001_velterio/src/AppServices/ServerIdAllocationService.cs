@@ -50,7 +50,7 @@ namespace velterio.AppServices
                 wcfFile.Data_File_Id = x.ServerId;
                 // Sections without a matching client id are still walked for subsections, since
                 // their children may have their own ids.
-                wcfFile.Sections.ForEach(ds => SetServerSectionIds(ds, x));
+                wcfFile.Sections?.ForEach(ds => SetServerSectionIds(ds, x));
             });
         }
         
@@ -59,7 +59,7 @@ namespace velterio.AppServices
             ((Maybe<DataSectionIdMap>)parentIdBag.SectionIdBags.FirstOrDefault(x => x.ClientId == wcfSection.Client_Data_Section_Id)).Execute(x =>
             {
                 wcfSection.Data_Section_Id = x.ServerId;
-                wcfSection.Answers.ForEach(a => SetServerAnswerIds(a, x));
+                wcfSection.Answers?.ForEach(a => SetServerAnswerIds(a, x));
             });
             // Subsections are matched against the file-level map, not against their parent
             // section.
