@@ -36,12 +36,16 @@ namespace velterio.AppServices
             }
 
             isAttemptingQueue = true;
-            var result = await InternalAttemptQueuedUploads();
-            // Reset only after completion; an exception from the upload would leave the flag set
-            // and block later attempts.
-            isAttemptingQueue = false;
-
-            return result;
+            try
+            {
+                var result = await InternalAttemptQueuedUploads();
+                return result;
+            }
+            finally
+            {
+                // Reset whether the run completes or throws, so later attempts can start.
+                isAttemptingQueue = false;
+            }
         }
 
         public async Task<Result> InternalAttemptQueuedUploads()
