@@ -111,9 +111,12 @@ namespace velterio.Helpers
         /// <param name="array">Array.</param>
         public static int[] ConvertStringToNormalizedIntArray(string array)
         {
-            // Example: "[3][12]" becomes "[3][12", then "3]12", then {"3","12"}. The input must
-            // hold at least one bracketed integer; an empty string leaves one empty item, which
-            // int.Parse rejects.
+            // Example: "[3][12]" becomes "[3][12", then "3]12", then {"3","12"}. The input
+            // is a run of bracketed integers; an empty string gives an empty array.
+            if (string.IsNullOrEmpty(array))
+            {
+                return new int[] { };
+            }
             array = array.TrimEnd(']');
             array = array.Replace("[", "");
             var delimitedArray = array.Split(']');
