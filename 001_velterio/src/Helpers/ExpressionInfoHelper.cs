@@ -34,8 +34,8 @@ namespace velterio.Helpers
 			if ( expression is MemberExpression ) return ( MemberExpression ) expression;
 
 			// Unwraps a conversion such as boxing to object. If the operand is not a member
-			// access, the cast throws.
-			if ( expression is UnaryExpression ) return ( MemberExpression ) ( ( UnaryExpression ) expression ).Operand;
+			// access, null is returned.
+			if ( expression is UnaryExpression ) return ( ( UnaryExpression ) expression ).Operand as MemberExpression;
 
 			return null;
 		}
@@ -47,9 +47,18 @@ namespace velterio.Helpers
 			// would fail here, because GetField returns null for it.
 			if ( exp.Expression is ConstantExpression ) return ( ( ConstantExpression ) exp.Expression ).Value.GetType().GetField( exp.Member.Name ).GetValue( ( ( ConstantExpression ) exp.Expression ).Value );
 
-			// For a nested access such as a.b, the value returned is the value of the inner
-			// member, not the member itself.
-			if ( exp.Expression is MemberExpression ) return GetValue( ( MemberExpression ) exp.Expression );
+			// For a nested access such as a.b, the inner value is resolved first and the
+			// accessed member is then read from it.
+			if ( exp.Expression is MemberExpression )
+			{
+				var owner = GetValue( ( MemberExpression ) exp.Expression );
+				if ( owner == null ) return null;
+				var field = exp.Member as System.Reflection.FieldInfo;
+				if ( field != null ) return field.GetValue( owner );
+				var property = exp.Member as System.Reflection.PropertyInfo;
+				if ( property != null ) return property.GetValue( owner, null );
+				return null;
+			}
 
 			return null;
 		}
