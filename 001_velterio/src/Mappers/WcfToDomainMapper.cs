@@ -114,8 +114,8 @@ namespace velterio.Mappers
 			}
 		}
 		/// <summary>
-		/// Each child takes its parent's Parent_Data_Section_Id, not the parent's own
-		/// Data_Section_Id, so one value runs down the whole branch.
+		/// Each child takes its parent's own Data_Section_Id as its Parent_Data_Section_Id,
+		/// so the nesting is kept at every level.
 		/// </summary>
 		private void SetChildData( Result_Section wcfSection )
 		{
@@ -123,7 +123,7 @@ namespace velterio.Mappers
 			{
 				section.Author_Id = wcfSection.Author_Id;
 				section.Data_File_Id = wcfSection.Data_File_Id;
-				section.Parent_Data_Section_Id = wcfSection.Parent_Data_Section_Id;
+				section.Parent_Data_Section_Id = wcfSection.Data_Section_Id;
 
 				SetChildData( section );
 			}
