@@ -106,9 +106,8 @@ namespace velterio
         {
             lock (Locker) 
             {
-                // The query is returned unevaluated, so it runs after the lock is released, when
-                // the caller enumerates it.
-                return _database.Table<ResultFile>().Where(x => x.Updated > 1);
+                // The query is evaluated into a list before the lock is released.
+                return _database.Table<ResultFile>().Where(x => x.Updated > 1).ToList();
             }
         }
 
@@ -116,7 +115,7 @@ namespace velterio
         {
             lock (Locker) 
             {
-                return _database.Table<ResultFile>().Where(x => x.Author_Id == accountId && x.Updated > 0);
+                return _database.Table<ResultFile>().Where(x => x.Author_Id == accountId && x.Updated > 0).ToList();
             }
         }
 
@@ -128,7 +127,7 @@ namespace velterio
                 // them with Contains.
                 var formIdsInCatalog = _database.Table<FormDefinition>().AsEnumerable().Where(x => x.Catalog_Id == catalogId).Select( x => x.Id).ToList();
                 
-                return _database.Table<ResultFile>().Where(x => formIdsInCatalog.Contains(x.Form_Id) && x.Author_Id == accountId && x.Updated > 0);
+                return _database.Table<ResultFile>().Where(x => formIdsInCatalog.Contains(x.Form_Id) && x.Author_Id == accountId && x.Updated > 0).ToList();
             }
         }
 
@@ -136,7 +135,7 @@ namespace velterio
         {
             lock (Locker) 
             {
-                return _database.Table<ResultFile>().Where(x => x.Form_Id == formId && x.Author_Id == accountId);
+                return _database.Table<ResultFile>().Where(x => x.Form_Id == formId && x.Author_Id == accountId).ToList();
             }
         }
     }
