@@ -155,7 +155,17 @@ namespace velterio
         {
             // Returning true stops the default back navigation. Leaving always goes through
             // save-then-navigate instead.
-            Task.Run(GoBackAsync);
+            MainThread.BeginInvokeOnMainThread(async () =>
+            {
+                try
+                {
+                    await GoBackAsync();
+                }
+                catch (Exception exception)
+                {
+                    _errorLogger.Value.ReportError(exception, "");
+                }
+            });
             return true;
         }
 
