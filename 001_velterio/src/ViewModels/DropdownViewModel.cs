@@ -175,7 +175,7 @@ namespace velterio.ViewModels
             await MainThread.InvokeOnMainThreadAsync(async () => { await NavigationService.GoBackAsync(); });
             // TrySetResult keeps a second save, such as back after a selection, from throwing. The
             // first result is the one kept.
-            _tcs.TrySetResult(_selectedOption);
+            _tcs?.TrySetResult(_selectedOption);
         }
     }
 
