@@ -276,8 +276,8 @@ namespace velterio.ViewModels
                 
             
             var progressDialog = UserDialogs.Instance.Progress(new ProgressDialogConfig { Title = "Uploading File" });
-            // Starts as a plain success, so if the upload call throws, the finally block takes the
-            // success path and navigates back.
+            // Starts as a plain success; if the upload call throws, the catch block turns it into
+            // a failure.
             var didSend = new Result();
             try
             {
@@ -293,6 +293,11 @@ namespace velterio.ViewModels
                 // registration or feedback form.
                 var account = _accountService.CurrentLogin ?? _accountService.GetSysAccount();
                 didSend = await _uploadAppService.SendFileToServer(account, _file.Id);
+            }
+            catch (Exception e)
+            {
+                _errorLogger.ReportError(e);
+                didSend = Result.Failure(e.Message);
             }
             finally
             {
@@ -418,7 +423,7 @@ namespace velterio.ViewModels
         async Task CreateAndNavigateToSubPageAsync(FilePath path, RepeatableSection section, bool goBack = false)
         {
             var progressDialog = UserDialogs.Instance.Progress(new ProgressDialogConfig { Title = "Creating Sub File" });
-            Result<SubFile> result = null;
+            Result<SubFile> result = Result.Failure<SubFile>("The sub file could not be created.");
             try
             {
                 result = await Task.Run(() => CreateSubFile(path, section));
@@ -497,8 +502,8 @@ namespace velterio.ViewModels
 
             var progressDialog = UserDialogs.Instance.Progress(new ProgressDialogConfig { Title = "Creating Sub File" });
             SubFile duplicateFile = null;
-            // Stays a success if the background work throws before assigning it, and then the
-            // success branch runs with duplicateFile possibly null.
+            // Stays a success unless adding fails; if the background work throws, the catch block
+            // turns it into a failure.
             Result didAdd = Result.Success();
             try
             {
@@ -509,6 +514,11 @@ namespace velterio.ViewModels
                     if (didAdd.IsSuccess)
                         _fileRepository.SaveFile(File);
                 });
+            }
+            catch (Exception e)
+            {
+                _errorLogger.ReportError(e);
+                didAdd = Result.Failure(e.Message);
             }
             finally
             {
