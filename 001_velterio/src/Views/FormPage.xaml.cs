@@ -242,7 +242,8 @@ namespace velterio.Views
                 // Each rebuild starts with the spinner hidden; only BeforeAttachmentDownload turns
                 // it on.
                 _attachmentsDownloadingIndicator.IsVisible = false;
-                _formDetailsAndImage.Children.Add(_attachmentsDownloadingIndicator);
+                if (!_formDetailsAndImage.Children.Contains(_attachmentsDownloadingIndicator))
+                    _formDetailsAndImage.Children.Add(_attachmentsDownloadingIndicator);
             }
             _formDetailsAndImage.Children.Add(new Label()
             {
@@ -322,7 +323,7 @@ namespace velterio.Views
                 }
                 c.GestureRecognizers.Clear();
             }
-            foreach (var c in _navToolbar.Children)
+            foreach (var c in _navToolbar?.Children ?? Enumerable.Empty<View>())
             {
                 c.BindingContext = null;
                 if (c is IDisposable disposable)
@@ -331,7 +332,7 @@ namespace velterio.Views
                 }
                 c.GestureRecognizers.Clear();
             }
-            foreach (var c in _formDetailsAndImage.Children)
+            foreach (var c in _formDetailsAndImage?.Children ?? Enumerable.Empty<View>())
             {
                 c.BindingContext = null;
                 if (c is IDisposable disposable)
@@ -355,8 +356,8 @@ namespace velterio.Views
             _expandAllButton.GestureRecognizers.Clear();
             _allSections.Children.Clear();
             _combined.Children.Clear();
-            _navToolbar.Children.Clear();
-            _formDetailsAndImage.Children.Clear();
+            _navToolbar?.Children.Clear();
+            _formDetailsAndImage?.Children.Clear();
             _subFormCells.Clear();
             _expandableCells.Clear();
             _formSummary.Content = null;
@@ -364,9 +365,9 @@ namespace velterio.Views
             _sectionScroll.BindingContext = null;
             _combined.BindingContext = null;
             _allSections.BindingContext = null;
-            _navToolbar.BindingContext = null;
+            if (_navToolbar != null) _navToolbar.BindingContext = null;
             _formSummary.BindingContext = null;
-            _formDetailsAndImage.BindingContext = null;
+            if (_formDetailsAndImage != null) _formDetailsAndImage.BindingContext = null;
             _attachmentsDownloadingIndicator.BindingContext = null;
             // After this the page cannot be rebuilt; SetContent would fail on the null fields.
             _formDetailsAndImage = null;
