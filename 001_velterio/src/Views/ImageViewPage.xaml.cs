@@ -42,14 +42,12 @@ namespace velterio.Views
             
             //Set image source if nagivation data contains proper image data
             if (imageData is byte[] imageBytes) {
-                // The image source's delegate hands back this one stream, wrapping the navigation
+                // The image source's delegate hands back a new stream, wrapping the navigation
                 // bytes, each time the image asks for it.
-                var imageStream = new MemoryStream(imageBytes);
-
                 StreamImageSource imageSource = new StreamImageSource
                 {
                     Stream = (CancellationToken arg) => {
-                        return Task.FromResult((System.IO.Stream)imageStream);
+                        return Task.FromResult((System.IO.Stream)new MemoryStream(imageBytes));
                     }
                 };
 
