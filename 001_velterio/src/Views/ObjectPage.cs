@@ -123,8 +123,9 @@ namespace velterio.Views
             // Section may still be null here; only SubFile is required.
             if (ViewModel.SubFile == null) return;
 
-            // _combined is never cleared, so each call appends another toolbar and scroll view;
+            // _combined is cleared first, so each call holds one toolbar and one scroll view;
             // the scroll view is one instance and cannot have two parents.
+            _combined.Children.Clear();
             AddNavToolbar();
 
             // A load failure is logged and alerted, but the toolbar is still shown so the user can
