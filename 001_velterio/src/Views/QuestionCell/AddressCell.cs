@@ -82,6 +82,7 @@ namespace velterio.Views.QuestionCell
 
             // Read-only cells keep the layout and binding but get no tap commands, so nothing can
             // change the answer.
+            _freeText.IsEnabled = !isReadOnly;
             if (isReadOnly) return;
             clearButton.GestureRecognizers.Add(new TapGestureRecognizer { Command = GetDeleteCommand() });
             mapPageImage.GestureRecognizers.Add(new TapGestureRecognizer { Command = GetMapCommand() });
