@@ -44,8 +44,7 @@ namespace velterio.Views.QuestionCell
 
         protected override void AddDataEntryField(bool isReadOnly)
         {
-            // When items is null the empty-list label is skipped, but items.Count() further down
-            // is then called on null.
+            // When items is null the empty-list label is skipped and the check-all box starts unticked.
             var items = GetItems(_question.ListId);
             if (items != null && items.Any() == false)
             {
@@ -75,7 +74,7 @@ namespace velterio.Views.QuestionCell
 
             // The check-all box starts ticked only when every item is selected; with 5 items and 5
             // selected it is ticked, with 4 it is not.
-            var checkAll = ViewModel.GetSelectedItems().Length == items.Count();
+            var checkAll = items != null && ViewModel.GetSelectedItems().Length == items.Count();
             AddCheckBoxAllGesture(checkAll, isReadOnly);
             AddMinimiseButton(ViewModel);
 
