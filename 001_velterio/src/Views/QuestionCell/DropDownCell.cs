@@ -73,12 +73,15 @@ namespace velterio.Views.QuestionCell
             }
 
             _selectedEntities.Clear();
-            for (int i = 0; i < splitAnswers.Count(); i++)
+            for (int i = 0; i < splitAnswers.Count() && i < _allLists.Count; i++)
             {
-                // Segment i is matched only against list i; a name that is not found adds null,
-                // which SetDropdowns shows as an empty field. More segments than lists would index
-                // past _allLists.
+                // Segment i is matched only against list i; matching stops at the first name that
+                // is not found, and segments beyond the last list are ignored.
                 var entity = _allLists[i].Items.FirstOrDefault(x => x.Entity_Name == splitAnswers[i]);
+                if (entity == null)
+                {
+                    break;
+                }
                 _selectedEntities.Add(entity);
             }
 
