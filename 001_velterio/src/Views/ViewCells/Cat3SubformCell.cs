@@ -89,6 +89,7 @@ namespace velterio.Views.ViewCells
             BindingContext = FileContainer;
             // Binds this cell's IsVisible to an IsVisible member of the container.
             AddBinding(this, IsVisibleProperty, nameof(IsVisible), BindingMode.TwoWay);
+            Children.Clear();
             SetContent();
             AddGesture();
         }
