@@ -9,7 +9,8 @@ namespace velterio.Common.UI.Controls
     public class DateTimePicker : Picker
     {
         public static readonly BindableProperty SelectedDateTimeProperty =
-            BindableProperty.Create(nameof(SelectedDateTime), typeof(DateTime?), typeof(DateTimePicker), null, BindingMode.TwoWay);
+            BindableProperty.Create(nameof(SelectedDateTime), typeof(DateTime?), typeof(DateTimePicker), null, BindingMode.TwoWay,
+                propertyChanged: (bindable, oldValue, newValue) => ((DateTimePicker)bindable).UpdateText());
 
         /// <summary>
         /// The default format is computed once, when the type initialises, from the culture current
@@ -47,8 +48,8 @@ namespace velterio.Common.UI.Controls
         public DateTime? SelectedDateTime
         {
             get => (DateTime?)GetValue(SelectedDateTimeProperty);
-            // Bindings write through the BindableProperty directly and skip this setter, so
-            // UpdateText runs only on CLR assignment.
+            // Bindings write through the BindableProperty directly and skip this setter; the
+            // property-changed callback runs UpdateText for them.
             set
             {
                 if (SetValue(SelectedDateTimeProperty, value))
