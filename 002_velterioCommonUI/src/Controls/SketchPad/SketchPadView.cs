@@ -134,7 +134,7 @@ namespace velterio.Common.UI.Controls.SketchPad
                 if (canAddTimestamp)
                 {
                     // Gallery images get CanAddTimeStamp false. Captured images get true.
-                    CanAddTimeStamp = !value.IsFromGallery;
+                    CanAddTimeStamp = value != null && !value.IsFromGallery;
                 }
             }
         }
