@@ -136,6 +136,7 @@ namespace dalvaNex.Files
             var getLegacySectionsTask = System.Threading.Tasks.Task.WhenAll(getSectionsTask);
             await System.Threading.Tasks.Task.WhenAll(getLegacyFileTask, getLegacySectionsTask);
             var legacyFile = await getLegacyFileTask;
+            if (legacyFile == null) return null;
             legacyFile.Sections = await getLegacySectionsTask;
             return legacyFile;
 
@@ -257,12 +258,12 @@ namespace dalvaNex.Files
 
         private IEnumerable<ResultFile> _GetFileHeadersInForm(int formId, int authorId)
         {
-            return _database.Table<ResultFile>().Where(x => x.Form_Id == formId && x.Author_Id == authorId);
+            return _database.Table<ResultFile>().Where(x => x.Form_Id == formId && x.Author_Id == authorId).ToList();
         }
 
         private IEnumerable<ResultFile> _GetFileHeadersInAccount(int authorId)
         {
-            return _database.Table<ResultFile>().Where(x => x.Author_Id == authorId);
+            return _database.Table<ResultFile>().Where(x => x.Author_Id == authorId).ToList();
         }
 
         private void _FlagImageSynced(int clientAnswerId)
