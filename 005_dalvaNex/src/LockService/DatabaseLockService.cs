@@ -40,10 +40,15 @@ namespace dalvaNex.LockService
             {
                 connection.BeginTransaction();
                 action();
+                connection.Commit();
+            }
+            catch
+            {
+                connection.Rollback();
+                throw;
             }
             finally
             {
-                connection.Commit();
                 newThread.ForEach(x => x.Dispose());
                 transactionThread.Dispose();
             }
@@ -51,15 +56,10 @@ namespace dalvaNex.LockService
 
         public async Task<T> ExecuteInLockAsync<T>(Func<Task<T>> func, params object[] lockKeys)
         {
-            // All lock requests start together rather than in order; WhenAll waits until every key
-            // is held.
-            var lockTasks = lockKeys.Select(x => _lock.LockAsync(x)).ToArray();
-            await Task.WhenAll(lockTasks);
-
+            // Keys are taken one by one in the order given and all held until func completes.
             var locks = new List<IDisposable>();
-            // The tasks have already completed, so these awaits only collect the releasers.
-            foreach (var lockTask in lockTasks)
-                locks.Add(await lockTask);
+            foreach (var lockKey in lockKeys)
+                locks.Add(await _lock.LockAsync(lockKey));
 
             try
             {
