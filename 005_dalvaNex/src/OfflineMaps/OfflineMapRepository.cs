@@ -71,7 +71,7 @@ namespace dalvaNex.OfflineMaps
                             MapType = x.MapType,
                             DownloadSize = x.DownloadSize
                         };
-                    });
+                    }).ToList();
         }
 
         /// <summary>
