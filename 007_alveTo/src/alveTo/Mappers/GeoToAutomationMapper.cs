@@ -1,4 +1,5 @@
 using CSharpFunctionalExtensions;
+using System;
 using System.Linq;
 using alveTo.Geofencing;
 
@@ -10,14 +11,14 @@ namespace alveTo.Mappers
         private const char _latLongSeparator = ','; 
         private const char _cornerSeparator = '\n';
         /// <summary>
-        /// Example: 51.5 and -0.12 give "51.5,-0.12". The numbers are written with the current
-        /// culture, so a comma decimal mark would clash with the separator.
+        /// Example: 51.5 and -0.12 give "51.5,-0.12". The numbers are written with the invariant
+        /// culture, so the decimal mark is always a period.
         /// </summary>
         public string GeoToExpressiveString(Geolocation geolocation)
         {
-            return $"{geolocation.Latitude}" +
+            return FormattableString.Invariant($"{geolocation.Latitude}") +
                 $"{_latLongSeparator}" +
-                $"{geolocation.Longitude}";
+                FormattableString.Invariant($"{geolocation.Longitude}");
         }
 
         public string PolygonToExpressiveString(Polygon polygon)
