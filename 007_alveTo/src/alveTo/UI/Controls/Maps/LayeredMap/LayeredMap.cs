@@ -41,7 +41,7 @@ namespace alveTo.UI.Controls.Maps.LayeredMap
 
         ~LayeredMap()
         {
-            Dispose();
+            MainThread.BeginInvokeOnMainThread(Dispose);
 
             GC.SuppressFinalize(this);
         }
@@ -135,6 +135,9 @@ namespace alveTo.UI.Controls.Maps.LayeredMap
                     ClearMap();
                     break;
                 case NotifyCollectionChangedAction.Replace:
+                    foreach (var oldLayer in e.OldItems?.Cast<MapLayer>().ToList() ?? new List<MapLayer>()) RemoveMapLayer(oldLayer);
+                    AddMapLayers(e.NewItems?.Cast<MapLayer>().ToList());
+                    break;
                 case NotifyCollectionChangedAction.Move:
                 default:
                     break;
@@ -142,8 +145,8 @@ namespace alveTo.UI.Controls.Maps.LayeredMap
         }
 
         /// <summary>
-        /// Async void: callers return before rendering finishes, and an exception from a renderer
-        /// is not caught by them.
+        /// Async void: callers return before rendering finishes, so an exception from a renderer
+        /// is caught and logged here.
         /// </summary>
         private async void AddMapLayers(IEnumerable<MapLayer> layers)
         {
@@ -161,6 +164,9 @@ namespace alveTo.UI.Controls.Maps.LayeredMap
                     // rendering finds nothing to remove.
                     _geometryLayers.Add(mapLayer.Id, layer);
                 }
+            }
+            catch (Exception ex) {
+                System.Diagnostics.Debug.WriteLine(ex);
             }
             finally {
                 // Runs even when rendering throws, so the loading dialog is always hidden.
