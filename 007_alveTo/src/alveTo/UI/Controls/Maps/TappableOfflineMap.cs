@@ -78,13 +78,13 @@ namespace alveTo.UI.Controls.Maps
                         return;
 
                     _polygonPins = value;
+                    _cancelPopulatePinsTokenSource?.Cancel();
+                    var tokenSource = new CancellationTokenSource();
+                    _cancelPopulatePinsTokenSource = tokenSource;
                     Task.Run(async () =>
                     {
-                        _cancelPopulatePinsTokenSource?.Cancel();
-                        _cancelPopulatePinsTokenSource = new CancellationTokenSource();
-
-                        // The one-second delay lets rapid list changes settle; only the latest
-                        // token source is checked afterwards.
+                        // The one-second delay lets rapid list changes settle; each task checks
+                        // its own token source afterwards, which a later change cancels.
                         await Task.Delay(TimeSpan.FromSeconds(1));
 
                         // The list is read again after the delay because the setter may have
@@ -92,7 +92,7 @@ namespace alveTo.UI.Controls.Maps
                         if (_polygonPins == null || !_polygonPins.Any())
                             return;
 
-                        if (_cancelPopulatePinsTokenSource.IsCancellationRequested)
+                        if (tokenSource.IsCancellationRequested)
                             return;
 
                         // Pins and polylines are map collections, so they are changed on the main
@@ -156,12 +156,13 @@ namespace alveTo.UI.Controls.Maps
             if (!pos.HasValue)
                 return;
 
-            // The pin is added before the list entry; if it closes the shape instead, the list
-            // still gains an entry with this key.
+            // The pin is added before the list entry; if it closes the shape instead, no list
+            // entry is added.
             var location = pos.Value.ToGeolocation();
             var key = Guid.NewGuid();
             AddPin(key, pos.Value.ToGeolocation(), true);
-            PolygonPins.Add(new PolygonData(location, key));
+            if (_pins.ContainsKey(key))
+                PolygonPins.Add(new PolygonData(location, key));
         }
 
         protected override void OnParentSet()
@@ -194,6 +195,9 @@ namespace alveTo.UI.Controls.Maps
         private void PopulatePins()
         {
             if (PolygonPins == null) return;
+            foreach (var pin in _pins.Values)
+                pin.PropertyChanged -= OnPinPropertyChanged;
+            _pins.Clear();
             foreach (var pos in PolygonPins)
             {
                 AddPin(pos.Key, pos.Location);
@@ -232,6 +236,10 @@ namespace alveTo.UI.Controls.Maps
 
             // Removing a pin also removes its list entry, and redrawing drops the closing edge.
             _pins.Remove(pingKey);
+            var remaining = _pins.ToList();
+            _pins.Clear();
+            foreach (var entry in remaining)
+                _pins.Add(entry.Key, entry.Value);
 
             var data = PolygonPins.FirstOrDefault(x => x.Key == pingKey);
             if (data != null)
