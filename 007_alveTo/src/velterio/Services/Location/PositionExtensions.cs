@@ -1,5 +1,6 @@
 using CSharpFunctionalExtensions;
 using System;
+using System.Globalization;
 using System.Linq.Expressions;
 using Xamarin.Essentials;
 using Position = Xamarin.Forms.GoogleMaps.Position;
@@ -18,7 +19,7 @@ namespace velterio.Services.Location
 
         public static string ToStringCompanyFormat(this Position pos)
         {
-            return $"{pos.Latitude:N5}, {pos.Longitude:N5}";
+            return FormattableString.Invariant($"{pos.Latitude:N5}, {pos.Longitude:N5}");
         }
 
         /// <summary>
@@ -33,9 +34,9 @@ namespace velterio.Services.Location
             var split = position.Split(',', '±');
             if (split.Length != 3 && split.Length != 2)
                 return Result.Failure<Position>("Position string is in incorrect format");
-            // Parsed with the current culture.
-            var parse1 = double.TryParse(split[0].Trim(), out double lat);
-            var parse2 = double.TryParse(split[1].Trim(), out double lon);
+            // Parsed with the invariant culture.
+            var parse1 = double.TryParse(split[0].Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out double lat);
+            var parse2 = double.TryParse(split[1].Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out double lon);
             if (!parse1 || !parse2)
                 return Result.Failure<Position>("The longitude or latitude value is in incorrect format (could not be parsed)");
             return Result.Success(new Position(lat, lon));
