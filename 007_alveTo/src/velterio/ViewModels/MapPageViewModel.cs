@@ -293,6 +293,7 @@ namespace velterio.ViewModels
 
         private async void SetAddress(Position p)
         {
+            var request = ++_addressRequestId;
             await Task.Run(async () =>
             {
                 var getAddress =
@@ -310,12 +311,17 @@ namespace velterio.ViewModels
                     address = addressBits[0] + "\n" + addressBits[1];
                 }
 
-                AddressLabel = address;
+                Device.BeginInvokeOnMainThread(() =>
+                {
+                    if (request == _addressRequestId)
+                        AddressLabel = address;
+                });
             });
         }
 
         bool _isOffline;
         private bool _positionChanged;
+        private int _addressRequestId;
 
         public bool IsOffline
         {
