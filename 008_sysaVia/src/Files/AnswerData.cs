@@ -29,7 +29,7 @@ namespace sysaVia.Files
 			Geo = geo;
 		}
 
-		public static AnswerData Empty = new AnswerData("", "", new byte[0], new string[0], new string[0], "");
+		public static AnswerData Empty => new AnswerData("", "", new byte[0], new string[0], new string[0], "");
 
 		public static AnswerData FromText(string text)
 		{
