@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
 
@@ -37,7 +38,7 @@ namespace valmeRa.Extensions
         private static object ChangeType(Type t, object value)
         {
             var tc = TypeDescriptor.GetConverter(t);
-            return tc.ConvertFrom(value);
+            return tc.ConvertFrom(null, CultureInfo.InvariantCulture, value);
         }
     }
 }
