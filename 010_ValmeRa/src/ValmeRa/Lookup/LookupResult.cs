@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using CSharpFunctionalExtensions;
 
@@ -12,6 +13,12 @@ namespace valmeRa.Lookup
         public static List<Result<LookupResult>> ToLookupResults(this LookupDataOnline onlineData)
         {
             var lookupResults = new List<Result<LookupResult>>();
+
+            if (onlineData?.Elements == null)
+            {
+                lookupResults.Add(Result.Failure<LookupResult>("No lookup data was returned"));
+                return lookupResults;
+            }
 
             foreach (var element in onlineData.Elements)
             {
@@ -67,10 +74,10 @@ namespace valmeRa.Lookup
         {
             return URL
                 .Replace("{@USER@}", Details.Username)
-                .Replace("{@PASSWORD@}", Details.Password)
+                .Replace("{@PASSWORD@}", Uri.EscapeDataString(Details.Password ?? string.Empty))
                 .Replace("{@DEVICE@}", Details.DeviceId)
                 .Replace("{@SCORE@}", Score)
-                .Replace("{@VALUE@}", Value);
+                .Replace("{@VALUE@}", Uri.EscapeDataString(Value ?? string.Empty));
         }
         protected override IEnumerable<object> GetEqualityComponents()
         {
