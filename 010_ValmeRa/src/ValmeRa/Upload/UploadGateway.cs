@@ -252,10 +252,11 @@ namespace valmeRa.Upload
                         // overwrite failedResult, and the last one written is returned.
                         failedResult = postResult;
                         loopState.Stop();
+                        return;
                     }
 
-                    // This runs even after a failed post, so the last image sync time is recorded
-                    // for that answer as well.
+                    // This runs only after a successful post, so the last image sync time is recorded
+                    // only for answers whose image was uploaded.
                     _onlineFileRepository.Value.UpdateLastImageServerSync(answer.Client_Data_Answer_Id, answer.Time_Finished);
                     // Several threads update progress and publish it without locking, so reported
                     // values can repeat or arrive out of order.
