@@ -24,13 +24,23 @@ namespace valmeRa.Wcf
         {
             // A url that is not a valid absolute URI makes the EndpointAddress constructor throw.
             EndpointAddress endpoint = string.IsNullOrWhiteSpace(url) ? new EndpointAddress(defaultEndpoint) : new EndpointAddress(url);
-            return new PSServiceClient(CreateBasicHttps(), endpoint);
+            BasicHttpBinding binding = CreateBasicHttps();
+            if (string.Equals(endpoint.Uri.Scheme, Uri.UriSchemeHttps, StringComparison.OrdinalIgnoreCase))
+            {
+                binding.Security.Mode = BasicHttpSecurityMode.Transport;
+            }
+            return new PSServiceClient(binding, endpoint);
         }
 
         public IExtendedPSFiles CreateFileProxy(string url = "")
         {
             EndpointAddress endpoint = string.IsNullOrWhiteSpace(url) ? new EndpointAddress(defaultFilesEndpoint) : new EndpointAddress(url);
-            return new PS27ServiceFilesClient(CreateBasicHttpsStreamMode(), endpoint);
+            BasicHttpBinding binding = CreateBasicHttpsStreamMode();
+            if (string.Equals(endpoint.Uri.Scheme, Uri.UriSchemeHttps, StringComparison.OrdinalIgnoreCase))
+            {
+                binding.Security.Mode = BasicHttpSecurityMode.Transport;
+            }
+            return new PS27ServiceFilesClient(binding, endpoint);
         }
 
         private BasicHttpBinding CreateBasicHttps()
