@@ -18,6 +18,9 @@ namespace velterio.Tests.Jobs
     {
         public readonly string Folder = Path.Combine(Path.GetTempPath(), "velterio-job-" + Guid.NewGuid().ToString("N"));
 
+        /// <summary>The device's language, as LANG names it; the machine's when null.</summary>
+        public string Language;
+
         /// <summary>Runs the host, as its own process, on the lines and gives what it printed.</summary>
         public string Run(params string[] lines)
         {
@@ -30,6 +33,7 @@ namespace velterio.Tests.Jobs
             };
             start.ArgumentList.Add(typeof(Program).Assembly.Location);
             start.Environment["VELTERIO_DATA_DIR"] = Folder;
+            if (Language != null) start.Environment["LANG"] = Language;
             var output = new StringBuilder();
             using var host = Process.Start(start);
             DataReceivedEventHandler keep = (_, e) => { if (e.Data != null) lock (output) output.AppendLine(e.Data); };

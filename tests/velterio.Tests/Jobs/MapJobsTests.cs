@@ -50,6 +50,21 @@ namespace velterio.Tests.Jobs
         }
 
         /// <summary>
+        /// J20 on a device whose numbers take a decimal comma: the picked position is still kept
+        /// with decimal points, and the next defect's map shows its pin.
+        /// </summary>
+        [Fact]
+        public void A_position_picked_with_a_decimal_comma_language_is_kept()
+        {
+            var session = new HostSession { Language = "de_DE.UTF-8" };
+            var shown = session.Run(OnANewFile("type 7 3", "tap 63", "tap 16", "pick 1 -33.8,151.2", "tap 2", "back", "tap 2", "tap 16"));
+
+            Assert.Matches("pins: \"[^\"]+\" -33.8,151.2;", After(shown, "tap 16"));
+            using var database = session.Database();
+            Assert.Equal("-33.80000, 151.20000", database.ExecuteScalar<string>("select Answer from ResultAnswer where Question_Id = 205 order by Id"));
+        }
+
+        /// <summary>
         /// J21: two maps saved from the server's tiles, sorted by name, searched, one deleted; the
         /// other used on the map, and again when the map opens next; back from the list returns to
         /// the map.
