@@ -34,7 +34,7 @@ namespace velterio.Tests.Jobs
         static readonly string[] ToSiteInspection = HostSession.LogIn.Concat(new[] { "tap 3", "answer Okay", "tap 5", "tap 8" }).ToArray();
 
         /// <summary>
-        /// J14: a defect added from its Cat2 cell opens on ObjectPage; its Cat3 cell opens
+        /// A defect added from its Cat2 cell opens on ObjectPage; its Cat3 cell opens
         /// Cat3SubFormPage, whose "+" adds an action with its calculation; the defect duplicated
         /// and the copy deleted leave the one defect with its action.
         /// </summary>
@@ -60,7 +60,7 @@ namespace velterio.Tests.Jobs
         }
 
         /// <summary>
-        /// J15, J17, J16: on ResultsView a file renamed, duplicated and exported, the copy locked
+        /// On ResultsView a file renamed, duplicated and exported, the copy locked
         /// and opened with its answers, a counter's among them, then deleted in edit mode; a
         /// Quick Check file made; both forms' files on AllResultsView, one renamed there, the
         /// unfinished one refused by its name and locked as one of many, the finished
@@ -99,7 +99,7 @@ namespace velterio.Tests.Jobs
         }
 
         /// <summary>
-        /// J16: a finished file submitted from FormPage while offline is queued and sent when the
+        /// A finished file submitted from FormPage while offline is queued and sent when the
         /// network returns; another sent with the rest of its catalog from CatalogView's menu.
         /// </summary>
         [Fact]
@@ -124,7 +124,7 @@ namespace velterio.Tests.Jobs
         }
 
         /// <summary>
-        /// J18, J19: the main menu's switches, icon size and theme kept in the settings, the help
+        /// The main menu's switches, icon size and theme kept in the settings, the help
         /// link opened and the help id copied; feedback kept, opened again on the same file and
         /// sent; six header taps open the developer menu, whose error report reaches the logger
         /// and whose delete all empties the forms and leaves the files.

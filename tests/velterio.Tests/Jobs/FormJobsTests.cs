@@ -23,7 +23,7 @@ namespace velterio.Tests.Jobs
         }
 
         /// <summary>
-        /// J10, J11, J24, J25: "+" on Site Inspection's file list opens a new file on FormPage, and
+        /// "+" on Site Inspection's file list opens a new file on FormPage, and
         /// an answer of each kind given through its cell is in the database: counter, barcode typed
         /// on BarcodeScannerPage, address, geo from the map, sketch, photo and signature from
         /// SketchPage, check button, radio, checkboxes, a dropdown choice searched for, date and
@@ -68,7 +68,7 @@ namespace velterio.Tests.Jobs
         }
 
         /// <summary>
-        /// J12, J13: a calculation, the visibility of a question and a section and a filter of a
+        /// A calculation, the visibility of a question and a section and a filter of a
         /// question's options follow the answers they name; a too short and a malformed answer get
         /// their validation messages.
         /// </summary>
@@ -95,7 +95,7 @@ namespace velterio.Tests.Jobs
         }
 
         /// <summary>
-        /// J23, J12: the asset tag's lookup asks the stand-in's lookup service; an unknown tag finds
+        /// The asset tag's lookup asks the stand-in's lookup service; an unknown tag finds
         /// nothing, a known one fills the asset's name and serial number, the text automation that
         /// names them follows, and the tag (the file name question) renames the file.
         /// </summary>

@@ -13,7 +13,7 @@ namespace velterio.Tests.Jobs
         }
 
         /// <summary>
-        /// J6, J8, J9, J7: download all with progress fills the database and Home shows the
+        /// Download all with progress fills the database and Home shows the
         /// catalogs; in Documents one attachment is downloaded and opens on ImageViewPage, the
         /// other comes with "Download All Documents" and opens as a PDF; the list sorts and
         /// searches, and hiding the catalogue takes it off Home. In a catalog the forms are
@@ -59,7 +59,7 @@ namespace velterio.Tests.Jobs
                 Assert.Equal(1, db.ExecuteScalar<int>("select NumDownloadableUpdates from LocalAccount"));
         }
 
-        /// <summary>J26: a notification received is handled and kept.</summary>
+        /// <summary>A notification received is handled and kept.</summary>
         [Fact]
         public void A_received_notification_is_kept()
         {
@@ -71,7 +71,7 @@ namespace velterio.Tests.Jobs
             Assert.Equal(("Closed", "Gate-locked", 5, 42), (kept.Title, kept.Message, kept.FromId, kept.AccountId));
         }
 
-        /// <summary>J27: the developer menu's mock error goes through IErrorLogger to App Center's crashes.log.</summary>
+        /// <summary>The developer menu's mock error goes through IErrorLogger to App Center's crashes.log.</summary>
         [Fact]
         public void An_error_reported_goes_to_the_crash_log()
         {

@@ -26,7 +26,7 @@ namespace velterio.Tests.Jobs
         }
 
         /// <summary>
-        /// J20: a defect's location picked at the map's centre is its answer and a pin on the next
+        /// A defect's location picked at the map's centre is its answer and a pin on the next
         /// defect's map, whose back without a pick leaves its answer empty; the address question's
         /// map, turned to Satellite, gives a position and its address, and the next map opens as
         /// Satellite.
@@ -50,8 +50,8 @@ namespace velterio.Tests.Jobs
         }
 
         /// <summary>
-        /// J20 on a device whose numbers take a decimal comma: the picked position is still kept
-        /// with decimal points, and the next defect's map shows its pin.
+        /// On a device whose numbers take a decimal comma, a position picked on the map is still
+        /// kept with decimal points, and the next defect's map shows its pin.
         /// </summary>
         [Fact]
         public void A_position_picked_with_a_decimal_comma_language_is_kept()
@@ -65,7 +65,7 @@ namespace velterio.Tests.Jobs
         }
 
         /// <summary>
-        /// J21: two maps saved from the server's tiles, sorted by name, searched, one deleted; the
+        /// Two maps saved from the server's tiles, sorted by name, searched, one deleted; the
         /// other used on the map, and again when the map opens next; back from the list returns to
         /// the map.
         /// </summary>
@@ -104,7 +104,7 @@ namespace velterio.Tests.Jobs
         }
 
         /// <summary>
-        /// J22: two KML files picked on LayersPage, one deleted; the map draws the other.
+        /// Two KML files picked on LayersPage, one deleted; the map draws the other.
         /// </summary>
         [Fact]
         public void A_KML_layer_added_on_LayersPage_is_drawn_on_the_map()

@@ -40,7 +40,7 @@ namespace velterio.Tests.Jobs
         }
 
         /// <summary>
-        /// J1, J2, J3: App started as the host starts it opens LoginView; an empty field and a
+        /// App started as the host starts it opens LoginView; an empty field and a
         /// wrong password get the app's messages, the seeded inspector reaches HomeView and logs
         /// out from the main menu. With the server unreachable, the stored account logs in offline
         /// and a wrong password is refused.
@@ -71,7 +71,7 @@ namespace velterio.Tests.Jobs
         }
 
         /// <summary>
-        /// J4, J5: the start-up work keeps the system config in GlobalSettings once a day; on the
+        /// The start-up work keeps the system config in GlobalSettings once a day; on the
         /// next start a file due to be locked is locked, and an account past its AutoLogout time
         /// (CFG "AutoLogout=120;", 120 days) is logged out to LoginView.
         /// </summary>

@@ -55,7 +55,7 @@ namespace velterio.Tests.Maps
         }
 
         /// <summary>
-        /// A KMZ's KML, with its styles and a polygon's hole (J22's job test picks a plain KML).
+        /// A KMZ's KML, with its styles and a polygon's hole (the layers job's test picks a plain KML).
         /// </summary>
         [Fact]
         public async Task A_picked_KMZ_layer_file_is_drawn_onto_the_map_with_its_styles()
