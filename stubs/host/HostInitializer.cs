@@ -1,4 +1,4 @@
-// Stands in for the Android host's AndroidInitializer (001_velterio/src/Android/AndroidInitializer.cs)
+// Stands in for the Android host's AndroidInitializer (velterio/src/Android/AndroidInitializer.cs)
 // and the Android services it registers, done with this machine's files and console: the device
 // (AndroidDevice), folders (AndroidDirectoryManager), insets (SafeAreaInsetProvider), keyboard
 // (AndroidKeyboardService), user agent (AndroidUserAgentProvider), gallery (AndroidGalleryService),

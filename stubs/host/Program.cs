@@ -1,4 +1,4 @@
-// Stands in for the Android host's MainActivity (001_velterio/src/Android/MainActivity.cs), the
+// Stands in for the Android host's MainActivity (velterio/src/Android/MainActivity.cs), the
 // program's start on this machine: it sets the platform that Forms.Init would, the display sizes
 // of a common phone (1080 x 2160 pixels at density 2.625), the dialogs' presenter and the
 // renderers' hooks, creates App with the host's initializer, and runs the console until the end
