@@ -18,14 +18,14 @@ namespace dalvaNex.LockService
         public T ExecuteInLock<T>(Func<T> func, IEnumerable<object> lockKeys)
         {
             // Keys are taken one by one in the order given and all held until func returns.
-            var newThread = lockKeys.Select(x => _lock.Lock(x)).ToList();
+            var keyLocks = lockKeys.Select(x => _lock.Lock(x)).ToList();
             try
             {
                 return func();
             }
             finally
             {
-                newThread.ForEach(x => x.Dispose());
+                keyLocks.ForEach(x => x.Dispose());
             }
         }
 
@@ -33,9 +33,9 @@ namespace dalvaNex.LockService
         {
             // TransactionLock comes first so only one transaction is open at a time; SQLite-net
             // throws when BeginTransaction is called inside an open transaction.
-            var transactionThread = _lock.Lock(LockType.TransactionLock);
+            var transactionLock = _lock.Lock(LockType.TransactionLock);
 
-            var newThread = lockKeys.Select(x => _lock.Lock(x)).ToList();
+            var keyLocks = lockKeys.Select(x => _lock.Lock(x)).ToList();
             try
             {
                 connection.BeginTransaction();
@@ -49,8 +49,8 @@ namespace dalvaNex.LockService
             }
             finally
             {
-                newThread.ForEach(x => x.Dispose());
-                transactionThread.Dispose();
+                keyLocks.ForEach(x => x.Dispose());
+                transactionLock.Dispose();
             }
         }
 
