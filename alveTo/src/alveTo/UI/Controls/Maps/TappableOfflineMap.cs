@@ -228,20 +228,20 @@ namespace alveTo.UI.Controls.Maps
         private void OnMapPinClicked(object sender, PinClickedEventArgs e)
         {
             // Only pins tagged with a Guid belong to this control; others are ignored.
-            if (!(e.Pin.Tag is Guid pingKey))
+            if (!(e.Pin.Tag is Guid pinKey))
                 return;
 
-            if (!_pins.ContainsKey(pingKey))
+            if (!_pins.ContainsKey(pinKey))
                 return;
 
             // Removing a pin also removes its list entry, and redrawing drops the closing edge.
-            _pins.Remove(pingKey);
+            _pins.Remove(pinKey);
             var remaining = _pins.ToList();
             _pins.Clear();
             foreach (var entry in remaining)
                 _pins.Add(entry.Key, entry.Value);
 
-            var data = PolygonPins.FirstOrDefault(x => x.Key == pingKey);
+            var data = PolygonPins.FirstOrDefault(x => x.Key == pinKey);
             if (data != null)
                 PolygonPins.Remove(data);
 
