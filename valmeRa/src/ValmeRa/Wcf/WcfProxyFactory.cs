@@ -47,13 +47,13 @@ namespace valmeRa.Wcf
         {
             // A two-minute limit applies to send, open and receive alike.
             TimeSpan timeout = new TimeSpan(0, 2, 0);
-            // 2147483647 is int.MaxValue, the largest size allowed, so large buffered replies such
+            // int.MaxValue is the largest size allowed, so large buffered replies such
             // as answers with images are not rejected by size.
             var basicHttpBinding = new BasicHttpBinding
             {
                 Name = "epBASIC",
-                MaxBufferSize = 2147483647,
-                MaxReceivedMessageSize = 2147483647,
+                MaxBufferSize = int.MaxValue,
+                MaxReceivedMessageSize = int.MaxValue,
                 SendTimeout = timeout,
                 OpenTimeout = timeout,
                 ReceiveTimeout = timeout
@@ -71,8 +71,8 @@ namespace valmeRa.Wcf
             var basicHttpBinding = new BasicHttpBinding
             {
                 Name = "BasicHttpBinding_IPS27ServiceFiles",
-                MaxBufferSize = 2147483647,
-                MaxReceivedMessageSize = 2147483647,
+                MaxBufferSize = int.MaxValue,
+                MaxReceivedMessageSize = int.MaxValue,
                 TransferMode = TransferMode.Streamed,
                 SendTimeout = timeout,
                 OpenTimeout = new TimeSpan(0, 0, 30),
