@@ -32,7 +32,7 @@ namespace velterio.Views
             var list = data as List<object>;
 
             // Navigation data has to have 2 objects: 1) ImageData (byte[]); and 2) Name (string)
-            if ((data as List<object>).Count < 2)
+            if (list.Count < 2)
                 throw new Exception($"Incorrect navigation data for {typeof(ImageViewPage)}");
 
             // A wrong type at either position is not an error: the matching control is simply left
