@@ -198,11 +198,11 @@ namespace velterio.Android.CustomRenderers.SketchPadView
         }
 
         /// <summary>
-        /// Forwards the native empty flag unchanged into IsNotEmpty.
+        /// Forwards the native view's not-empty flag, which IsEmptyChanged carries, into IsNotEmpty.
         /// </summary>
-        private void OnIsEmptyChanged(object sender, bool isEmpty)
+        private void OnIsEmptyChanged(object sender, bool isNotEmpty)
         {
-            Element.IsNotEmpty = isEmpty;
+            Element.IsNotEmpty = isNotEmpty;
         }
 
         private void OnMaxZoomChanged(object sender, int maxZoom)
