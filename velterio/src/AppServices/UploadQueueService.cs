@@ -38,8 +38,7 @@ namespace velterio.AppServices
             isAttemptingQueue = true;
             try
             {
-                var result = await InternalAttemptQueuedUploads();
-                return result;
+                return await InternalAttemptQueuedUploads();
             }
             finally
             {
