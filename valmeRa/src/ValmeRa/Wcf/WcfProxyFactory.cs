@@ -14,8 +14,8 @@ namespace valmeRa.Wcf
     public class WcfProxyFactory : IWcfProxyFactory
     {
         /// <summary>
-        /// The plain http scheme suits BasicHttpBinding's default security mode of None. An https
-        /// address would need a transport security mode.
+        /// The plain http scheme suits BasicHttpBinding's default security mode of None; an https
+        /// address is given transport security when its client is built.
         /// </summary>
         private static string defaultEndpoint => ServerAddress.Resolve("http://service.example/API27/PSWCF27.PSService.svc/basic");
         private static string defaultFilesEndpoint => ServerAddress.Resolve("http://service.example/API27FILES/PS27APIService.svc");
