@@ -24,23 +24,25 @@ namespace valmeRa.Wcf
         {
             // A url that is not a valid absolute URI makes the EndpointAddress constructor throw.
             EndpointAddress endpoint = string.IsNullOrWhiteSpace(url) ? new EndpointAddress(defaultEndpoint) : new EndpointAddress(url);
-            BasicHttpBinding binding = CreateBasicHttps();
-            if (string.Equals(endpoint.Uri.Scheme, Uri.UriSchemeHttps, StringComparison.OrdinalIgnoreCase))
-            {
-                binding.Security.Mode = BasicHttpSecurityMode.Transport;
-            }
-            return new PSServiceClient(binding, endpoint);
+            return new PSServiceClient(SecuredFor(endpoint, CreateBasicHttps()), endpoint);
         }
 
         public IExtendedPSFiles CreateFileProxy(string url = "")
         {
             EndpointAddress endpoint = string.IsNullOrWhiteSpace(url) ? new EndpointAddress(defaultFilesEndpoint) : new EndpointAddress(url);
-            BasicHttpBinding binding = CreateBasicHttpsStreamMode();
+            return new PS27ServiceFilesClient(SecuredFor(endpoint, CreateBasicHttpsStreamMode()), endpoint);
+        }
+
+        /// <summary>
+        /// An https endpoint gets transport security; a plain http one keeps the default of None.
+        /// </summary>
+        private static BasicHttpBinding SecuredFor(EndpointAddress endpoint, BasicHttpBinding binding)
+        {
             if (string.Equals(endpoint.Uri.Scheme, Uri.UriSchemeHttps, StringComparison.OrdinalIgnoreCase))
             {
                 binding.Security.Mode = BasicHttpSecurityMode.Transport;
             }
-            return new PS27ServiceFilesClient(binding, endpoint);
+            return binding;
         }
 
         private BasicHttpBinding CreateBasicHttps()
