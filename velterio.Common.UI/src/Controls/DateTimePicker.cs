@@ -48,15 +48,8 @@ namespace velterio.Common.UI.Controls
         public DateTime? SelectedDateTime
         {
             get => (DateTime?)GetValue(SelectedDateTimeProperty);
-            // Bindings write through the BindableProperty directly and skip this setter; the
-            // property-changed callback runs UpdateText for them.
-            set
-            {
-                if (SetValue(SelectedDateTimeProperty, value))
-                {
-                    UpdateText();
-                }
-            }
+            // The property-changed callback runs UpdateText, for bindings and this setter alike.
+            set => SetValue(SelectedDateTimeProperty, value);
         }
 
         public string DateTimeFormat
