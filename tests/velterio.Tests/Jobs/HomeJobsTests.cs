@@ -18,7 +18,7 @@ namespace velterio.Tests.Jobs
         /// other comes with "Download All Documents" and opens as a PDF; the list sorts and
         /// searches, and hiding the catalogue takes it off Home. In a catalog the forms are
         /// searched, sorted and one made a favourite. A form missing on the device shows on the
-        /// update badge at the next start.
+        /// update badge at the next start, and Update fetches a form changed since an older sync.
         /// </summary>
         [Fact]
         public void Download_all_shows_the_catalogs_whose_documents_open_and_forms_are_browsed_and_updates_show_on_the_badge()
@@ -49,14 +49,23 @@ namespace velterio.Tests.Jobs
                 Assert.Equal(new[] { 731, 732 }, db.QueryScalars<int>("select Id from Asset_ order by Id"));
                 Assert.Equal(0, db.ExecuteScalar<int>("select count(*) from FormAttachment where Attachment is null"));
                 Assert.Equal("101", db.ExecuteScalar<string>("select FavouriteFormIDs from LocalAccount"));
-                db.Execute("delete from FormDefinition where Id = 102");
+                db.Execute("delete from FormDefinition where Id = 103");
+                db.Execute("update FormDefinition set Form_Brief = ? where Id = 102", "old");
             }
 
             shown = session.Run("show");
 
             Assert.Contains("3. image [CheckUpdates.png]\n  4. label \"1\"", shown);
             using (var db = session.Database())
+            {
                 Assert.Equal(1, db.ExecuteScalar<int>("select NumDownloadableUpdates from LocalAccount"));
+                db.Execute("update LocalAccount set LastSyncWithServer = ?", new System.DateTime(2025, 1, 1).Ticks);
+            }
+
+            session.Run("tap 3", "answer Update");
+
+            using (var db = session.Database())
+                Assert.Equal("A short walk-through", db.ExecuteScalar<string>("select Form_Brief from FormDefinition where Id = 102"));
         }
 
         /// <summary>A notification received is handled and kept.</summary>

@@ -112,18 +112,15 @@ namespace velterio.AppServices
                 .Tap(() => PublishProgress(4, 7))
                 .Bind(async () => await SyncEntity<Business>(wcfAccount))
                 .Tap(() => PublishProgress(5, 7))
-                .Tap(() =>
-                {
-                    // The sync time is saved once lists and the four entity types have succeeded.
-                    // This happens before forms and catalogs, so if either of those fails
-                    // afterwards the account still keeps the new sync time.
-                    domainAccount.OnSync(startSyncTime);
-                    _accountRepository.SaveAccount(domainAccount);
-                })
                 .Bind(async () => await SyncForms(wcfAccount))
                 .Tap(() => PublishProgress(6, 7))
                 .Bind(async () => await SyncCatalogs(wcfAccount))
-                .Tap(() => PublishProgress(7, 7));
+                .Tap(() => PublishProgress(7, 7))
+                .Tap(() =>
+                {
+                    domainAccount.OnSync(startSyncTime);
+                    _accountRepository.SaveAccount(domainAccount);
+                });
         }
 
 
