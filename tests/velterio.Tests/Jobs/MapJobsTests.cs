@@ -65,9 +65,9 @@ namespace velterio.Tests.Jobs
         }
 
         /// <summary>
-        /// Two maps saved from the server's tiles, sorted by name, searched, one deleted; the
-        /// other used on the map, and again when the map opens next; back from the list returns to
-        /// the map.
+        /// Two maps saved from the server's tiles, sorted by size (the larger one, saved last,
+        /// first) and by name, searched, one deleted; the other used on the map, and again when
+        /// the map opens next; back from the list returns to the map.
         /// </summary>
         [Fact]
         public void Offline_maps_are_saved_listed_deleted_and_used()
@@ -77,11 +77,12 @@ namespace velterio.Tests.Jobs
                 "tap 51", "tap 5", "answer Offline Maps",
                 "tap 4", "pick 1 -33.80,151.20,0.02", "tap 4", "answer Yard",
                 "tap 6", "pick 1 -33.8568,151.2153,0.02", "tap 4", "answer Harbour",
-                "tap 2", "answer Name", "type 1 har", "type 1",
+                "tap 2", "answer Size", "show", "tap 2", "answer Name", "type 1 har", "type 1",
                 "tap 4", "answer Delete", "answer d", "tap 3",
                 "back", "tap 51", "tap 5", "answer Offline Maps", "back"));
 
             Assert.Matches("row \"Harbour.*\n.*\n.*row \"Yard", After(shown, "answer Harbour"));
+            Assert.Matches("row \"Harbour.*\n.*\n.*row \"Yard", After(shown, "show"));
             Assert.Matches("row \"Yard.*\n.*\n.*row \"Harbour", After(shown, "answer Name"));
             Assert.DoesNotContain("Yard", After(shown, "type 1 har"));
             Assert.DoesNotContain("Yard", After(shown, "answer d"));

@@ -162,7 +162,7 @@ namespace velterio.ViewModels
                 case "Name":
                     return x.MapName;
                 case "Size":
-                    return x.SizeInMB;
+                    return x.DownloadSize;
                 default:
                     return x.TimeOfDownload;
             }
