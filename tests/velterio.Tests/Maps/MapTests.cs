@@ -55,12 +55,13 @@ namespace velterio.Tests.Maps
         }
 
         /// <summary>
-        /// A KMZ's KML, with its styles and a polygon's hole (the layers job's test picks a plain KML).
+        /// A KMZ's KML, with its styles and a polygon's hole, from a file named in upper case (the
+        /// layers job's test picks a plain KML).
         /// </summary>
         [Fact]
         public async Task A_picked_KMZ_layer_file_is_drawn_onto_the_map_with_its_styles()
         {
-            var path = Path.Combine(TestSetup.DataFolder, "site-" + Guid.NewGuid().ToString("N") + ".kmz");
+            var path = Path.Combine(TestSetup.DataFolder, "site-" + Guid.NewGuid().ToString("N") + ".KMZ");
             Directory.CreateDirectory(TestSetup.DataFolder);
             using (var zip = ZipFile.Open(path, ZipArchiveMode.Create))
             using (var writer = new StreamWriter(zip.CreateEntry("doc.kml").Open()))

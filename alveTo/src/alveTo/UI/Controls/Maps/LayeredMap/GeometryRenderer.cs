@@ -456,7 +456,7 @@ namespace alveTo.UI.Controls.Maps.LayeredMap
                     KmlFile kmlData = null;
 
                     //Check for kmz
-                    if (dataStream is FileStream fileStream && fileStream.Name.EndsWith("kmz"))
+                    if (dataStream is FileStream fileStream && fileStream.Name.EndsWith("kmz", StringComparison.InvariantCultureIgnoreCase))
                     {
                         using (var kmz = KmzFile.Open(dataStream))
                         {
