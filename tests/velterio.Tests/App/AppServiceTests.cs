@@ -21,6 +21,7 @@ namespace velterio.Tests.App
     /// The app services that run without App: files made and copied, the export, the password
     /// hash and a question's option lists.
     /// </summary>
+    [Collection("database")]
     public class AppServiceTests : IDisposable
     {
         const int AccountId = 7;

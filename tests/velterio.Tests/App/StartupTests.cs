@@ -11,6 +11,7 @@ namespace velterio.Tests.App
     /// <summary>
     /// The auto-logout rules that App runs through StartupAppService on start and resume.
     /// </summary>
+    [Collection("database")]
     public class StartupTests : IDisposable
     {
         readonly AppParts _app = new AppParts();

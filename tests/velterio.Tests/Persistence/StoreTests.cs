@@ -20,6 +20,7 @@ using File = sysaVia.Files.File;
 
 namespace velterio.Tests.Persistence
 {
+    [Collection("database")]
     public class StoreTests : IDisposable
     {
         const int AccountId = 7;

@@ -10,6 +10,7 @@ using dalvaNex.OfflineMaps;
 using dalvaNex.OnlineFiles;
 using dalvaNex.StartupActions;
 using SQLite;
+using Xunit;
 
 namespace velterio.Tests.Persistence
 {
@@ -42,5 +43,14 @@ namespace velterio.Tests.Persistence
             Connection.Close();
             File.Delete(Filename);
         }
+    }
+
+    /// <summary>
+    /// The classes that make TempDatabases run one at a time: the tables each one creates are
+    /// recorded in one static list that takes no lock, as the app makes its one database once.
+    /// </summary>
+    [CollectionDefinition("database")]
+    public class DatabaseCollection
+    {
     }
 }
