@@ -47,7 +47,7 @@ namespace velterio.Tests.Persistence
 
     /// <summary>
     /// The classes that make TempDatabases run one at a time: the tables each one creates are
-    /// recorded in one static list that takes no lock, as the app makes its one database once.
+    /// recorded in one static dictionary that takes no lock, as the app makes its one database once.
     /// </summary>
     [CollectionDefinition("database")]
     public class DatabaseCollection
