@@ -83,6 +83,39 @@ namespace velterio.Tests.Maps
             Assert.Equal(new[] { (-33.805, 151.205), (-33.805, 151.21), (-33.81, 151.21) }, yard.Holes.Single().Select(x => (x.Latitude, x.Longitude)));
         }
 
+        /// <summary>
+        /// A placemark's multi-geometry, a style reached through a style map, a polygon with two
+        /// holes, all drawn again after the layer is cleared.
+        /// </summary>
+        [Fact]
+        public async Task A_cleared_layer_draws_its_multi_geometry_style_map_and_holes_again()
+        {
+            const string kml = @"<kml xmlns='http://www.opengis.net/kml/2.2'><Document>
+  <Style id='wide'><LineStyle><width>5</width></LineStyle></Style>
+  <StyleMap id='pair'><Pair><key>normal</key><styleUrl>#wide</styleUrl></Pair></StyleMap>
+  <Placemark><name>Posts</name><MultiGeometry><Point><coordinates>151.2,-33.8</coordinates></Point><Point><coordinates>151.21,-33.8</coordinates></Point></MultiGeometry></Placemark>
+  <Placemark><name>Path</name><styleUrl>#pair</styleUrl><LineString><coordinates>151.2,-33.82 151.22,-33.82</coordinates></LineString></Placemark>
+  <Placemark><name>Yard</name><Polygon>
+    <outerBoundaryIs><LinearRing><coordinates>151.2,-33.8 151.22,-33.8 151.22,-33.82 151.2,-33.8</coordinates></LinearRing></outerBoundaryIs>
+    <innerBoundaryIs><LinearRing><coordinates>151.205,-33.805 151.206,-33.805 151.206,-33.806 151.205,-33.805</coordinates></LinearRing></innerBoundaryIs>
+    <innerBoundaryIs><LinearRing><coordinates>151.215,-33.805 151.216,-33.805 151.216,-33.806 151.215,-33.805</coordinates></LinearRing></innerBoundaryIs>
+  </Polygon></Placemark>
+</Document></kml>";
+            var map = new Map();
+            var renderer = new GeometryRenderer(map, new MemoryStream(System.Text.Encoding.UTF8.GetBytes(kml)));
+
+            for (var round = 0; round < 2; round++)
+            {
+                await renderer.RenderAsync();
+                await Until(() => map.Pins.Count == 2 && map.Polylines.Count == 1 && map.Polygons.Count == 1);
+
+                Assert.Equal(5f, map.Polylines.Single().StrokeWidth);
+                Assert.Equal(new[] { 3, 3 }, map.Polygons.Single().Holes.Select(x => x.Length));
+                renderer.Clear();
+                Assert.Empty(map.Pins);
+            }
+        }
+
         [Fact]
         public void Points_added_at_the_map_centre_are_joined_and_one_near_the_first_closes_the_polygon()
         {

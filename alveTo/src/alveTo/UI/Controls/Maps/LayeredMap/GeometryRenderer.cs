@@ -39,10 +39,10 @@ namespace alveTo.UI.Controls.Maps.LayeredMap
         private readonly Lazy<HttpClient> _httpClient = new Lazy<HttpClient>(() => Prism.PrismApplicationBase.Current.Container.Resolve<HttpClient>());
 
         /// <summary>
-        /// One token source serves every render, so once Clear cancels it, later calls to
-        /// RenderAsync start with a token that is already cancelled.
+        /// One token source serves every render until Clear cancels it and puts a new one in its
+        /// place, so a later call to RenderAsync draws again.
         /// </summary>
-        private readonly CancellationTokenSource _mapRenderTokenSource = new CancellationTokenSource();
+        private CancellationTokenSource _mapRenderTokenSource = new CancellationTokenSource();
 
         private IEnumerable<Kml> _containers;
         private IEnumerable<Style> _styles;
@@ -59,12 +59,12 @@ namespace alveTo.UI.Controls.Maps.LayeredMap
         }
 
         /// <summary>
-        /// The finalizer runs Clear, which may touch the map's collections from the finalizer
-        /// thread.
+        /// The finalizer hands Clear to the UI thread, as the map's collections are changed only
+        /// there.
         /// </summary>
         ~GeometryRenderer()
         {
-            DisposeInternal();
+            EnsureRunOnUIThread(DisposeInternal);
             GC.SuppressFinalize(this);
         }
 
@@ -85,6 +85,7 @@ namespace alveTo.UI.Controls.Maps.LayeredMap
             // Cancelling first stops the folder walk from starting new items while existing ones
             // are being removed.
             _mapRenderTokenSource?.Cancel();
+            _mapRenderTokenSource = new CancellationTokenSource();
             if (_mapView.TryGetTarget(out Map mapToRenderOn))
             {
                 foreach (var mapObject in _mapObjects)
@@ -180,9 +181,9 @@ namespace alveTo.UI.Controls.Maps.LayeredMap
                         //No style::URL element - but there maybe a reference within a style map
                         if (style == null)
                         {
-                            // A style map is found by matching its Id to the feature's own Id, and
-                            // only its first entry's style URL is used.
-                            var styledMap = _styledMaps.FirstOrDefault(x => x.Id == kmlObject?.Id);
+                            // A style map is found by matching its Id to the style URL, and only its
+                            // first entry's style URL is used.
+                            var styledMap = _styledMaps.FirstOrDefault(x => x.Id == styleUrl);
                             string styleUrlCollection = styledMap?.FirstOrDefault()?.StyleUrl?.ToString().Replace("#", string.Empty);
                             if (styleUrlCollection != null)
                             {
@@ -231,6 +232,9 @@ namespace alveTo.UI.Controls.Maps.LayeredMap
                     return;
                 case Placemark placemark:
                     RenderGeometry(placemark.Geometry, style);
+                    return;
+                case MultipleGeometry multipleGeometry:
+                    RenderMultiGeometry(multipleGeometry);
                     return;
             }
         }
@@ -308,8 +312,8 @@ namespace alveTo.UI.Controls.Maps.LayeredMap
                         cancellationTokenSource.Token.ThrowIfCancellationRequested();
 
                         // The pin is added only after its icon is ready, so it first appears with
-                        // the right image; on any failure the catch below still adds it with the
-                        // default icon.
+                        // the right image; on any failure but a cancel by Clear, the catch below
+                        // still adds it with the default icon.
                         EnsureRunOnUIThread(() =>
                         {
                             if (stream != null)
@@ -323,7 +327,8 @@ namespace alveTo.UI.Controls.Maps.LayeredMap
                     catch (Exception e)
                     {
                         //Let this fail silently
-                        EnsureRunOnUIThread(() => mapView.Pins.Add(markerPoint));
+                        if (!cancellationTokenSource.IsCancellationRequested)
+                            EnsureRunOnUIThread(() => mapView.Pins.Add(markerPoint));
                     }
                     finally
                     {
@@ -418,11 +423,13 @@ namespace alveTo.UI.Controls.Maps.LayeredMap
             if (polygon.InnerBoundary?.Any(x => x.LinearRing?.Coordinates?.Any() ?? false) ?? false)
             {
                 var holePositionEqualityComparer = new PositionEqualityComparer();
-                // All inner rings are merged into one point list, with repeated points removed,
-                // and added as a single hole.
-                var holes = polygon.InnerBoundary.SelectMany(x => x.LinearRing.Coordinates.Select(y => new Position(y.Latitude, y.Longitude)))
-                    .Distinct(holePositionEqualityComparer).ToArray();
-                outerPolygon.Holes.Add(holes);
+                // Each inner ring is added as a hole of its own, with repeated points removed.
+                foreach (var innerBoundary in polygon.InnerBoundary.Where(x => x.LinearRing?.Coordinates?.Any() ?? false))
+                {
+                    var holes = innerBoundary.LinearRing.Coordinates.Select(y => new Position(y.Latitude, y.Longitude))
+                        .Distinct(holePositionEqualityComparer).ToArray();
+                    outerPolygon.Holes.Add(holes);
+                }
             }
 
             if (polygon.Parent is Placemark parentMark)
