@@ -282,7 +282,7 @@ namespace valmeRa.Network
                 }
             }
 
-            var rootNodeName = rootName ?? innerNode.Name.ToString();
+            var rootNodeName = rootName ?? innerNode.Name.LocalName;
             innerNode.Add(new XAttribute((XNamespace.Xmlns + string.Format("{0}", rootNodeName)), DataContractNamespace));
             innerNode.Add(new XAttribute((XNamespace.Xmlns + "i"), XmlSchemaInstanceNamespace));
             if (innerNode.Name.Namespace != null)
