@@ -49,7 +49,7 @@ namespace velterio.Tests.Jobs
             }).ToArray());
 
             Assert.Contains("label \"110\"", HostSession.From(shown, "ObjectPage"));
-            Assert.Contains("tap area \"Patch\"", HostSession.From(shown, "Cat3SubFormPage"));
+            Assert.Contains("tap area \"1 - Patch\"", HostSession.From(shown, "Cat3SubFormPage"));
             Assert.Contains("tap area \"Defect actions | Records - 1 \"", shown);
             Assert.StartsWith("== FormPage", HostSession.From(shown, "ObjectPage").Split("> answer Delete").Last().Trim());
             using var db = session.Database();

@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Linq;
 using Xamarin.Forms;
 
 namespace velterio
@@ -41,6 +42,27 @@ namespace velterio
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
             => ImageSource.FromFile(value is bool b && b ? "expanded.png" : "collasped.png");
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();
+    }
+
+    /// <summary>
+    /// A sub-file link's text, "2 - Cracked wall": its number, then its name, or the last value of
+    /// a name that holds a list of values.
+    /// </summary>
+    public class SubFileLinkTextConverter : IValueConverter
+    {
+        private readonly int _number;
+
+        public SubFileLinkTextConverter(int number) => _number = number;
+
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            string displayName = (value as sysaVia.Files.FileName)?.Name ?? "";
+            if (displayName.Contains(Helpers.ArrayConversionHelper.listSeperator))
+                displayName = Helpers.ArrayConversionHelper.convertStringToArray(displayName, "@|@").Last();
+            return _number + " - " + displayName;
+        }
+
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();
     }
 

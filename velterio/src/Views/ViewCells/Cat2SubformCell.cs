@@ -263,9 +263,8 @@ namespace velterio.Views.ViewCells
                 LineBreakMode = LineBreakMode.TailTruncation //Stop on value 15 duplicating the answers on long strings.
             };
 
-            // The binding then replaces the text with the raw FileName, so later renames update
-            // the label.
-            AddBinding(label, Label.TextProperty, nameof(SubFile.FileName));
+            // The binding keeps the numbered display text, so later renames update the label.
+            AddBinding(label, Label.TextProperty, nameof(SubFile.FileName), new SubFileLinkTextConverter(i + 1), BindingMode.OneWay);
 
             var progressBar = new ProgressBar
             {
