@@ -133,7 +133,7 @@ namespace velterio.ViewModels
                 throw new ArgumentException($"Incorrect navigation data for {typeof(FormPage)}");
 
             // Loading runs off the UI thread; InitialiseFormAndFileAsync marshals its property
-            // updates back to the main thread itself.
+            // updates, and a loading failure, back to the main thread itself.
             Task.Run(() => InitialiseFormAndFileAsync(inputData.FormId, inputData.FileId));
         }
 
@@ -717,10 +717,13 @@ namespace velterio.ViewModels
                 {
                     // ExceptionDispatchInfo keeps the original stack trace of the loading failure
                     // instead of starting a new one at this rethrow.
-                    if (exception is Exception e)
-                        ExceptionDispatchInfo.Capture(e).Throw();
-                    else
-                        throw (Exception)exception;
+                    MainThread.BeginInvokeOnMainThread(() =>
+                    {
+                        if (exception is Exception e)
+                            ExceptionDispatchInfo.Capture(e).Throw();
+                        else
+                            throw (Exception)exception;
+                    });
                 }
             }
         }
